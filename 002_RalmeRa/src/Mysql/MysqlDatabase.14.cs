@@ -1,0 +1,121 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using MySql.Data.MySqlClient;
+using RalmeRa;
+
+namespace Mysql
+{
+    public class MysqlDatabase
+    {
+        public bool AddConsumerMachineLog(List<string> lstData)
+        {
+            // The log time is formatted as text by the client clock, not taken from the server.
+            string exectime = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+            string sSQL = "insert into consumer_machine_log (provider_id,warehouse_id,user_id,device_id,password,iccid,host,addr,content,ret_content,log_time) values(@provider_id,@warehouse_id,@user_id,@device_id,@password,@iccid,@host,@addr,@content,@ret_content,@log_time);";
+
+            // Tracks whether this call opened the connection, so it closes only what it opened and
+            // leaves a shared transaction's connection open.
+            bool bclose = false;
+            try
+            {
+
+                MySqlCommand MySqlCommandsqlCommand = new MySqlCommand(sSQL, MySqlConnectionsqlCon);
+                MySqlCommandsqlCommand.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
+                MySqlCommandsqlCommand.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
+                MySqlCommandsqlCommand.Parameters.AddWithValue("@user_id", Main.USER_ID);
+                // lstData needs at least seven items, in order: device id, password, ICCID, host,
+                // address, request, reply. Fewer throws, and the catch reports it as false.
+                MySqlCommandsqlCommand.Parameters.AddWithValue("@device_id", lstData[0]);
+                MySqlCommandsqlCommand.Parameters.AddWithValue("@password", lstData[1]);
+                MySqlCommandsqlCommand.Parameters.AddWithValue("@iccid", lstData[2]);
+                MySqlCommandsqlCommand.Parameters.AddWithValue("@host", lstData[3]);
+                MySqlCommandsqlCommand.Parameters.AddWithValue("@addr", lstData[4]);
+                MySqlCommandsqlCommand.Parameters.AddWithValue("@content", lstData[5]);
+                MySqlCommandsqlCommand.Parameters.AddWithValue("@ret_content", lstData[6]);
+                MySqlCommandsqlCommand.Parameters.AddWithValue("@log_time", exectime);
+                if (MySqlConnectionsqlCon.State == System.Data.ConnectionState.Closed)
+                {
+                    MySqlConnectionsqlCon.Open();
+                    bclose = true;
+                }
+                else
+                {
+                    // An already-open connection is taken to belong to an open transaction; the
+                    // command must enlist in it or the provider rejects execution on that
+                    // connection.
+                    MySqlCommandsqlCommand.Transaction = mySqlTransaction;
+                }
+           
+                MySqlCommandsqlCommand.ExecuteNonQuery();
+
+            }
+            catch (Exception ex)
+            {
+                Log.Write(ex.Message);
+                return false;
+            }
+            finally
+            {
+                if (bclose == true)
+                { 
+                    MySqlConnectionsqlCon.Close();
+                }
+
+            }
+
+            return true;
+        }
+
+        public bool UpdateOneConsumerLogUploaded(string sId, string sOrderId)
+        {
+            bool bclose = false;
+            // Opened outside the try, so a failure to open throws to the caller instead of
+            // returning false.
+            if (MySqlConnectionsqlCon.State == System.Data.ConnectionState.Closed)
+            {
+                MySqlConnectionsqlCon.Open();
+                bclose = true;
+            }
+            
+            try
+            {
+                string sSQL = "update consumer_log set order_id=@order_id where local_order_id=@local_order_id; ";
+                MySqlCommand mySqlCommand = new MySqlCommand(sSQL, MySqlConnectionsqlCon);
+                mySqlCommand.Parameters.AddWithValue("@order_id", sOrderId);
+                mySqlCommand.Parameters.AddWithValue("@local_order_id", sId);
+                if (bclose == false)
+                {
+                    mySqlCommand.Transaction = mySqlTransaction;
+                }
+                // No row matching local_order_id is not an error; the method still returns true.
+                mySqlCommand.ExecuteNonQuery();
+            }
+            catch (Exception ex)
+            {
+                Log.Write(ex.Message);
+                // The finally block closes again; closing an already closed connection has no
+                // effect.
+                if (bclose == true)
+                {
+                    MySqlConnectionsqlCon.Close();
+                }
+                return false;
+            }
+            finally
+            {
+
+                if (bclose == true)
+                {
+                    MySqlConnectionsqlCon.Close();
+                }
+            }
+
+            return true;
+
+        }
+
+        public MySqlConnection MySqlConnectionsqlCon;
+        private MySqlTransaction mySqlTransaction;
+    }
+}
