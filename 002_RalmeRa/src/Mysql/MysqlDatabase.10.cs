@@ -1,4 +1,3 @@
-using Helper;
 using MySql.Data.MySqlClient;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -11,7 +10,6 @@ using System.Web.Script.Serialization;
 using System.Windows;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using SELBERENCounter.Models;
 
 namespace Mysql
 {

@@ -6,7 +6,7 @@ using RalmeRa;
 
 namespace Mysql
 {
-    public class MysqlDatabase
+    public partial class MysqlDatabase
     {
         public bool AddConsumerMachineLog(List<string> lstData)
         {
@@ -115,7 +115,5 @@ namespace Mysql
 
         }
 
-        public MySqlConnection MySqlConnectionsqlCon;
-        private MySqlTransaction mySqlTransaction;
     }
 }

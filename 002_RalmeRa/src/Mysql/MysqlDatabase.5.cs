@@ -179,7 +179,7 @@ namespace Mysql
                     this.MySqlConnectionsqlCon.Close();
                 }
                 BackInterface backInterface = new BackInterface();
-                bool bResult = backInterface.UploadErr(Main.PROVIDER_ID.ToString(), Main.SHOP_NAME, Main.MACHINE_CODE, "更新产品数量失败：" + ex.Message,"1");
+                backInterface.UploadErr(Main.PROVIDER_ID.ToString(), Main.SHOP_NAME, Main.MACHINE_CODE, "更新产品数量失败：" + ex.Message,"1");
                 return false;
             }
             finally

@@ -4,7 +4,6 @@ using System.Data;
 using MySql.Data;
 using MySql.Data.Common;
 using MySql.Data.MySqlClient;
-using Communications;
 using System.IO.Ports;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Web.Script.Serialization;
 using System.Data;
 using Newtonsoft.Json;
-using RalmeRa.Helpersclass;
 
 namespace RalmeRa
 {

@@ -605,7 +605,7 @@ namespace RalmeRa
                 threadConsumer = new Thread(new ThreadStart(consumerServer.DoListen));
                 threadConsumer.Start();
             }
-            led = new LED(serialPort_led);
+            led = new ScreenController(serialPort_led);
             SetCashierDaily(true);
             SetAutoRun(System.Windows.Forms.Application.ExecutablePath, true);
             dataGridView_goods.Focus();
@@ -661,6 +661,64 @@ namespace RalmeRa
             Thread.Sleep(200);
             mouse_event(MouseEventFlag.LeftDown, 2, 2, 0, UIntPtr.Zero);
             mouse_event(MouseEventFlag.LeftUp, 2, 2, 0, UIntPtr.Zero);
+        }
+
+        //暂停（true）或恢复（false）组合设备发来条码的处理
+        private void SendStopHook(bool bStop)
+        {
+            B_HAS_HOOK = !bStop;
+        }
+
+        //组合设备发来的条码，在界面线程上按扫码回车处理
+        public bool DoDispatch(string sCode)
+        {
+            if (!B_HAS_HOOK)
+            {
+                return false;
+            }
+            return (bool)this.Invoke(new Func<bool>(delegate ()
+            {
+                if (!B_HAS_HOOK)
+                {
+                    return false;
+                }
+                string sKeyCode = sCode.Trim();
+                if (sKeyCode.Length == 20 && dataGridView_goods.RowCount <= 0)
+                {
+                    SKey = sKeyCode;
+                    SMoney = "";
+                    if (Get_goods())
+                    {
+                        return true;
+                    }
+                }
+                SKey = sKeyCode;
+                SMoney = "";
+                return IS_RESTAURANT ? Add_food() : Add_goods();
+            }));
+        }
+
+        //设置开机自动运行
+        private void SetAutoRun(string sFileName, bool bIsAutoRun)
+        {
+            try
+            {
+                Microsoft.Win32.RegistryKey reg = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run");
+                string sName = System.IO.Path.GetFileNameWithoutExtension(sFileName);
+                if (bIsAutoRun)
+                {
+                    reg.SetValue(sName, sFileName);
+                }
+                else
+                {
+                    reg.DeleteValue(sName, false);
+                }
+                reg.Close();
+            }
+            catch (Exception ex)
+            {
+                Log.Write(ex.Message);
+            }
         }
 
         public static void UpdateThread()

@@ -543,7 +543,75 @@ namespace RalmeRa
             this.PerformLayout();
         }
 
+        private Button button_clear;
+        private Label label_goods_no;
+        private Label label_money;
+        private Label label_company;
+        private Label label_time;
+        private Button button_exit;
+        private DataGridView dataGridView_goods;
+        private DataGridViewTextBoxColumn Column_no;
+        private DataGridViewTextBoxColumn Column_barcode;
+        private DataGridViewTextBoxColumn Column_product_id;
+        private DataGridViewTextBoxColumn Column_product_name;
+        private DataGridViewTextBoxColumn Column_spec_real;
+        private DataGridViewTextBoxColumn Column_sell_unit;
+        private DataGridViewTextBoxColumn Column_sell_price;
+        private DataGridViewTextBoxColumn Column_bargain_price;
+        private DataGridViewTextBoxColumn Column_sell_num;
+        private DataGridViewTextBoxColumn Column_weight;
+        private DataGridViewTextBoxColumn Column_discount;
+        private DataGridViewTextBoxColumn Column_sell_amount;
+        private DataGridViewTextBoxColumn Column_status;
+        private DataGridViewTextBoxColumn Column_oa_product_id;
+        private DataGridViewTextBoxColumn Column_is_bulk;
+        private DataGridViewTextBoxColumn Column_pinyin;
+        private DataGridViewTextBoxColumn Column_price_id;
+        private DataGridViewTextBoxColumn Column_mem_price;
+        private DataGridViewTextBoxColumn Column_retail_price;
+        private Label label_cashier;
+        private NotifyIcon notifyIcon_logo;
+        private ContextMenuStrip contextMenuStrip_main;
+        private ToolStripMenuItem toolStripMenuItem_exit;
+        private System.IO.Ports.SerialPort serialPort_led;
+        private Button button_open_cashbox;
+        private Button button_print;
+        private Label label_net;
+        private Label label_total;
+        private Panel panel_total;
+        private RichTextBoxEx richTextBox_amount;
+        private RichTextBoxEx richTextBox_info;
+        private TextBoxEx textBoxEx_score;
+        private TextBoxEx textBoxEx_balance;
+        private TextBoxEx textBoxEx_mem_name;
+
         #region "全局变量定义"
+        //当前窗体实例（供其他线程和窗体访问）
+        public static Main main = null;
+        //检测更新线程
+        public static System.Threading.Thread tUpdateThread = null;
+        private static TimeDelegate timeDelegate = null;
+        private static DownloadTimeDelegate downloadTimeDelegate = null;
+        //查询条码和无码金额
+        public string SKey = "";
+        public string SMoney = "";
+        //订单支付方式
+        public string SMoneyType = "3";
+        //支付后处理会员余额、积分、单位余额的交接数据
+        private string sCardIn = "";
+        private double dCardPriceIn = 0;
+        private double dScoreIn = 0;
+        private double dBalanceIn = 0;
+        private double dUnitBalanceIn = 0;
+        private string sPayCodeIn = "";
+        private double dUnitPriceIn = 0;
+        private ScreenController led = null;
+        private Money_type formMoneyType = null;
+        private IntPtr han = IntPtr.Zero;
+        private Server socketServer = null;
+        private ConsumerServer consumerServer = null;
+        private System.Threading.Thread thread = null;
+
 
         //单页记录显示的数目
         public static int PAGE_SIZE = 30;
@@ -632,6 +700,12 @@ namespace RalmeRa
             VirtualDesk = 0x4000,
             Absolute = 0x8000
         }
+
+        [System.Runtime.InteropServices.DllImport("user32.dll")]
+        private static extern bool SetCursorPos(int X, int Y);
+
+        [System.Runtime.InteropServices.DllImport("user32.dll")]
+        private static extern void mouse_event(MouseEventFlag flags, int dx, int dy, uint data, UIntPtr extraInfo);
 
         #endregion
 

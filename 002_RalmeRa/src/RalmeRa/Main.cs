@@ -278,152 +278,7 @@ namespace RalmeRa
                         return false;
                     }
 
-                    // Only non-weighed goods are merged with an existing line. Weighed goods
-                    // always get their own row, because each scale label carries its own weight
-                    // and amount.
-                    if (rowData[9] == "0" && dataGridView_goods.RowCount > 0)//搜索到的goods不是散称且订单表有商品,可以进行特殊处理
-                    {
-                        // When AddSameGoods merges the item into an existing row, that row's
-                        // quantity is raised and no new row is added here.
-                        if (AddSameGoods(rowData[13]))   //看选中商品是否之前添加过，如果之前添加，则dataGridView_goods的数量列直接加1
-                        {
-                            return true;
-                        }
-                    }
-
-                    string sPrice = "0.00";
-                    string sSpecialPrice = "0.00";
-                    string sBargainPrice = "";
-
-                    string sTempStr = rowData[6];
-                    sPrice = sTempStr;
-                    sSpecialPrice = rowData[14];
-                    double dPrice = Convert.ToDouble(sPrice);
-                    double dSpecialPrice = Convert.ToDouble(sSpecialPrice);
-                    if (dPrice > 0 && dSpecialPrice == 0)
-                    {
-                        dSpecialPrice = dPrice;
-                    }
-                    sPrice = dPrice.ToString("#0.00");
-                    sSpecialPrice = dSpecialPrice.ToString("#0.00");
-                    if (S_CARD != "")
-                    {
-                        sTempStr = sSpecialPrice;
-                    }
-                    double dBtime = 0;
-                    dBtime = Convert.ToDouble(rowData[16]);
-                    // The bargain price applies only while now lies inside [start, end], inclusive
-                    // at both ends. Formatting now to whole seconds drops fractions, so a start
-                    // equal to the current second still counts.
-                    if (dBtime >= 0)
-                    {
-                        string startTime = rowData[17];
-                        string endTime = rowData[18];
-                        if (DateTime.Compare(Convert.ToDateTime(startTime), Convert.ToDateTime(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"))) <= 0)
-                            if (DateTime.Compare(Convert.ToDateTime(endTime), Convert.ToDateTime(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"))) >= 0)
-                                sBargainPrice = dBtime.ToString("#0.00");
-                    }
-                    string dKiloNum = "0";
-                    string dRealMent = sTempStr;
-                    if (sBargainPrice != "")
-                    {
-                        dRealMent = sBargainPrice;
-                    }
-
-                    if (rowData[9] == "1" || hasCheckBarCode)
-                    {
-                        string sProduct = "";
-                        string sSpec = "";
-                        string sWeight = "";
-                        string sMoney3 = "";
-                        string sBank = "";
-                        // If the key does not fit the current barcode format but does fit
-                        // sOldFormat, the old format is restored before parsing. Scale labels in
-                        // either length are then accepted.
-                        if (sKey.Length != FORMAT.Length && sKey.Length == sOldFormat.Length)
-                        {
-                            FORMAT = sOldFormat;
-                        }
-                        bool bIsFit = false;
-                        if (sKey.Length == FORMAT.Length)
-                        {
-                            // Parsing a scale label overwrites dRealMent with the amount printed
-                            // on the label. For weighed goods this replaces both the bargain and
-                            // the unit-price amount.
-                            bIsFit = Tools.AnalysisBarcode(sKey, FORMAT, out sProduct, out sSpec, out dRealMent, out dKiloNum, out sWeight, out sMoney3, out sBank);
-                        }
-                        if (bIsFit == true)
-                        {
-                            // The weight is read in grams and stored in kg to three places. For
-                            // example, 1250 becomes 1.250.
-                            dKiloNum = (Convert.ToDouble(dKiloNum) / 1000.0).ToString("#0.000");
-                            dRealMent = Convert.ToDouble(dRealMent).ToString("#0.00");
-                            double dTPrice = Convert.ToDouble(sPrice);
-                            double dTRetailPrice = Convert.ToDouble(sSpecialPrice);
-                            double dTTempStr = Convert.ToDouble(dRealMent);
-                            if (S_CARD != "")
-                            {
-                                if (dTPrice > 0 && dTRetailPrice != dTPrice)
-                                {
-                                    // For members, the label amount is rescaled by member price
-                                    // over retail price. For example, label 20.00 with retail
-                                    // 10.00 and member 9.00 gives 18.00.
-                                    dTTempStr = dTTempStr / dTPrice * dTRetailPrice;
-                                    dRealMent = dTTempStr.ToString("#0.00");
-                                }
-                            }
-                        }
-                        else
-                        {
-                            // A weighed item whose key is not a parsable scale label cannot be
-                            // sold by search key alone.
-                            MessageBoxEx ms = new MessageBoxEx("无此商品！", "提示");
-                            ms.Owner = this;
-                            ms.ShowDialog();
-                            return false;
-                        }
-                    }
-                    int rowIndex = dataGridView_goods.Rows.Count;
-                    dataGridView_goods.Rows.Add();
-                    dataGridView_goods.Rows[rowIndex].Cells[0].Value = (rowIndex + 1).ToString();	//序号
-                    dataGridView_goods.Rows[rowIndex].Cells[1].Value = rowData[3];                        //商品条码
-                    dataGridView_goods.Rows[rowIndex].Cells[2].Value = rowData[8];										//商品编码
-                    dataGridView_goods.Rows[rowIndex].Cells[3].Value = rowData[1];								//品名
-                    dataGridView_goods.Rows[rowIndex].Cells[4].Value = rowData[11];								//规格
-                    dataGridView_goods.Rows[rowIndex].Cells[5].Value = rowData[12];								//单位
-                    dataGridView_goods.Rows[rowIndex].Cells[6].Value = sTempStr;        //单价
-                    dataGridView_goods.Rows[rowIndex].Cells[7].Value = sBargainPrice;									//专柜价
-                    dataGridView_goods.Rows[rowIndex].Cells[8].Value = "1";										//数量
-                    dataGridView_goods.Rows[rowIndex].Cells[9].Value = dKiloNum;								//公斤数
-                    dataGridView_goods.Rows[rowIndex].Cells[10].Value = "100";									//折扣
-                    dataGridView_goods.Rows[rowIndex].Cells[11].Value = dRealMent;								//金额
-                    dataGridView_goods.Rows[rowIndex].Cells[12].Value = "未付";	//付款状态
-                    dataGridView_goods.Rows[rowIndex].Cells[13].Value = rowData[8];                                      //商品库ID
-                    // Column 14 "是" makes AddOrder count this line as one item regardless of its
-                    // weight.
-                    string sSF_Weight = "否";
-                    if (rowData[9] == "1")
-                    {
-                        sSF_Weight = "是";
-                    }
-                    dataGridView_goods.Rows[rowIndex].Cells[14].Value = sSF_Weight;                                      //秤重
-                    dataGridView_goods.Rows[rowIndex].Cells[15].Value = rowData[15];                                        //拼音码
-                    dataGridView_goods.Rows[rowIndex].Cells[16].Value = rowData[13];
-                    dataGridView_goods.Rows[rowIndex].Cells[17].Value = sSpecialPrice;                                    //零售价
-                    dataGridView_goods.Rows[rowIndex].Cells[18].Value = sPrice;                                     //零售价合计
-
-                    dNum++;
-                    dAmount += Convert.ToDouble((dataGridView_goods.Rows[rowIndex].Cells[11].Value).ToString());
-
-                    label_goods_no.Text = "共" + dNum.ToString() + "件";
-                    label_money.Text = "￥" + dAmount.ToString("#0.00");
-                    dataGridView_goods.CurrentCell = dataGridView_goods.Rows[rowIndex].Cells[3];
-                    richTextBox_info.ResetText();
-                    richTextBox_info.AppendText(rowData[3]);
-                    richTextBox_info.AppendText("\n");
-                    richTextBox_info.AppendText(rowData[1]);
-                    richTextBox_amount.Text = dRealMent;
-                    return true;
+                    return AddGoodsRow(rowData, sKey, hasCheckBarCode);
                 }
                 else
                 {
@@ -433,6 +288,276 @@ namespace RalmeRa
                     return false;
                 }
             }
+        }
+
+        //添加商品（超市模式）
+        private bool Add_goods()
+        {
+            // 无码商品的金额行与餐饮模式相同
+            if (!SMoney.Equals(""))
+            {
+                return Add_food();
+            }
+            bIsTakeYourOwn = false;
+            string sKey = SKey;
+            SKey = "";
+
+            Log.Write("搜索键", sKey);
+
+            if (sKey.Equals(""))
+            {
+                MessageBoxEx messageBoxEx = new MessageBoxEx("拼音码或商品名称或条码或无码收款金额不能都为空！", "提示");
+                messageBoxEx.Owner = this;
+                messageBoxEx.ShowDialog();
+                return false;
+            }
+            if (dataGridView_goods.Rows.Count > 0)
+            {
+                if (dataGridView_goods.Rows[0].Cells[12].Value.ToString() == "已付")
+                {
+                    dataGridView_goods.Rows.Clear();
+                    CalculateTotal();
+                }
+            }
+            else
+            {
+                DELAY_NUM = "0";
+            }
+
+            List<string> rowData = new List<string>();
+            SELECTED_INDEX = 0;
+            if (IS_NET_CONNECTED)
+            {
+                BackInterface back = new BackInterface();
+                GetProductPrice returnObject = null;
+                SimpleReturn ret = back.ProductPriceSearch(sKey, out returnObject);
+                if (ret.Code != 0 || returnObject.Data.List.Count == 0)
+                {
+                    MessageBoxEx ms = new MessageBoxEx("无此商品！", "提示");
+                    ms.Owner = this;
+                    ms.ShowDialog();
+                    return false;
+                }
+                ProductPriceGetData productData = returnObject.Data.List[0];
+                if (returnObject.Data.List.Count > 1)
+                {
+                    SEARCHED_DATA = returnObject;
+                    Form searchResult = new Search_res();
+                    searchResult.Owner = this;
+                    if (searchResult.ShowDialog() != DialogResult.OK)
+                    {
+                        return false;
+                    }
+                    productData = SELECTED_DATA;
+                }
+                // 转成本地搜索结果的列布局；后台的特价没有时段（-1表示没有特价）
+                rowData.AddRange(new string[] { productData.productId.ToString(), productData.productName, productData.productBh, productData.barCode,
+                    productData.num.ToString(), "", productData.retailPrice.ToString(), productData.createdAt.ToString(), productData.productId.ToString(),
+                    productData.isBulk.ToString(), "", productData.specReal, productData.unit, productData.id.ToString(), productData.specialPrice.ToString(),
+                    productData.pinyinName, productData.bargainPrice.ToString(), DateTime.MinValue.ToString(), DateTime.MaxValue.ToString() });
+            }
+            else
+            {
+                Mysql.MysqlDatabase mysql = new Mysql.MysqlDatabase(this);
+                List<List<string>> rowLocalData = new List<List<string>>();
+                mysql.SearchGoods(PROVIDER_ID.ToString(), sKey, out rowLocalData);
+                if (rowLocalData.Count > 1)
+                {
+                    SEARCHED_LOCAL_DATA = rowLocalData;
+                    Form searchResult = new Search_local_res();
+                    searchResult.Owner = this;
+                    if (searchResult.ShowDialog() != DialogResult.OK)
+                    {
+                        return false;
+                    }
+                    rowData = SELECTED_LOCAL_DATA;
+                }
+                else if (rowLocalData.Count == 1)
+                {
+                    rowData = rowLocalData[0];
+                }
+                else
+                {
+                    MessageBoxEx ms = new MessageBoxEx("无此商品！", "提示");
+                    ms.Owner = this;
+                    ms.ShowDialog();
+                    return false;
+                }
+            }
+            return AddGoodsRow(rowData, sKey, false);
+        }
+
+        //已添加过的非称重、未付商品数量加1
+        private bool AddSameGoods(string priceId)
+        {
+            for (int i = 0; i < dataGridView_goods.Rows.Count; i++)
+            {
+                DataGridViewCellCollection cells = dataGridView_goods.Rows[i].Cells;
+                if (cells[16].Value.ToString() == priceId && cells[14].Value.ToString() == "否" && cells[12].Value.ToString() == "未付")
+                {
+                    cells[8].Value = (Convert.ToDouble(cells[8].Value) + 1).ToString();
+                    Calculate(i, true);
+                    dataGridView_goods.CurrentCell = cells[3];
+                    richTextBox_info.ResetText();
+                    richTextBox_info.AppendText(cells[1].Value.ToString());
+                    richTextBox_info.AppendText("\n");
+                    richTextBox_info.AppendText(cells[3].Value.ToString());
+                    richTextBox_amount.Text = cells[11].Value.ToString();
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        //按搜索到的商品（SearchGoods的列布局）添加一行，条码秤商品按FORMAT解析
+        private bool AddGoodsRow(List<string> rowData, string sKey, bool hasCheckBarCode)
+        {
+            // Only non-weighed goods are merged with an existing line. Weighed goods
+            // always get their own row, because each scale label carries its own weight
+            // and amount.
+            if (rowData[9] == "0" && dataGridView_goods.RowCount > 0)//搜索到的goods不是散称且订单表有商品,可以进行特殊处理
+            {
+                // When AddSameGoods merges the item into an existing row, that row's
+                // quantity is raised and no new row is added here.
+                if (AddSameGoods(rowData[13]))   //看选中商品是否之前添加过，如果之前添加，则dataGridView_goods的数量列直接加1
+                {
+                    return true;
+                }
+            }
+
+            string sPrice = "0.00";
+            string sSpecialPrice = "0.00";
+            string sBargainPrice = "";
+
+            string sTempStr = rowData[6];
+            sPrice = sTempStr;
+            sSpecialPrice = rowData[14];
+            double dPrice = Convert.ToDouble(sPrice);
+            double dSpecialPrice = Convert.ToDouble(sSpecialPrice);
+            if (dPrice > 0 && dSpecialPrice == 0)
+            {
+                dSpecialPrice = dPrice;
+            }
+            sPrice = dPrice.ToString("#0.00");
+            sSpecialPrice = dSpecialPrice.ToString("#0.00");
+            if (S_CARD != "")
+            {
+                sTempStr = sSpecialPrice;
+            }
+            double dBtime = 0;
+            dBtime = Convert.ToDouble(rowData[16]);
+            // The bargain price applies only while now lies inside [start, end], inclusive
+            // at both ends. Formatting now to whole seconds drops fractions, so a start
+            // equal to the current second still counts.
+            if (dBtime >= 0)
+            {
+                string startTime = rowData[17];
+                string endTime = rowData[18];
+                if (DateTime.Compare(Convert.ToDateTime(startTime), Convert.ToDateTime(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"))) <= 0)
+                    if (DateTime.Compare(Convert.ToDateTime(endTime), Convert.ToDateTime(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"))) >= 0)
+                        sBargainPrice = dBtime.ToString("#0.00");
+            }
+            string dKiloNum = "0";
+            string dRealMent = sTempStr;
+            if (sBargainPrice != "")
+            {
+                dRealMent = sBargainPrice;
+            }
+
+            if (rowData[9] == "1" || hasCheckBarCode)
+            {
+                string sProduct = "";
+                string sSpec = "";
+                string sWeight = "";
+                string sMoney3 = "";
+                string sBank = "";
+                // If the key does not fit the current barcode format but does fit
+                // sOldFormat, the old format is restored before parsing. Scale labels in
+                // either length are then accepted.
+                if (sKey.Length != FORMAT.Length && sKey.Length == sOldFormat.Length)
+                {
+                    FORMAT = sOldFormat;
+                }
+                bool bIsFit = false;
+                if (sKey.Length == FORMAT.Length)
+                {
+                    // Parsing a scale label overwrites dRealMent with the amount printed
+                    // on the label. For weighed goods this replaces both the bargain and
+                    // the unit-price amount.
+                    bIsFit = Tools.AnalysisBarcode(sKey, FORMAT, out sProduct, out sSpec, out dRealMent, out dKiloNum, out sWeight, out sMoney3, out sBank);
+                }
+                if (bIsFit == true)
+                {
+                    // The weight is read in grams and stored in kg to three places. For
+                    // example, 1250 becomes 1.250.
+                    dKiloNum = (Convert.ToDouble(dKiloNum) / 1000.0).ToString("#0.000");
+                    dRealMent = Convert.ToDouble(dRealMent).ToString("#0.00");
+                    double dTPrice = Convert.ToDouble(sPrice);
+                    double dTRetailPrice = Convert.ToDouble(sSpecialPrice);
+                    double dTTempStr = Convert.ToDouble(dRealMent);
+                    if (S_CARD != "")
+                    {
+                        if (dTPrice > 0 && dTRetailPrice != dTPrice)
+                        {
+                            // For members, the label amount is rescaled by member price
+                            // over retail price. For example, label 20.00 with retail
+                            // 10.00 and member 9.00 gives 18.00.
+                            dTTempStr = dTTempStr / dTPrice * dTRetailPrice;
+                            dRealMent = dTTempStr.ToString("#0.00");
+                        }
+                    }
+                }
+                else
+                {
+                    // A weighed item whose key is not a parsable scale label cannot be
+                    // sold by search key alone.
+                    MessageBoxEx ms = new MessageBoxEx("无此商品！", "提示");
+                    ms.Owner = this;
+                    ms.ShowDialog();
+                    return false;
+                }
+            }
+            int rowIndex = dataGridView_goods.Rows.Count;
+            dataGridView_goods.Rows.Add();
+            dataGridView_goods.Rows[rowIndex].Cells[0].Value = (rowIndex + 1).ToString();	//序号
+            dataGridView_goods.Rows[rowIndex].Cells[1].Value = rowData[3];                        //商品条码
+            dataGridView_goods.Rows[rowIndex].Cells[2].Value = rowData[8];										//商品编码
+            dataGridView_goods.Rows[rowIndex].Cells[3].Value = rowData[1];								//品名
+            dataGridView_goods.Rows[rowIndex].Cells[4].Value = rowData[11];								//规格
+            dataGridView_goods.Rows[rowIndex].Cells[5].Value = rowData[12];								//单位
+            dataGridView_goods.Rows[rowIndex].Cells[6].Value = sTempStr;        //单价
+            dataGridView_goods.Rows[rowIndex].Cells[7].Value = sBargainPrice;									//专柜价
+            dataGridView_goods.Rows[rowIndex].Cells[8].Value = "1";										//数量
+            dataGridView_goods.Rows[rowIndex].Cells[9].Value = dKiloNum;								//公斤数
+            dataGridView_goods.Rows[rowIndex].Cells[10].Value = "100";									//折扣
+            dataGridView_goods.Rows[rowIndex].Cells[11].Value = dRealMent;								//金额
+            dataGridView_goods.Rows[rowIndex].Cells[12].Value = "未付";	//付款状态
+            dataGridView_goods.Rows[rowIndex].Cells[13].Value = rowData[8];                                      //商品库ID
+            // Column 14 "是" makes AddOrder count this line as one item regardless of its
+            // weight.
+            string sSF_Weight = "否";
+            if (rowData[9] == "1")
+            {
+                sSF_Weight = "是";
+            }
+            dataGridView_goods.Rows[rowIndex].Cells[14].Value = sSF_Weight;                                      //秤重
+            dataGridView_goods.Rows[rowIndex].Cells[15].Value = rowData[15];                                        //拼音码
+            dataGridView_goods.Rows[rowIndex].Cells[16].Value = rowData[13];
+            dataGridView_goods.Rows[rowIndex].Cells[17].Value = sSpecialPrice;                                    //零售价
+            dataGridView_goods.Rows[rowIndex].Cells[18].Value = sPrice;                                     //零售价合计
+
+            dNum++;
+            dAmount += Convert.ToDouble((dataGridView_goods.Rows[rowIndex].Cells[11].Value).ToString());
+
+            label_goods_no.Text = "共" + dNum.ToString() + "件";
+            label_money.Text = "￥" + dAmount.ToString("#0.00");
+            dataGridView_goods.CurrentCell = dataGridView_goods.Rows[rowIndex].Cells[3];
+            richTextBox_info.ResetText();
+            richTextBox_info.AppendText(rowData[3]);
+            richTextBox_info.AppendText("\n");
+            richTextBox_info.AppendText(rowData[1]);
+            richTextBox_amount.Text = dRealMent;
+            return true;
         }
         #endregion
 

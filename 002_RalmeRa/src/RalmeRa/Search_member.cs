@@ -1,8 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using RalmeRa.Mysql;
-using RalmeRa.Backapi;
+using Mysql;
 namespace RalmeRa
 {
     public partial class Search_member : Form

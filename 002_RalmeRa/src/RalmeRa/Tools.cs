@@ -14,6 +14,15 @@ namespace RalmeRa
 {
     class Tools
     {
+        //支付方式编号
+        public enum PayMethod
+        {
+            Alipay = 1,
+            WeChat = 2,
+            Member = 4,
+            YKTunit = 8
+        }
+
         /// <summary>
         /// Returns the digest as 32 lowercase hex characters. The text is hashed as UTF-8 bytes, so
         /// it matches a stored hash only if that hash was also made from UTF-8.

@@ -1,0 +1,107 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using MySql.Data.MySqlClient;
+
+namespace RalmeRa.Tests
+{
+    /// <summary>
+    /// Runs the till's own WinForms code on one STA thread, in a working folder of its own,
+    /// against the local jxc database, and answers the modal dialogs it opens.
+    /// </summary>
+    public static class Till
+    {
+        public const string Offline = "http://127.0.0.1:9";
+        public static readonly List<string> Messages = new List<string>();
+
+        /// <summary>A fresh working folder holding the settings files the till reads.</summary>
+        public static void Folder(string url = Offline)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "ralmera-tests");
+            Directory.CreateDirectory(dir);
+            Directory.SetCurrentDirectory(dir);
+            foreach (string f in new[] { "platform.dat", "providers.dat", "passport.dat", "lpt1" })
+                File.Delete(f);
+            File.WriteAllText("Configure.txt", url + "\n/dev/null-led\n127.0.0.1\n");
+            File.WriteAllText("EmpNo.dat", "admin\n");
+            Messages.Clear();
+        }
+
+        public static void Sql(string sql, params object[] args)
+        {
+            using (var con = new MySqlConnection("Database=jxc;Data Source=127.0.0.1;User Id=jxcuser;Password=YOUR_DB_PASSWORD;Charset=utf8"))
+            {
+                con.Open();
+                var cmd = new MySqlCommand(sql, con);
+                for (int i = 0; i < args.Length; i++) cmd.Parameters.AddWithValue("@" + i, args[i]);
+                cmd.ExecuteNonQuery();
+            }
+        }
+
+        public static string Scalar(string sql, params object[] args)
+        {
+            using (var con = new MySqlConnection("Database=jxc;Data Source=127.0.0.1;User Id=jxcuser;Password=YOUR_DB_PASSWORD;Charset=utf8"))
+            {
+                con.Open();
+                var cmd = new MySqlCommand(sql, con);
+                for (int i = 0; i < args.Length; i++) cmd.Parameters.AddWithValue("@" + i, args[i]);
+                return Convert.ToString(cmd.ExecuteScalar());
+            }
+        }
+
+        /// <summary>
+        /// Runs the action on an STA thread; each modal form that opens meanwhile is handed to
+        /// answer (a MessageBoxEx is recorded in Messages and closed).
+        /// </summary>
+        public static void Run(Action action, Action<Form> answer = null)
+        {
+            Exception error = null;
+            var thread = new Thread(() =>
+            {
+                var seen = new HashSet<Form>();
+                var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                    {
+                        if (!f.Visible || !f.Modal || !seen.Add(f)) continue;
+                        if (f is MessageBoxEx)
+                        {
+                            Messages.Add(f.Controls["label_msg"].Text);
+                            f.Close();
+                        }
+                        else if (answer != null) answer(f);
+                    }
+                };
+                timer.Start();
+                try { action(); }
+                catch (Exception ex) { error = ex; }
+                timer.Stop();
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            thread.Join();
+            if (error != null) throw new Exception("till code failed", error);
+        }
+
+        public static object Call(object target, string method, params object[] args)
+        {
+            var type = target as Type ?? target.GetType();
+            var m = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+                .First(x => x.Name == method && x.GetParameters().Length == args.Length);
+            try { return m.Invoke(target is Type ? null : target, args); }
+            catch (TargetInvocationException ex) { throw ex.InnerException; }
+        }
+
+        public static T Get<T>(object target, string name)
+        {
+            var type = target.GetType();
+            var f = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            return (T)f.GetValue(target);
+        }
+    }
+}
