@@ -17,23 +17,25 @@ namespace RalmeRa.Tests
     {
         public const string Offline = "http://127.0.0.1:9";
         public static readonly List<string> Messages = new List<string>();
+        // The MySQL host (line 3 of Configure.txt); TILL_DB may name another local instance.
+        public static readonly string Db = Environment.GetEnvironmentVariable("TILL_DB") ?? "127.0.0.1";
 
         /// <summary>A fresh working folder holding the settings files the till reads.</summary>
         public static void Folder(string url = Offline)
         {
-            string dir = Path.Combine(Path.GetTempPath(), "ralmera-tests");
+            string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "work");
             Directory.CreateDirectory(dir);
             Directory.SetCurrentDirectory(dir);
             foreach (string f in new[] { "platform.dat", "providers.dat", "passport.dat", "lpt1" })
                 File.Delete(f);
-            File.WriteAllText("Configure.txt", url + "\n/dev/null-led\n127.0.0.1\n");
+            File.WriteAllText("Configure.txt", url + "\n/dev/null-led\n" + Db + "\n");
             File.WriteAllText("EmpNo.dat", "admin\n");
             Messages.Clear();
         }
 
         public static void Sql(string sql, params object[] args)
         {
-            using (var con = new MySqlConnection("Database=jxc;Data Source=127.0.0.1;User Id=jxcuser;Password=YOUR_DB_PASSWORD;Charset=utf8"))
+            using (var con = new MySqlConnection("Database=jxc;Data Source=" + Db + ";User Id=jxcuser;Password=YOUR_DB_PASSWORD;Charset=utf8"))
             {
                 con.Open();
                 var cmd = new MySqlCommand(sql, con);
@@ -44,7 +46,7 @@ namespace RalmeRa.Tests
 
         public static string Scalar(string sql, params object[] args)
         {
-            using (var con = new MySqlConnection("Database=jxc;Data Source=127.0.0.1;User Id=jxcuser;Password=YOUR_DB_PASSWORD;Charset=utf8"))
+            using (var con = new MySqlConnection("Database=jxc;Data Source=" + Db + ";User Id=jxcuser;Password=YOUR_DB_PASSWORD;Charset=utf8"))
             {
                 con.Open();
                 var cmd = new MySqlCommand(sql, con);
