@@ -7,6 +7,8 @@ using System.Threading;
 using System.Windows.Forms;
 using MySql.Data.MySqlClient;
 
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace RalmeRa.Tests
 {
     /// <summary>
@@ -26,6 +28,9 @@ namespace RalmeRa.Tests
             string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "work");
             Directory.CreateDirectory(dir);
             Directory.SetCurrentDirectory(dir);
+            // The till leaves some settings readers open; let their finalizers close them.
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
             foreach (string f in new[] { "platform.dat", "providers.dat", "passport.dat", "lpt1" })
                 File.Delete(f);
             File.WriteAllText("Configure.txt", url + "\n/dev/null-led\n" + Db + "\n");
@@ -88,6 +93,35 @@ namespace RalmeRa.Tests
             thread.Start();
             thread.Join();
             if (error != null) throw new Exception("till code failed", error);
+        }
+
+        /// <summary>
+        /// Opens Main as Login does after an offline login of cashier "001" (call inside Run);
+        /// Main_Load runs to its end.
+        /// </summary>
+        public static Main OpenMain()
+        {
+            Main.EMP_NO = "admin";
+            Main.WORK_NO = "001";
+            Main.CASHIER_NAME = "张三";
+            var main = new Main();
+            main.Owner = new Login();
+            main.Show();
+            Application.DoEvents();
+            return main;
+        }
+
+        /// <summary>Types the digits of a code into Main as a scanner does, then the key.</summary>
+        public static void Type(Main main, string digits, Keys key = Keys.Return)
+        {
+            foreach (char c in digits)
+                Call(main, "Main_KeyPress", main, new KeyPressEventArgs(c));
+            Call(main, "Main_KeyDown", main, new KeyEventArgs(key));
+        }
+
+        public static DataGridView Grid(Main main)
+        {
+            return Get<DataGridView>(main, "dataGridView_goods");
         }
 
         public static object Call(object target, string method, params object[] args)
