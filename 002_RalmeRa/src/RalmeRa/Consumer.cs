@@ -467,6 +467,7 @@ namespace RalmeRa
                         payCode = "";
                         return true;
                     }
+                    mysql.BeginTrans();
                     ret2 = AddOrderFood((int)Tools.PayMethod.YKTunit, lstProducts, sCard, payCode, list.Amount, 0, 0, 0, 0, 0, list.Amount, orderId, orderSn, uploaded, 0, mysql, out DataTable subOrder, out sLocalOrderId);
 
                     if (ret2)
@@ -480,9 +481,14 @@ namespace RalmeRa
                             sErrorInfo = "余额不足";
                         }
                     }
+                    if (ret2)
+                    {
+                        mysql.CommitTrans();
+                    }
                     else
                     {
                         sLocalOrderId = "0";
+                        mysql.RollbackTrans();
                     }
 
                     // The server normally returns the company name. The local lookup fills it in
@@ -603,6 +609,7 @@ namespace RalmeRa
                     // The amount goes to the card-price column here, while the unit-code path uses
                     // the unit-price column. The two columns must match the balance that
                     // ProcessMemberCard deducts.
+                    mysql.BeginTrans();
                     ret2 = AddOrderFood((int)Tools.PayMethod.Member, lstProducts, sCard, "", list.Amount, list.Amount, 0, 0, 0, 0, 0, orderId, orderSn, uploaded, 0, mysql, out DataTable subOrder, out sLocalOrderId);
                     if (ret2)
                     {
@@ -613,9 +620,14 @@ namespace RalmeRa
                             sErrorInfo = "余额不足";
                         }
                     }
+                    if (ret2)
+                    {
+                        mysql.CommitTrans();
+                    }
                     else
                     {
                         sLocalOrderId = "0";
+                        mysql.RollbackTrans();
                     }
 
                     if (sCompany == "" && sLocalOrderId != "0")
@@ -1545,7 +1557,7 @@ namespace RalmeRa
                     double dBalance = 0;
                     // The card number is passed by reference, so the lookup may return it in
                     // another form, and that form is then used for the reduction and the log.
-                    if (!mysql.GetOneMemberBalance(ref sCardIn, "", out dBalance))
+                    if (!mysql.GetOneMemberBalance(ref sCardIn, sCardIn, out dBalance))
                     {
                         Log.Write("获取会员卡余额失败！");
                         return false;

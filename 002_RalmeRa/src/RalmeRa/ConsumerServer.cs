@@ -132,13 +132,13 @@ namespace RalmeRa
                             database.GetOneMemberName(Main.S_PROVIDERIDS, MID, out MemberName);
                         }
 
-                        if (TradingCode != "0" || Soft != "0")
+                        if (DCh_No != "0" || Soft != "0")
                         {
                             List<string> sqllist = new List<string>();
                             sqllist.Add(deviceID);
+                            sqllist.Add(DCh_No);
                             sqllist.Add(Soft);
                             sqllist.Add(TradingCode);
-                            sqllist.Add(DCh_No);
                             sqllist.Add(MemberName);
                             sqllist.Add(MID);
                             sqllist.Add(ID);
