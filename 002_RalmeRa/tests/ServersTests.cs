@@ -172,10 +172,12 @@ namespace RalmeRa.Tests
                 Assert.Equal(1, Till.Grid(main).RowCount);
                 Assert.Equal("矿泉水", Till.Grid(main).Rows[0].Cells[3].Value);
 
-                Till.Type(main, "", Keys.F7);
+                Till.Type(main, "", Keys.Space);   // the pay dialog, with SendStopHook around it
                 Assert.Equal("NOT", whileOpen);
                 Assert.Equal(1, rowsWhileOpen);
                 Assert.Equal("1", Till.Grid(main).Rows[0].Cells[8].Value);
+                Assert.Equal("OK", Device("6900000070021"));
+                Assert.Equal("2", Till.Grid(main).Rows[0].Cells[8].Value);
                 Close(main);
             }, f =>
             {
