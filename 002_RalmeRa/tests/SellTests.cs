@@ -46,12 +46,21 @@ namespace RalmeRa.Tests
         /// </summary>
         static void Enter(Form f, string box, string text)
         {
-            f.BeginInvoke((Action)(() =>
+            Later(f, () =>
             {
                 f.Controls[box].Text = text;
                 Till.Call(f, f.Name + "_KeyDown", f, new KeyEventArgs(Keys.Return));
                 if (f.DialogResult == DialogResult.None) f.DialogResult = DialogResult.Cancel;
-            }));
+            });
+        }
+
+        static void Later(Form f, Action a) { f.BeginInvoke(a); }
+
+        /// <summary>F3 with the card, picking the first member listed.</summary>
+        static void Member(Form f, string card)
+        {
+            if (f is Search_member) Enter(f, "textBox_card", card);
+            else Till.Call(f, "DataGridView_member_KeyDown", f.Controls["dataGridView_member"], new KeyEventArgs(Keys.Enter));
         }
 
         [Fact]
@@ -133,6 +142,7 @@ namespace RalmeRa.Tests
         {
             Data();
             var seen = new System.Collections.Generic.List<string>();
+            string shown = null;
             Till.Run(() =>
             {
                 var main = Till.OpenMain();
@@ -154,13 +164,14 @@ namespace RalmeRa.Tests
             {
                 if (f is Modify_price)
                 {
-                    Assert.Equal("牛奶饼干", f.Controls["label_goods_name"].Text);
+                    shown = f.Controls["label_goods_name"].Text;
                     f.Controls["textBox_num"].Text = "3";
                 }
                 else f.Controls["textBox_amount"].Text = "8";
                 Till.Call(f, "Button_OK_Click", f, EventArgs.Empty);
             });
             Assert.Equal(new[] { "2 ￥12.00", "1 ￥7.00", "3 15.00 ￥17.00", "8.00 ￥10.00", "1 ￥2.00", "0 ￥0.00" }, seen);
+            Assert.Equal("牛奶饼干", shown);
             Assert.Empty(Till.Messages);
         }
 
@@ -178,13 +189,9 @@ namespace RalmeRa.Tests
                     Till.Get<TextBoxEx>(main, "textBoxEx_balance").Text, Cell(main, 0, 6), Cell(main, 0, 11), Total(main) };
             }, f =>
             {
-                if (f is Search_member) Enter(f, "textBox_card", "88880001");
-                else
-                {
-                    var grid = (DataGridView)f.Controls["dataGridView_member"];
-                    listed = grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value + " " + r.Cells[1].Value).ToArray();
-                    Till.Call(f, "DataGridView_member_KeyDown", grid, new KeyEventArgs(Keys.Enter));
-                }
+                if (f is Search_member_res)
+                    listed = ((DataGridView)f.Controls["dataGridView_member"]).Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value + " " + r.Cells[1].Value).ToArray();
+                Member(f, "88880001");
             });
             Assert.Equal(new[] { "88880001 李四" }, listed);
             Assert.Equal(new[] { "88880001", "李四", "100.00", "50.00", "4.50", "4.50", "￥4.50" }, member);
@@ -210,6 +217,111 @@ namespace RalmeRa.Tests
             Assert.True(restaurant);
             Assert.Equal(new[] { "1", "红烧肉", "2", "56.00", "￥56.00" }, dish);
             Assert.Equal(new[] { "请先完成当前订单！" }, Till.Messages);
+        }
+        [Fact]
+        public void MemberPricesReachLaterScansAndScaleLabels()
+        {
+            Data();
+            string[] lines = null;
+            Till.Run(() =>
+            {
+                var main = Till.OpenMain();
+                Press(main, Keys.F3);
+                Till.Type(main, Candy);
+                Till.Type(main, AppleLabel);
+                lines = new[] { Cell(main, 0, 11), Cell(main, 1, 11), Total(main) };
+            }, f => Member(f, "88880001"));
+            // Label 5.00 at retail 10.00 is rescaled to the member price 9.00.
+            Assert.Equal(new[] { "1.80", "4.50", "￥6.30" }, lines);
+        }
+
+        [Fact]
+        public void UnknownMemberIsReportedAndPricesStayRetail()
+        {
+            Data();
+            string[] state = null;
+            Till.Run(() =>
+            {
+                var main = Till.OpenMain();
+                Till.Type(main, Biscuit);
+                Press(main, Keys.F3);
+                state = new[] { main.S_CARD, Till.Get<TextBoxEx>(main, "textBoxEx_balance").Text, Cell(main, 0, 11), Total(main) };
+            }, f => Member(f, "77770000"));
+            Assert.Equal(new[] { "", "0.00", "5.00", "￥5.00" }, state);
+            Assert.Equal(new[] { "会员不存在！" }, Till.Messages);
+        }
+
+        [Fact]
+        public void BargainPriceAppliesOnlyInsideItsWindow()
+        {
+            Data();
+            Till.Sql("update product_price set bargain_price=3.00, bargain_start_time=now() - interval 1 day, bargain_end_time=now() + interval 1 day where product_id=9001");
+            Till.Sql("update product_price set bargain_price=1.00, bargain_start_time=now() - interval 2 day, bargain_end_time=now() - interval 1 day where product_id=9002");
+            string[] lines = null;
+            Till.Run(() =>
+            {
+                var main = Till.OpenMain();
+                Till.Type(main, Biscuit);
+                Till.Type(main, Candy);
+                lines = new[] { Cell(main, 0, 7), Cell(main, 0, 11), Cell(main, 1, 7), Cell(main, 1, 11), Total(main) };
+            });
+            Assert.Equal(new[] { "3.00", "3.00", "", "2.00", "￥5.00" }, lines);
+        }
+
+        [Fact]
+        public void DoubleClickEditsPriceAndDiscountAfterRefusingNonNumbers()
+        {
+            Data();
+            string[] line = null;
+            Till.Run(() =>
+            {
+                var main = Till.OpenMain();
+                Till.Type(main, Biscuit);
+                Till.Call(main, "DataGridView_goods_CellContentDoubleClick", Till.Grid(main), new DataGridViewCellEventArgs(3, 0));
+                line = new[] { Cell(main, 0, 6), Cell(main, 0, 8), Cell(main, 0, 10), Cell(main, 0, 11), Total(main) };
+            }, f => Later(f, () =>
+            {
+                f.Controls["textBox_price"].Text = "4x";
+                Till.Call(f, "Button_OK_Click", f, EventArgs.Empty);
+                f.Controls["textBox_price"].Text = "4";
+                f.Controls["textBox_discount"].Text = "50";
+                Till.Call(f, "Button_OK_Click", f, EventArgs.Empty);
+            }));
+            Assert.Equal(new[] { "4.00", "1", "50", "2.00", "￥2.00" }, line);
+            Assert.Equal(new[] { "单价、数量和折扣必须是数字！" }, Till.Messages);
+        }
+
+        [Fact]
+        public void ArrowKeysKeepQuantityAtOneAndSkipWeighedLines()
+        {
+            Data();
+            string[] lines = null;
+            Till.Run(() =>
+            {
+                var main = Till.OpenMain();
+                Till.Type(main, Biscuit);
+                Till.Type(main, AppleLabel);
+                Press(main, Keys.Right);                     // 称重商品不变
+                Press(main, Keys.Up);
+                Press(main, Keys.Left);                      // 数量1不再减
+                lines = new[] { Cell(main, 0, 8), Cell(main, 1, 8), Cell(main, 1, 11), Total(main) };
+            });
+            Assert.Equal(new[] { "1", "1", "5.00", "￥10.00" }, lines);
+        }
+
+        [Fact]
+        public void EmptySearchKeyIsRefused()
+        {
+            Data();
+            int rows = -1;
+            Till.Run(() =>
+            {
+                var main = Till.OpenMain();
+                Press(main, Keys.F7);
+                rows = Till.Grid(main).RowCount;
+            }, f => Enter(f, "textBoxEx_goods", " "));
+            Assert.Equal(0, rows);
+            Assert.Equal(new[] { "条码或拼音码或商品名称不能为空！" }, Till.Messages);
         }
     }
 }

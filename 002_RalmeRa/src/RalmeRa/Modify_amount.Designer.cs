@@ -50,10 +50,11 @@ namespace RalmeRa
             // 
             // label_goods_name
             // 
+            this.label_goods_name.AutoSize = true;
             this.label_goods_name.Font = new System.Drawing.Font("宋体", 15.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
             this.label_goods_name.Location = new System.Drawing.Point(150, 29);
             this.label_goods_name.Name = "label_goods_name";
-            this.label_goods_name.Size = new System.Drawing.Size(280, 21);
+            this.label_goods_name.Size = new System.Drawing.Size(0, 21);
             this.label_goods_name.TabIndex = 1;
             this.label_goods_name.Text = "";
             // 
@@ -69,10 +70,11 @@ namespace RalmeRa
             // 
             // label_spec_real
             // 
+            this.label_spec_real.AutoSize = true;
             this.label_spec_real.Font = new System.Drawing.Font("宋体", 15.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
             this.label_spec_real.Location = new System.Drawing.Point(150, 75);
             this.label_spec_real.Name = "label_spec_real";
-            this.label_spec_real.Size = new System.Drawing.Size(280, 21);
+            this.label_spec_real.Size = new System.Drawing.Size(0, 21);
             this.label_spec_real.TabIndex = 3;
             this.label_spec_real.Text = "";
             // 

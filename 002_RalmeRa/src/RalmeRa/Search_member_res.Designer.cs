@@ -52,7 +52,8 @@ namespace RalmeRa
             dataGridViewCellStyle2.SelectionForeColor = System.Drawing.SystemColors.HighlightText;
             dataGridViewCellStyle2.WrapMode = System.Windows.Forms.DataGridViewTriState.True;
             this.dataGridView_member.ColumnHeadersDefaultCellStyle = dataGridViewCellStyle2;
-            this.dataGridView_member.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
+            this.dataGridView_member.ColumnHeadersHeight = 40;
+            this.dataGridView_member.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.DisableResizing;
             this.dataGridView_member.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
             this.Column_card,
             this.Column_name,
@@ -65,7 +66,7 @@ namespace RalmeRa
             this.dataGridView_member.Name = "dataGridView_member";
             this.dataGridView_member.ReadOnly = true;
             this.dataGridView_member.RowTemplate.DefaultCellStyle.Font = new System.Drawing.Font("宋体", 15F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
-            this.dataGridView_member.RowTemplate.Height = 30;
+            this.dataGridView_member.RowTemplate.Height = 40;
             this.dataGridView_member.Size = new System.Drawing.Size(955, 466);
             this.dataGridView_member.TabIndex = 0;
             this.dataGridView_member.CellContentDoubleClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.DataGridView_member_CellContentDoubleClick);
