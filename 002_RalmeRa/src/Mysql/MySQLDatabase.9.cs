@@ -479,11 +479,9 @@ namespace Mysql
             {
                 MySqlCommand msc = new MySqlCommand("update product set num=num+" + dNum + ",update_at='" + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' where id=@id and is_food=1;", MySqlConnectionsqlCon);
                 msc.Parameters.AddWithValue("@id", sId);
-                // Uses the class-level transaction field, not a parameter. The first update is
-                // committed before the product_price update runs.
+                // Uses the class-level transaction field, not a parameter.
                 msc.Transaction = mySqlTransaction;
                 msc.ExecuteNonQuery();
-                mySqlTransaction.Commit();
 
                 MySqlCommand msc2 = new MySqlCommand("update product_price set num=num+" + dNum + ",updated_at='" + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' where product_id=@product_id and spec_real=@spec_real and is_food=1; ", MySqlConnectionsqlCon);
                 msc2.Parameters.AddWithValue("@product_id", sId);

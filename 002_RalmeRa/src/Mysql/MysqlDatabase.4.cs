@@ -815,7 +815,7 @@ namespace Mysql
             {
                 for (int j = 0; j < dtData.Rows.Count; j++)
                 {
-                    string sSpecReal = dtData.Rows[j][11].ToString();
+                    string sSpecReal = dtData.Rows[j][19].ToString();
                     string sAmount = dtData.Rows[j][14].ToString();
                     double dAmount = System.Convert.ToDouble(sAmount);
 
@@ -874,7 +874,7 @@ namespace Mysql
             {
                 for (int j = 0; j < dtData.Rows.Count; j++)
                 {
-                    string sSpecReal = dtData.Rows[j][11].ToString();
+                    string sSpecReal = dtData.Rows[j][19].ToString();
                     string sAmount = dtData.Rows[j][14].ToString();
                     double dAmount = System.Convert.ToDouble(sAmount);
 

@@ -238,10 +238,6 @@ namespace RalmeRa
 
                 B_SUCCESS = true;
             }
-            else
-            {
-                db.RollbackTrans();
-            }
             B_RUN = false;
         }
 
