@@ -9,9 +9,15 @@ using Xunit;
 namespace RalmeRa.Tests
 {
     /// <summary>Taking payment: Money_type / Bank_pay, the stored order, stock, member, receipt and drawer.</summary>
-    public class PayTests
+    public class PayTests : IDisposable
     {
         const string Cola = "6971000000013", Biscuit = "6971000000020";
+
+        // Other tests expect shop mode without rounding.
+        public void Dispose()
+        {
+            Till.Sql("update base_setup set is_restaurant=0, need_rounded=0 where provider_id=0");
+        }
 
         static void Seed(int restaurant = 0, int rounded = 0, double colaPrice = 3.50)
         {
@@ -242,6 +248,33 @@ namespace RalmeRa.Tests
             Assert.Equal(new[] { "组合支付金额合计须等于应收金额！" }, Till.Messages);
             Assert.Equal("5|17.30|10.00|7.30|17.36", Till.Scalar("select concat_ws('|', money_type, sell_actual_amount, rmb_price, card_price, sell_amount) from sell_order"));
             Assert.Equal("42.70", WaitFor("42.70", "select balance from member where card='M001'"));
+        }
+
+        [Fact]
+        public void ShortcutKeyPicksWeChatAndTakesThePayCode()
+        {
+            Seed();
+            string label = null;
+            Till.Run(() =>
+            {
+                var main = Till.OpenMain();
+                Basket(main);
+                Till.Type(main, "", Keys.Space);
+            }, f =>
+            {
+                if (!(f is Money_type)) return;
+                Later(f, () =>
+                {
+                    Till.Call(f, "Money_type_KeyDown", f, new KeyEventArgs(Keys.Control | Keys.A));  // select all, not Alipay
+                    label = f.Controls["label_input"].Text;
+                    Till.Call(f, "Money_type_KeyDown", f, new KeyEventArgs(Keys.W));
+                    f.Controls["textBox_input"].Text = "134567890123456789";
+                    Till.Call(f, "Money_type_KeyDown", f, new KeyEventArgs(Keys.Return));
+                });
+            });
+            Assert.Equal("实收现金：", label);
+            Assert.Empty(Till.Messages);
+            Assert.Equal("2|17.00|0.00|134567890123456789", Till.Scalar("select concat_ws('|', money_type, wx_price, rmb_price, pay_code) from sell_order"));
         }
 
         [Fact]

@@ -78,7 +78,8 @@ namespace RalmeRa
 
         private void Money_type_KeyDown(object sender, KeyEventArgs e)
         {
-            string sKey = e.KeyCode.ToString().ToLower();
+            //带Ctrl等修饰键的不是快捷键（如Ctrl+A全选）
+            string sKey = e.Modifiers == Keys.None ? e.KeyCode.ToString().ToLower() : "";
             if (e.KeyCode == Keys.Return)
             {
                 e.SuppressKeyPress = true;
