@@ -96,7 +96,8 @@ namespace BackOffice
 
         void ServeFile(HttpListenerContext ctx, string name)
         {
-            string file = Path.Combine(Path.GetDirectoryName(dataFile), "files", Path.GetFileName(Uri.UnescapeDataString(name)));
+            // files/ is copied beside the assembly by the build; the data file may be a copy elsewhere.
+            string file = Path.Combine(Path.GetDirectoryName(typeof(Server).Assembly.Location), "files", Path.GetFileName(Uri.UnescapeDataString(name)));
             ctx.Response.StatusCode = File.Exists(file) ? 200 : 404;
             if (File.Exists(file))
             {
