@@ -267,7 +267,7 @@ namespace RalmeRa.Tests
         public void ANewerVersionBringsUpTheUpdateWhichDownloadsIt()
         {
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "conf.config"), "conf.config", true);
-            string file = Path.Combine(Application.StartupPath, "RalmeRa-1.0.1.txt");
+            string file = "RalmeRa-1.0.1.txt";
             File.WriteAllText(file, "旧版");
             string prompt = null, shown = null;
             Till.Run(Main.UpdateThread, f =>
@@ -287,8 +287,6 @@ namespace RalmeRa.Tests
             Assert.Equal("新版本：1.0.1|收银台 1.0.1|修复若干问题", shown);
             Assert.Equal(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "files", "RalmeRa-1.0.1.txt")), File.ReadAllText(file));
             Assert.Equal("旧版", File.ReadAllText(file + ".old"));
-            File.Delete(file);
-            File.Delete(file + ".old");
         }
 
         [Fact]

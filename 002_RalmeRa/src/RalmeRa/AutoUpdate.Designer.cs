@@ -62,6 +62,7 @@ namespace RalmeRa
             this.textBox_content.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
             this.textBox_content.Size = new System.Drawing.Size(440, 140);
             this.textBox_content.TabIndex = 2;
+            this.textBox_content.TabStop = false;
             // 
             // button_OK
             // 

@@ -46,10 +46,10 @@ namespace RalmeRa
             textBox_content.Text = versionInfo.VersionContent;
         }
 
-        //下载新版本到程序目录；被替换的文件改名为.old留存（下次启动时由登录窗口清理）
+        //下载新版本到收银台的工作目录；被替换的文件改名为.old留存（下次启动时由登录窗口清理）
         private void Button_OK_Click(object sender, EventArgs e)
         {
-            string sFile = Path.Combine(Application.StartupPath, Path.GetFileName(new Uri(versionInfo.VersionUrl).LocalPath));
+            string sFile = Path.GetFileName(new Uri(versionInfo.VersionUrl).LocalPath);
             WebClient client = new WebClient();
             try
             {
