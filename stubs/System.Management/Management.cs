@@ -81,7 +81,7 @@ namespace System.Management
 
         /// <summary>
         /// One instance per network interface of the machine. IPEnabled is true for interfaces that
-        /// are up, not loopback and have a hardware address. MacAddress is "AA:BB:CC:DD:EE:FF", or
+        /// are not down (Mono reports a veth as Unknown), not loopback and have a hardware address. MacAddress is "AA:BB:CC:DD:EE:FF", or
         /// null when the interface has no hardware address.
         /// </summary>
         public ManagementObjectCollection GetInstances()
@@ -101,7 +101,7 @@ namespace System.Management
                 }
                 ManagementObject mo = new ManagementObject();
                 mo.Set("MACAddress", mac);
-                mo.Set("IPEnabled", ni.OperationalStatus == OperationalStatus.Up
+                mo.Set("IPEnabled", ni.OperationalStatus != OperationalStatus.Down
                     && ni.NetworkInterfaceType != NetworkInterfaceType.Loopback
                     && mac != null);
                 list.Add(mo);
