@@ -145,7 +145,7 @@ namespace Mysql
             {
                 // Unlike the delay list, credit numbers are scoped to provider and warehouse only,
                 // not to the machine.
-                MySqlCommand mySqlCommandsql = new MySqlCommand("select MAX(credit_num) as credit_num from credit_list where provider_id=@provider_id" +
+                MySqlCommand mySqlCommandsql = new MySqlCommand("select MAX(credit_num) as credit_num from sell_order where provider_id=@provider_id" +
                                                                 " and warehouse_id=@warehouse_id" +
                                                                 ";", MySqlConnectionsqlCon);
                 mySqlCommandsql.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);

@@ -103,7 +103,8 @@ namespace RalmeRa {
             dataGridViewCellStyle1.SelectionForeColor = System.Drawing.SystemColors.HighlightText;
             dataGridViewCellStyle1.WrapMode = System.Windows.Forms.DataGridViewTriState.True;
             this.dataGridView_order.ColumnHeadersDefaultCellStyle = dataGridViewCellStyle1;
-            this.dataGridView_order.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
+            this.dataGridView_order.ColumnHeadersHeight = 40;
+            this.dataGridView_order.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.DisableResizing;
             this.dataGridView_order.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
             this.Column_delay_num,
             this.Column_goods_num,
@@ -112,7 +113,7 @@ namespace RalmeRa {
             this.dataGridView_order.Name = "dataGridView_order";
             this.dataGridView_order.ReadOnly = true;
             this.dataGridView_order.RowTemplate.DefaultCellStyle.Font = new System.Drawing.Font("宋体", 14.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
-            this.dataGridView_order.RowTemplate.Height = 23;
+            this.dataGridView_order.RowTemplate.Height = 30;
             this.dataGridView_order.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
             this.dataGridView_order.Size = new System.Drawing.Size(908, 225);
             this.dataGridView_order.TabIndex = 5;
@@ -152,7 +153,8 @@ namespace RalmeRa {
             dataGridViewCellStyle2.SelectionForeColor = System.Drawing.SystemColors.HighlightText;
             dataGridViewCellStyle2.WrapMode = System.Windows.Forms.DataGridViewTriState.True;
             this.dataGridView_sub_order.ColumnHeadersDefaultCellStyle = dataGridViewCellStyle2;
-            this.dataGridView_sub_order.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
+            this.dataGridView_sub_order.ColumnHeadersHeight = 40;
+            this.dataGridView_sub_order.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.DisableResizing;
             this.dataGridView_sub_order.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
             this.Column_barcode,
             this.Column_goods_name,
@@ -167,7 +169,7 @@ namespace RalmeRa {
             this.dataGridView_sub_order.Name = "dataGridView_sub_order";
             this.dataGridView_sub_order.ReadOnly = true;
             this.dataGridView_sub_order.RowTemplate.DefaultCellStyle.Font = new System.Drawing.Font("宋体", 14.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
-            this.dataGridView_sub_order.RowTemplate.Height = 23;
+            this.dataGridView_sub_order.RowTemplate.Height = 30;
             this.dataGridView_sub_order.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
             this.dataGridView_sub_order.Size = new System.Drawing.Size(908, 225);
             this.dataGridView_sub_order.TabIndex = 6;

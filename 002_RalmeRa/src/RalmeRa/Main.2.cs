@@ -465,7 +465,7 @@ namespace RalmeRa
         }
 
         //获取小票打印的字符串
-        private string GetPrintString(string sText, int iLen)
+        internal string GetPrintString(string sText, int iLen)
         {
             int iCurrentLen = 0;
             for (int i = 0; i < sText.Length; i++)

@@ -78,11 +78,11 @@ namespace RalmeRa
                 //添加金额
                 dataGridView_goods.Rows[i].Cells[11].Value = lstDelayOrders[i][11];
                 //添加会员立减
-                dataGridView_goods.Rows[i].Cells[12].Value = lstDelayOrders[i][12];
+                dataGridView_goods.Rows[i].Cells[12].Value = lstDelayOrders[i][12] == "0" ? "未付" : "已付";
                 //添加赠送积分
                 dataGridView_goods.Rows[i].Cells[13].Value = lstDelayOrders[i][13];
                 //添加散称
-                dataGridView_goods.Rows[i].Cells[14].Value = lstDelayOrders[i][14];
+                dataGridView_goods.Rows[i].Cells[14].Value = lstDelayOrders[i][14] == "0" ? "否" : "是";
                 //添加排序
                 dataGridView_goods.Rows[i].Cells[15].Value = lstDelayOrders[i][15];
                 //添加商品价格ID
@@ -485,6 +485,7 @@ namespace RalmeRa
             // The on-account number is the highest stored one plus one, read inside the open
             // transaction.
             lstOrderIn.Add(GetCreditNum());//挂账号
+            lstOrderIn.AddRange(new string[] { "0", "0", PAY_CODE, "0", LOCAL_CASHIER_LOG_ID.ToString() });//银行卡金额、单位码金额、支付码、是否餐饮、本地班次
             // Counts items for points: a loose weighed line counts as 1 whatever its weight, other
             // lines add their quantity, so 2 packs plus one weighed line give 3.
             dScoreNum = 0d;

@@ -249,6 +249,25 @@ namespace RalmeRa
                         }
                     }
                     break;
+                case Keys.F11:
+                    if (!bIsTakeYourOwn)
+                    {
+                        //挂账
+                        CreditOrder();
+                    }
+                    break;
+                case Keys.F12:
+                    if (!bIsTakeYourOwn)
+                    {
+                        //冲账
+                        Form form = new GetCreditedOrder();
+                        form.Owner = this;
+                        if (form.ShowDialog() == DialogResult.OK)
+                        {
+                            this.GetCreditedOrder(Main.CREDIT_NUM);
+                        }
+                    }
+                    break;
             }
            
             // This stage runs for every key, including keys the first switch already acted on, so
