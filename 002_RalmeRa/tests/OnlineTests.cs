@@ -16,7 +16,7 @@ namespace RalmeRa.Tests
 
         public OnlineTests()
         {
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data.json"), data, true);
+            File.Copy(Path.Combine(Till.Bin, "data.json"), data, true);
             server.Start(Url + "/", data);
             Till.Folder(Url);
             File.WriteAllText("EmpNo.dat", "shop01\n");
@@ -266,7 +266,7 @@ namespace RalmeRa.Tests
         [Fact]
         public void ANewerVersionBringsUpTheUpdateWhichDownloadsIt()
         {
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "conf.config"), "conf.config", true);
+            File.Copy(Path.Combine(Till.Bin, "conf.config"), "conf.config", true);
             string file = "RalmeRa-1.0.1.txt";
             File.WriteAllText(file, "旧版");
             string prompt = null, shown = null;
@@ -285,7 +285,7 @@ namespace RalmeRa.Tests
             });
             Assert.Equal("提示", prompt);
             Assert.Equal("新版本：1.0.1|收银台 1.0.1|修复若干问题", shown);
-            Assert.Equal(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "files", "RalmeRa-1.0.1.txt")), File.ReadAllText(file));
+            Assert.Equal(File.ReadAllText(Path.Combine(Till.Bin, "files", "RalmeRa-1.0.1.txt")), File.ReadAllText(file));
             Assert.Equal("旧版", File.ReadAllText(file + ".old"));
         }
 

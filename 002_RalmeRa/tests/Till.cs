@@ -19,13 +19,15 @@ namespace RalmeRa.Tests
     {
         public const string Offline = "http://127.0.0.1:9";
         public static readonly List<string> Messages = new List<string>();
+        // The test assembly's folder (the test host may run it from another base directory).
+        public static readonly string Bin = Path.GetDirectoryName(typeof(Till).Assembly.Location);
         // The MySQL host (line 3 of Configure.txt); TILL_DB may name another local instance.
         public static readonly string Db = Environment.GetEnvironmentVariable("TILL_DB") ?? "127.0.0.1";
 
         /// <summary>A fresh working folder holding the settings files the till reads.</summary>
         public static void Folder(string url = Offline)
         {
-            string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "work");
+            string dir = Path.Combine(Bin, "work");
             Directory.CreateDirectory(dir);
             Directory.SetCurrentDirectory(dir);
             // The till leaves some settings readers open; let their finalizers close them.
