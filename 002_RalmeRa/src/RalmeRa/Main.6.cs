@@ -46,6 +46,7 @@ namespace RalmeRa
             this.label_cashier = new Label();
             this.notifyIcon_logo = new NotifyIcon(this.components);
             this.contextMenuStrip_main = new ContextMenuStrip(this.components);
+            this.toolStripMenuItem_background = new ToolStripMenuItem();
             this.toolStripMenuItem_exit = new ToolStripMenuItem();
             this.serialPort_led = new System.IO.Ports.SerialPort(this.components);
             this.button_open_cashbox = new Button();
@@ -358,9 +359,17 @@ namespace RalmeRa
             // 
             this.contextMenuStrip_main.BackColor = SystemColors.GradientInactiveCaption;
             this.contextMenuStrip_main.Items.AddRange(new ToolStripItem[] {
+                this.toolStripMenuItem_background,
                 this.toolStripMenuItem_exit});
             this.contextMenuStrip_main.Name = "contextMenuStrip_main";
             this.contextMenuStrip_main.Size = new Size(101, 26);
+            // 
+            // toolStripMenuItem_background
+            // 
+            this.toolStripMenuItem_background.Name = "toolStripMenuItem_background";
+            this.toolStripMenuItem_background.Size = new Size(100, 22);
+            this.toolStripMenuItem_background.Text = "进入后台";
+            this.toolStripMenuItem_background.Click += new EventHandler(this.ToolStripMenuItem_background_Click);
             // 
             // toolStripMenuItem_exit
             // 
@@ -572,6 +581,7 @@ namespace RalmeRa
         private Label label_cashier;
         private NotifyIcon notifyIcon_logo;
         private ContextMenuStrip contextMenuStrip_main;
+        private ToolStripMenuItem toolStripMenuItem_background;
         private ToolStripMenuItem toolStripMenuItem_exit;
         private System.IO.Ports.SerialPort serialPort_led;
         private Button button_open_cashbox;
