@@ -64,11 +64,22 @@ namespace RalmeRa.Tests
         {
             return Pump(() =>
             {
-                using (var web = new WebClient { Proxy = null, Encoding = Encoding.GetEncoding("GB2312") })
+                // The listener starts on its own thread after Main_Load: wait for it a little.
+                for (int i = 0; ; i++)
                 {
-                    web.Headers["Device-ID"] = "T1";
-                    web.Headers["ICCID"] = "I1";
-                    return web.UploadString("http://127.0.0.1:" + Port + "/hxz/v1/" + operation, body);
+                    try
+                    {
+                        using (var web = new WebClient { Proxy = null, Encoding = Encoding.GetEncoding("GB2312") })
+                        {
+                            web.Headers["Device-ID"] = "T1";
+                            web.Headers["ICCID"] = "I1";
+                            return web.UploadString("http://127.0.0.1:" + Port + "/hxz/v1/" + operation, body);
+                        }
+                    }
+                    catch (WebException ex) when (ex.Status == WebExceptionStatus.ConnectFailure && i < 50)
+                    {
+                        Thread.Sleep(100);
+                    }
                 }
             });
         }
