@@ -36,6 +36,7 @@ namespace RalmeRa
             }
             Login.RESERVE_VALUE = dReserve.ToString("0.00");
             string sMac = Tools.GetMacAddress();
+            Login.CASHIER_LOG_ID = 0; //未联网时新班次没有后台ID
             BackInterface backInterface = new BackInterface();
             if (backInterface.TestWebConnection())
             {//联网
