@@ -42,13 +42,7 @@ namespace RalmeRa.Tests
 
         public static void Sql(string sql, params object[] args)
         {
-            using (var con = new MySqlConnection("Database=jxc;Data Source=" + Db + ";User Id=jxcuser;Password=YOUR_DB_PASSWORD;Charset=utf8"))
-            {
-                con.Open();
-                var cmd = new MySqlCommand(sql, con);
-                for (int i = 0; i < args.Length; i++) cmd.Parameters.AddWithValue("@" + i, args[i]);
-                cmd.ExecuteNonQuery();
-            }
+            Scalar(sql, args);
         }
 
         public static string Scalar(string sql, params object[] args)
