@@ -122,9 +122,9 @@ namespace RalmeRa.Tests
                 recalled = Convert.ToString(Till.Grid(main).Rows[0].Cells[3].Value);
             }, f =>
             {
-                var box = (TextBox)f.Controls["textBox_delay_num"];
+                var box = (TextBox)f.Controls["textBox_credit_num"];
                 box.Text = "6";
-                Till.Call(f, "TextBox_delay_num_KeyDown", box, new KeyEventArgs(Keys.Enter));
+                Till.Call(f, "TextBox_credit_num_KeyDown", box, new KeyEventArgs(Keys.Enter));
                 searched = Column(Grid(f, "dataGridView_order"), 0);
                 Press(f, Keys.Enter);
             });

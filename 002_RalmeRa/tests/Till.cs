@@ -122,9 +122,11 @@ namespace RalmeRa.Tests
 
         public static object Call(object target, string method, params object[] args)
         {
-            var type = target as Type ?? target.GetType();
-            var m = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
-                .First(x => x.Name == method && x.GetParameters().Length == args.Length);
+            // Private methods of a base form are found on that base type.
+            MethodInfo m = null;
+            for (var type = target as Type ?? target.GetType(); m == null; type = type.BaseType)
+                m = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+                    .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
             try { return m.Invoke(target is Type ? null : target, args); }
             catch (TargetInvocationException ex) { throw ex.InnerException; }
         }

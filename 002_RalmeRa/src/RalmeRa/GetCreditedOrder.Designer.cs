@@ -278,7 +278,7 @@ namespace RalmeRa {
 
         private System.Windows.Forms.Button button_OK;
         private System.Windows.Forms.TextBox textBox_credit_num;
-        private System.Windows.Forms.Label label1;
+        protected System.Windows.Forms.Label label1;
         private System.Windows.Forms.Button button_cancel;
         private System.Windows.Forms.DataGridView dataGridView_order;
         private System.Windows.Forms.DataGridView dataGridView_sub_order;
@@ -292,8 +292,8 @@ namespace RalmeRa {
         private System.Windows.Forms.DataGridViewTextBoxColumn Column_weight;
         private System.Windows.Forms.DataGridViewTextBoxColumn Column_discount;
         private System.Windows.Forms.DataGridViewTextBoxColumn Column_amount;
-        private System.Windows.Forms.DataGridViewTextBoxColumn Column_delay_num;
+        protected System.Windows.Forms.DataGridViewTextBoxColumn Column_delay_num;
         private System.Windows.Forms.DataGridViewTextBoxColumn Column_goods_num;
-        private System.Windows.Forms.DataGridViewTextBoxColumn Column_delay_time;
+        protected System.Windows.Forms.DataGridViewTextBoxColumn Column_delay_time;
     }
 }

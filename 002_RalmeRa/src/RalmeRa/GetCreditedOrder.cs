@@ -12,7 +12,7 @@ namespace RalmeRa {
             bool ret = false;
             List<List<string>> credits = new List<List<string>>();
             Mysql.MysqlDatabase mysql = new Mysql.MysqlDatabase(this);
-            ret = mysql.GetAllCreditedOrder(out credits);
+            ret = GetAllOrders(mysql, out credits);
             // Returns true only when the query succeeded and found at least one held sale.
             if (ret) {
                 if (credits.Count > 0) {
@@ -49,7 +49,7 @@ namespace RalmeRa {
             bool ret = false;
             List<List<string>> credits = new List<List<string>>();
             Mysql.MysqlDatabase mysql = new Mysql.MysqlDatabase(this);
-            ret = mysql.SearchCreditedOrder(sCreditNum, out credits);
+            ret = SearchOrders(mysql, sCreditNum, out credits);
             if (ret) {
                 if (credits.Count > 0) {
                     this.dataGridView_order.Rows.Clear();
@@ -83,7 +83,7 @@ namespace RalmeRa {
             List<List<string>> credits = new List<List<string>>();
             Mysql.MysqlDatabase mysql = new Mysql.MysqlDatabase(this);
             // Returns true only when the sale has at least one item row.
-            ret = mysql.GetCreditedOrder(sCreditNum, out credits);
+            ret = GetSubOrders(mysql, sCreditNum, out credits);
             if (ret) {
                 if (credits.Count > 0) {
                     this.dataGridView_sub_order.Rows.Clear();
@@ -113,13 +113,30 @@ namespace RalmeRa {
             InitializeComponent();
         }
 
+        //挂账单据的查询和所选单号的交回；GetDelayedOrder换成挂单
+        protected virtual bool GetAllOrders(Mysql.MysqlDatabase mysql, out List<List<string>> orders) {
+            return mysql.GetAllCreditedOrder(out orders);
+        }
+
+        protected virtual bool SearchOrders(Mysql.MysqlDatabase mysql, string sNum, out List<List<string>> orders) {
+            return mysql.SearchCreditedOrder(sNum, out orders);
+        }
+
+        protected virtual bool GetSubOrders(Mysql.MysqlDatabase mysql, string sNum, out List<List<string>> goods) {
+            return mysql.GetCreditedOrder(sNum, out goods);
+        }
+
+        protected virtual void SetOrderNum(string sNum) {
+            Main.CREDIT_NUM = sNum;
+        }
+
         private void Button_OK_Click(object sender, EventArgs e) {
             int nIndex = dataGridView_order.CurrentRow.Index;
             if (nIndex >= 0) {
                 string sCreditNum = dataGridView_order.Rows[nIndex].Cells[0].Value.ToString();
-                // The chosen number is handed over through Main.CREDIT_NUM, not through a return
-                // value.
-                Main.CREDIT_NUM = sCreditNum;//传递参数
+                // The chosen number is handed over through Main.CREDIT_NUM (SetOrderNum), not
+                // through a return value.
+                SetOrderNum(sCreditNum);//传递参数
             } else {
                 // The OK button carries DialogResult.OK, so setting None keeps the dialog open.
                 DialogResult = DialogResult.None;
@@ -188,7 +205,7 @@ namespace RalmeRa {
                 int nIndex = dataGridView_order.CurrentRow.Index;
                 if (nIndex >= 0) {
                     string sCreditNum = dataGridView_order.Rows[nIndex].Cells[0].Value.ToString();
-                    Main.CREDIT_NUM = sCreditNum;
+                    SetOrderNum(sCreditNum);
                     // Setting DialogResult closes the modal dialog with OK, the same as the OK
                     // button.
                     DialogResult = DialogResult.OK;
