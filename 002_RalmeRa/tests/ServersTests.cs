@@ -1,11 +1,13 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace RalmeRa.Tests
@@ -164,6 +166,28 @@ namespace RalmeRa.Tests
             Assert.Equal(orders, Till.Scalar("select count(*) from sell_order"));
             Assert.Equal("0", Till.Scalar("select count(*) from consumer_log where device_id='T1'"));
             Assert.Equal("5.00 5.00", Till.Scalar("select concat(balance, ' ', unit_balance) from member where card='MC7002'"));
+        }
+
+        [Fact]
+        public void ConsumerTerminalListsTheDishesAndNoOtherGoods()
+        {
+            Setup(0, 1);
+            Till.Sql("delete from product where product_id in (7101, 7102, 7103)");
+            Till.Sql("delete from product_price where product_id in (7101, 7102, 7103)");
+            Till.Sql("insert into product (product_id, product_name, is_food) values (7101, '鱼香肉丝', 1), (7102, '麻婆豆腐', 1), (7103, '矿泉水', 0)");
+            Till.Sql("insert into product_price (product_id, product_name, spec_real, unit, retail_price, food_code, OA_product_price_id, is_food) values (7101, '鱼香肉丝', '份', '盘', 22, '701', 9701, 1), (7102, '麻婆豆腐', '份', '盘', 16.5, '702', 9702, 1), (7103, '矿泉水', '550ml', '瓶', 2, '703', 9703, 0)");
+            string menus = null;
+            Till.Run(() =>
+            {
+                var main = Open();
+                menus = Post("menus", "");
+                Close(main);
+            }, f => f.DialogResult = DialogResult.OK);
+            var answer = JObject.Parse(menus);
+            Assert.Equal(1, (int)answer["Status"]);
+            var dishes = answer["Menus"].Select(m => string.Join("|", m["MenuNo"], m["Name"], m["Spec"], m["Unit"], m["Price"], m["MenuID"])).OrderBy(m => m);
+            Assert.Equal(new[] { "701|鱼香肉丝|份|盘|22.00|9701", "702|麻婆豆腐|份|盘|16.50|9702" }, dishes.Where(m => m.StartsWith("70")));
+            Assert.DoesNotContain("矿泉水", menus);
         }
 
         [Fact]

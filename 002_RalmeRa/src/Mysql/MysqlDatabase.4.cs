@@ -646,6 +646,58 @@ namespace Mysql
             return blnReturn;
         }
 
+        //查询全部菜品：0 food_code, 1 product_name, 2 spec_real, 3 unit, 4 retail_price, 5 OA_product_price_id
+        public bool GetAllFood(string sProviderId, out List<List<string>> lstData)
+        {
+            bool blnReturn = false;
+            lstData = new List<List<string>>();
+            bool blnClassConOpen = false;//本类是否有开启con连接
+
+            string strSql = "select distinct product_price.* from (product inner join product_price on product.product_id = product_price.product_id) where ((product.is_food=1) and (product_price.provider_id=0 or product_price.provider_id=@providerId));";
+            try   //try语句,捕捉异常信息  
+            {
+                MySqlCommand strCmd = new MySqlCommand(strSql, MySqlConnectionsqlCon);
+                strCmd.Parameters.AddWithValue("@providerId", sProviderId);
+
+                if (MySqlConnectionsqlCon.State == System.Data.ConnectionState.Closed)
+                {
+                    MySqlConnectionsqlCon.Open();
+                    blnClassConOpen = true;
+                }
+                else
+                {
+                    strCmd.Transaction = this.mySqlTransaction;
+                }
+
+                MySqlDataReader sdrKeeplog = strCmd.ExecuteReader();
+                while (sdrKeeplog.Read())
+                {
+                    List<string> lstItems = new List<string>();
+                    lstItems.Add(sdrKeeplog["food_code"].ToString());
+                    lstItems.Add(sdrKeeplog["product_name"].ToString());
+                    lstItems.Add(sdrKeeplog["spec_real"].ToString());
+                    lstItems.Add(sdrKeeplog["unit"].ToString());
+                    lstItems.Add(sdrKeeplog["retail_price"].ToString());
+                    lstItems.Add(sdrKeeplog["OA_product_price_id"].ToString());
+                    lstData.Add(lstItems);
+                }
+                sdrKeeplog.Close();
+                blnReturn = true;
+            }
+            catch (Exception f)   //异常处理  
+            {
+                RalmeRa.Log.Write(f.Message);
+            }
+            finally
+            {
+                if (blnClassConOpen)
+                {
+                    MySqlConnectionsqlCon.Close();
+                }
+            }
+            return blnReturn;
+        }
+
         //插入一条订单记录
         public bool InsertOneOrder(List<string> lstData, System.Data.DataTable dtData, out string sOrderId)
         {

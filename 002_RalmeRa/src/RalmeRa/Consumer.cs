@@ -1178,12 +1178,39 @@ namespace RalmeRa
         }
 
         /// <summary>
-        /// This always answers with an empty body and reports success.
+        /// Lists the dishes of the local tables for this till's provider. sContent is not read.
         /// </summary>
         public static bool GetMenus(string sContent, out string sRetContent)
         {
-            sRetContent = "";
-
+            var json = new JavaScriptSerializer();
+            var jsonStr = new Hashtable();
+            var mysql = new MysqlDatabase(Main.main);
+            List<List<string>> lstFood;
+            if (mysql.GetAllFood(Main.PROVIDER_ID.ToString(), out lstFood))
+            {
+                var lstMenus = new List<Hashtable>();
+                foreach (List<string> food in lstFood)
+                {
+                    var menu = new Hashtable();
+                    menu.Add("MenuNo", food[0]);
+                    menu.Add("Name", food[1]);
+                    menu.Add("Spec", food[2]);
+                    menu.Add("Unit", food[3]);
+                    menu.Add("Price", food[4]);
+                    menu.Add("MenuID", food[5]);
+                    lstMenus.Add(menu);
+                }
+                jsonStr.Add("Status", 1);
+                jsonStr.Add("Msg", "");
+                jsonStr.Add("Menus", lstMenus);
+            }
+            else
+            {
+                jsonStr.Add("Status", 0);
+                jsonStr.Add("Msg", "查询失败");
+                jsonStr.Add("Menus", new List<Hashtable>());
+            }
+            sRetContent = json.Serialize(jsonStr);
             return true;
         }
 
