@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using Microsoft.Win32;
 using Xunit;
 
 namespace RalmeRa.Tests
@@ -143,27 +145,40 @@ namespace RalmeRa.Tests
             File.Delete(args);
             File.WriteAllText(browser, "#!/bin/sh\nprintf '%s\\n' \"$@\" > '" + args + "'\n");
             Process.Start("chmod", "+x " + browser).WaitForExit();
-            using (var key = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey(@"http\shell\open\command"))
-                key.SetValue("", browser + " -- \"%1\"");
-            var seen = new List<string>();
-            bool hidden = false, iconShown = false, restored = false, open = false;
-            Till.Run(() =>
+            // Mono keeps HKCR machine-wide: the command (or the first missing key) is put back at the end.
+            string command = @"http\shell\open\command";
+            string created = new[] { "http", @"http\shell", @"http\shell\open", command }.FirstOrDefault(k => { using (var o = Registry.ClassesRoot.OpenSubKey(k)) return o == null; });
+            object before = null;
+            if (created == null) using (var old = Registry.ClassesRoot.OpenSubKey(command)) before = old.GetValue("");
+            try
             {
-                var main = Till.OpenMain();
-                var icon = Till.Get<NotifyIcon>(main, "notifyIcon_logo");
-                hidden = !main.Visible;
-                iconShown = icon.Visible;
-                Till.Call(main, "NotifyIcon_logo_MouseDoubleClick", icon, new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0));
-                restored = main.Visible;   // 没有窗口管理器时Mono不执行最大化，图标隐藏依赖它（Main_Resize），此处不查
-                var menu = Till.Get<ContextMenuStrip>(main, "contextMenuStrip_main");
-                menu.Items["toolStripMenuItem_background"].PerformClick();
-                menu.Items["toolStripMenuItem_exit"].PerformClick();
-                open = !main.IsDisposed;
-            }, f => { seen.Add(f.Name); f.DialogResult = DialogResult.Cancel; });
-            Assert.Equal(new[] { true, true, true, true }, new[] { hidden, iconShown, restored, open });
-            Assert.Equal(new[] { "Succession" }, seen);
-            for (int i = 0; i < 50 && !File.Exists(args); i++) Thread.Sleep(100);
-            Assert.StartsWith("https://office.example/index.php?m=&c=public&a=check_login&login_type=1&user_id=", File.ReadAllText(args));
+                using (var key = Registry.ClassesRoot.CreateSubKey(command))
+                    key.SetValue("", browser + " -- \"%1\"");
+                var seen = new List<string>();
+                bool hidden = false, iconShown = false, restored = false, open = false;
+                Till.Run(() =>
+                {
+                    var main = Till.OpenMain();
+                    var icon = Till.Get<NotifyIcon>(main, "notifyIcon_logo");
+                    hidden = !main.Visible;
+                    iconShown = icon.Visible;
+                    Till.Call(main, "NotifyIcon_logo_MouseDoubleClick", icon, new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0));
+                    restored = main.Visible;   // 没有窗口管理器时Mono不执行最大化，图标隐藏依赖它（Main_Resize），此处不查
+                    var menu = Till.Get<ContextMenuStrip>(main, "contextMenuStrip_main");
+                    menu.Items["toolStripMenuItem_background"].PerformClick();
+                    menu.Items["toolStripMenuItem_exit"].PerformClick();
+                    open = !main.IsDisposed;
+                }, f => { seen.Add(f.Name); f.DialogResult = DialogResult.Cancel; });
+                Assert.Equal(new[] { true, true, true, true }, new[] { hidden, iconShown, restored, open });
+                Assert.Equal(new[] { "Succession" }, seen);
+                for (int i = 0; i < 50 && !File.Exists(args); i++) Thread.Sleep(100);
+                Assert.StartsWith("https://office.example/index.php?m=&c=public&a=check_login&login_type=1&user_id=", File.ReadAllText(args));
+            }
+            finally
+            {
+                if (created != null) Registry.ClassesRoot.DeleteSubKeyTree(created);
+                else using (var key = Registry.ClassesRoot.OpenSubKey(command, true)) { if (before == null) key.DeleteValue("", false); else key.SetValue("", before); }
+            }
         }
     }
 }

@@ -153,7 +153,7 @@ namespace RalmeRa
             this.label5.Name = "label5";
             this.label5.Size = new System.Drawing.Size(120, 24);
             this.label5.TabIndex = 8;
-            this.label5.Text = "银行卡";
+            this.label5.Text = "会员卡";
             // 
             // label_card
             // 
