@@ -27,22 +27,21 @@ namespace ExcelWriter
             IList<objectMetaData> objectMetaDataList = new List<objectMetaData>();
             PropertyInfo[] properties = typeof(T).GetProperties(BindingFlags.Instance | BindingFlags.Public);
 
-            // One metadata entry is made per marked property per record, so entries are later
-            // grouped into columns by their order value.
+            // One metadata entry is made per ExportCustom mark of a property per record, so entries
+            // are later grouped into columns by their order value.
             foreach (T obj in listToExport)
             {                
                 for (int i = 0; i < properties.Length; i++)
                 {
-                    objectMetaData objectMetaDataToAdd = new objectMetaData();
-                    objectMetaDataToAdd.propertyName = properties[i].Name;
-                    objectMetaDataToAdd.propertyType = properties[i].PropertyType;
-                    // Null values format to an empty string, so every cell gets text rather than a
-                    // typed value.
-                    objectMetaDataToAdd.propertyValue = String.Format("{0}", properties[i].GetValue(obj, null));
-                    ExportCustomAttribute attribute = properties[i].GetCustomAttribute<ExportCustomAttribute>();
-
-                    if (attribute != null)
+                    foreach (ExportCustomAttribute attribute in properties[i].GetCustomAttributes<ExportCustomAttribute>())
                     {
+                        objectMetaData objectMetaDataToAdd = new objectMetaData();
+                        objectMetaDataToAdd.propertyName = properties[i].Name;
+                        objectMetaDataToAdd.propertyType = properties[i].PropertyType;
+                        // Null values format to an empty string, so every cell gets text rather than a
+                        // typed value.
+                        objectMetaDataToAdd.propertyValue = String.Format("{0}", properties[i].GetValue(obj, null));
+
                         if (attribute.headerResourceType != null)
                         {
                             //Need to use resource in order to translate header name
@@ -67,29 +66,30 @@ namespace ExcelWriter
             {
                 ExcelWorksheet worksheet = excelPackage.Workbook.Worksheets.Add("ExcelWriterSheet");
                 //Populate headers
-                IEnumerable<string> orderedHeader = objectMetaDataList.OrderBy(x => x.propertyOrder).Select(x => x.propertyHeaderName).Distinct();
-                // Columns are single letters from A, so past 26 columns the letter runs beyond Z.
-                char c = 'A';
+                IEnumerable<string> orderedHeader = objectMetaDataList.OrderBy(x => x.propertyOrder).GroupBy(x => x.propertyOrder).Select(x => x.First().propertyHeaderName);
+                // Columns are numbered from 1 (A); GetAddress names those past Z as AA, AB, ...
+                int c = 1;
                 string newLine = String.Empty;
                 foreach (string header in orderedHeader)
                 {
-                    newLine = String.Format("{0}{1}", c, 1);
+                    newLine = ExcelCellBase.GetAddress(1, c);
                     worksheet.Cells[newLine].Value = header;
                     c++;
                 }
-                // With no marked properties or an empty list, newLine stays empty and the range
-                // becomes "A1:".
-                worksheet.Cells[String.Format("A1:{0}", newLine)].Style.Font.Bold = true;
+                // With no marked properties or an empty list there is no header row to bold.
+                if (newLine != String.Empty)
+                {
+                    worksheet.Cells[String.Format("A1:{0}", newLine)].Style.Font.Bold = true;
+                }
 
                 //Populate values
-                c = 'A';
+                c = 1;
                 int lineIndex = 2;
-                // Zero doubles as "not yet set", so an order value of 0 is treated the same as an
-                // unset start.
-                int minOrder = 0;
+                // Null until the first entry, so an order value of 0 starts a column like any other.
+                int? minOrder = null;
                 foreach (objectMetaData metadata in objectMetaDataList.OrderBy(x => x.propertyOrder))
                 {
-                    if(minOrder == 0)
+                    if(minOrder == null)
                     {
                         minOrder = metadata.propertyOrder;
                     }
@@ -104,7 +104,7 @@ namespace ExcelWriter
                         minOrder = metadata.propertyOrder;
                     }
 
-                    newLine = String.Format("{0}{1}", c, lineIndex);
+                    newLine = ExcelCellBase.GetAddress(lineIndex, c);
                     worksheet.Cells[newLine].Value = metadata.propertyValue;
                     lineIndex++;
                 }
