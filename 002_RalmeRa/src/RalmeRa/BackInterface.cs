@@ -25,6 +25,7 @@ namespace RalmeRa
             {
                 S_URL = sUrl;
             }
+            sr.Close();
         }
 
         /// <summary>
@@ -2065,7 +2066,7 @@ namespace RalmeRa
         public bool ProductDelete(string sId)
         {
             //产品删除
-            string httpUrl = S_URL + "/member/del";
+            string httpUrl = S_URL + "/storeHouseProduct/deleteProduct";
             WebClient MyWebClient = new WebClient();
             try
             {
@@ -3584,12 +3585,12 @@ namespace RalmeRa
                         int iPos = sProductName.IndexOf("'");
                         if (iPos > -1)
                         {
-                            sProductName = sProductName.Remove(iPos, 1);
+                            sProductName = sProductName.Replace("'", "");
                         }
                         iPos = sProductName.IndexOf("\\");
                         if (iPos > -1)
                         {
-                            sProductName = sProductName.Remove(iPos, 1);
+                            sProductName = sProductName.Replace("\\", "");
                         }
                         lstProduct.Add(sProductName);
                         lstProduct.Add(pData.ProductBh.Trim());
@@ -3627,12 +3628,12 @@ namespace RalmeRa
                             int iPricePos = sPriceTitle.IndexOf("'");
                             if (iPricePos > -1)
                             {
-                                sPriceTitle = sPriceTitle.Remove(iPricePos, 1);
+                                sPriceTitle = sPriceTitle.Replace("'", "");
                             }
                             iPricePos = sPriceTitle.IndexOf("\\");
                             if (iPricePos > -1)
                             {
-                                sPriceTitle = sPriceTitle.Remove(iPricePos, 1);
+                                sPriceTitle = sPriceTitle.Replace("\\", "");
                             }
                             lstPriceData.Add(sPriceTitle);
                             lstPriceData.Add(psInfo.RetailPrice.ToString());
@@ -3662,12 +3663,12 @@ namespace RalmeRa
                         int iPos = sName.IndexOf("'");
                         if (iPos > -1)
                         {
-                            sName = sName.Remove(iPos, 1);
+                            sName = sName.Replace("'", "");
                         }
                         iPos = sName.IndexOf("\\");
                         if (iPos > -1)
                         {
-                            sName = sName.Remove(iPos, 1);
+                            sName = sName.Replace("\\", "");
                         }
                         lstProduct.Add(sName);
                         lstProduct.Add(pData.ProductBh);
@@ -3693,7 +3694,7 @@ namespace RalmeRa
                         }
                         foreach (ProductSubData psInfo in pData.ProductPriceOneVoList)
                         {
-                            string sReadPriceId = psInfo.ID.ToString();
+                            string sReadPriceId = pxDB.GetOneDataNoDelLocal("product_price", "OA_product_price_id", psInfo.ID.ToString(), "OA_product_price_id");
                             if (sReadPriceId == "")
                             {
                                 sReadPriceId = "0";
@@ -3709,12 +3710,12 @@ namespace RalmeRa
                                 int iPricePos = sPriceTitle.IndexOf("'");
                                 if (iPricePos > -1)
                                 {
-                                    sPriceTitle = sPriceTitle.Remove(iPricePos, 1);
+                                    sPriceTitle = sPriceTitle.Replace("'", "");
                                 }
                                 iPricePos = sPriceTitle.IndexOf("\\");
                                 if (iPricePos > -1)
                                 {
-                                    sPriceTitle = sPriceTitle.Remove(iPricePos, 1);
+                                    sPriceTitle = sPriceTitle.Replace("\\", "");
                                 }
                                 lstPriceData.Add(sPriceTitle);
                                 lstPriceData.Add(psInfo.RetailPrice.ToString());
@@ -3746,12 +3747,12 @@ namespace RalmeRa
                                 int iPricePos = sPriceTitle.IndexOf("'");
                                 if (iPricePos > -1)
                                 {
-                                    sPriceTitle = sPriceTitle.Remove(iPricePos, 1);
+                                    sPriceTitle = sPriceTitle.Replace("'", "");
                                 }
                                 iPricePos = sPriceTitle.IndexOf("\\");
                                 if (iPricePos > -1)
                                 {
-                                    sPriceTitle = sPriceTitle.Remove(iPricePos, 1);
+                                    sPriceTitle = sPriceTitle.Replace("\\", "");
                                 }
                                 lstPriceData.Add(sPriceTitle);
                                 lstPriceData.Add(psInfo.RetailPrice.ToString());
@@ -4356,9 +4357,8 @@ namespace RalmeRa
                 if (getRes.Code == 0)
                 {
                     string sMemIds = "";
-                    ProcessMemberDownload(ref getRes, out sMemIds);
+                    bRet = ProcessMemberDownload(ref getRes, out sMemIds);
                     SetMemberDownloaded(sMemIds);
-                    bRet = true;
                 }
             }
             catch (Exception err)
@@ -4416,6 +4416,7 @@ namespace RalmeRa
             Mysql.MysqlDatabase pxDB = new Mysql.MysqlDatabase(null);
             DataTable dtOrders = new DataTable();
             bool bGet = false;
+            bool bRet = true;
             if (sLocalOrderId == "0")
             {
                 bGet = pxDB.GetUploadOrder(Main.PROVIDER_ID.ToString(), out dtOrders);
@@ -4457,6 +4458,12 @@ namespace RalmeRa
                             item.unit = dtSubProducts.Rows[j][8].ToString();
                             lstProducts.Add(item);
                         }
+                    }
+                    else
+                    {
+                        Log.Write("读取订单" + dtOrders.Rows[i][0].ToString() + "明细失败");
+                        bRet = false;
+                        continue;
                     }
                     string sCard = dtOrders.Rows[i][16].ToString();
                     double dPrice = double.Parse(dtOrders.Rows[i][8].ToString());
@@ -4502,10 +4509,11 @@ namespace RalmeRa
                     else
                     {                        
                         Log.Write("上传订单" + dtOrders.Rows[i][0].ToString() + "失败");                        
+                        bRet = false;
                     }
                 }
             }
-            return true;
+            return bRet;
         }
         /// <summary>
         /// 会员上传
