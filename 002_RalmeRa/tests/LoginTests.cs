@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Windows.Forms;
 using Xunit;
 
@@ -17,6 +19,18 @@ namespace RalmeRa.Tests
                 Till.Call(login, "Do_login", false);
             });
             Assert.Equal(new[] { "工号不能为空！" }, Till.Messages);
+        }
+
+        [Fact]
+        public void FirstStartWithoutEmpNoFileStillLoadsTheForm()
+        {
+            Till.Folder();
+            File.Delete("EmpNo.dat");
+            Till.Run(() =>
+            {
+                var login = new Login();
+                Till.Call(login, "Login_Load", login, EventArgs.Empty);
+            });
         }
     }
 }

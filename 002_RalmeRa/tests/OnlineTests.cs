@@ -217,6 +217,27 @@ namespace RalmeRa.Tests
         }
 
         [Fact]
+        public void CancellingTheMemberListLeavesNoMember()
+        {
+            string card = null;
+            Till.Run(() =>
+            {
+                var main = Open();
+                Till.Type(main, "", Keys.F3);
+                card = main.S_CARD;
+            }, f =>
+            {
+                if (f is Search_member)
+                {
+                    Till.Get<TextBox>(f, "textBox_card").Text = "13900000002";
+                    Later(f, () => Till.Call(f, "Search_member_KeyDown", f, new KeyEventArgs(Keys.Return)));
+                }
+                else if (f is Search_member_res) f.DialogResult = DialogResult.Cancel;
+            });
+            Assert.Equal("", card);
+        }
+
+        [Fact]
         public void PickupCodeFillsTheBasketAsPaidAndSpaceClosesIt()
         {
             string[] row = null;

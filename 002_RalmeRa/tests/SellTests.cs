@@ -252,6 +252,21 @@ namespace RalmeRa.Tests
         }
 
         [Fact]
+        public void CancellingTheMemberListKeepsRetailPrices()
+        {
+            Data();
+            string[] state = null;
+            Till.Run(() =>
+            {
+                var main = Till.OpenMain();
+                Till.Type(main, Biscuit);
+                Press(main, Keys.F3);
+                state = new[] { main.S_CARD, Cell(main, 0, 11), Total(main) };
+            }, f => { if (f is Search_member) Enter(f, "textBox_card", "13800000001"); else f.DialogResult = DialogResult.Cancel; });
+            Assert.Equal(new[] { "", "5.00", "￥5.00" }, state);
+        }
+
+        [Fact]
         public void BargainPriceAppliesOnlyInsideItsWindow()
         {
             Data();

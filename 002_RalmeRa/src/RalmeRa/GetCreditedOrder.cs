@@ -131,7 +131,8 @@ namespace RalmeRa {
         }
 
         private void Button_OK_Click(object sender, EventArgs e) {
-            int nIndex = dataGridView_order.CurrentRow.Index;
+            // CurrentRow is null when the list is empty.
+            int nIndex = dataGridView_order.CurrentRow == null ? -1 : dataGridView_order.CurrentRow.Index;
             if (nIndex >= 0) {
                 string sCreditNum = dataGridView_order.Rows[nIndex].Cells[0].Value.ToString();
                 // The chosen number is handed over through Main.CREDIT_NUM (SetOrderNum), not

@@ -28,6 +28,7 @@ namespace RalmeRa
 
         private void Get_info()
         {
+            if (!File.Exists("EmpNo.dat")) return;
             FileStream aFile = new FileStream("EmpNo.dat", FileMode.Open, FileAccess.Read);
             StreamReader sr = new StreamReader(aFile);
             string tmp = sr.ReadLine();
@@ -51,6 +52,7 @@ namespace RalmeRa
                 }
                 else
                 {
+                    sr.Close();
                     return;
                 }
                 tmp = sr.ReadLine();
@@ -60,6 +62,7 @@ namespace RalmeRa
                 }
                 else
                 {
+                    sr.Close();
                     return;
                 }
                 sr.Close();

@@ -123,13 +123,14 @@ namespace RalmeRa
         public bool PrintPic(string sPath)
         {
             bool res = false;
+            Bitmap bitmap1 = null;
             try
             {
                 Byte[] bData;
 		
 		        // Loads the stored logo from disk; a missing or unreadable file throws and ends up
 		        // in the catch, returning false.
-		        Bitmap bitmap1 = new Bitmap(sPath,true);//查询时获得图片
+		        bitmap1 = new Bitmap(sPath,true);//查询时获得图片
 		
                 //打印机初始化
                 bData = Encoding.Default.GetBytes("\x1B@");
@@ -233,7 +234,7 @@ namespace RalmeRa
             }
             finally
             {
-
+                if (bitmap1 != null) bitmap1.Dispose();
             }
             return true;
         }
@@ -364,7 +365,7 @@ namespace RalmeRa
 		    {
 			    // Sends the drawer-kick sequence with three parameter bytes: 0, 60 and 255.
 			    char[] dat = {Convert.ToChar(27),'p',Convert.ToChar(0),Convert.ToChar(60),Convert.ToChar(255)};
-			    Byte [] bData=Encoding.Default.GetBytes(dat);
+			    Byte [] bData=Array.ConvertAll(dat, c => (Byte)c);
 			    return write(bData);
 		    }catch (Exception ex)
 		    {

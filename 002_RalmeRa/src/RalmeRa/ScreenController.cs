@@ -28,6 +28,7 @@ namespace RalmeRa
             if (sPortTemp != null) {
                 sPort = sPortTemp;
             }
+            sr.Close();
             // The open result is not kept. A port left closed here is opened again by the first
             // send.
             InitSerialPort(this.serialPort);

@@ -31,11 +31,19 @@ namespace RalmeRa
                 if (textBox_card.Text != "")
                 {
                     Main form = (Main)Owner;
-                    // This is provisional. A selection overwrites it, and the not-found path
-                    // clears it.
+                    string sCard = form.S_CARD;
+                    // This is provisional. A selection overwrites it, the not-found path clears
+                    // it, and cancelling the result list puts the previous card back.
                     form.S_CARD = textBox_card.Text.Trim();
                     SearchMember();
 
+                    // 会员列表被取消（未选会员，卡号也未被清空）：会员不变，对话框以取消关闭
+                    if (SELECTED_MEM_DATA.Count == 0 && form.S_CARD != "")
+                    {
+                        form.S_CARD = sCard;
+                        this.DialogResult = DialogResult.Cancel;
+                        return;
+                    }
                     // Setting DialogResult closes the modal dialog with OK whether or not a member
                     // was found. Whitespace-only input passes the check above, then trims to empty
                     // and takes the not-found path.
@@ -94,7 +102,7 @@ namespace RalmeRa
                             form.S_BALANCE = data[5];                            
                         }
                         // Returning here skips the not-found reset even if the cashier cancels the
-                        // result list. S_CARD then keeps the typed text.
+                        // result list; the key handler then puts the previous card back.
                         return;
                     }
                 }

@@ -265,7 +265,7 @@ namespace RalmeRa
             if (iAsc >= 0xC8F6 && iAsc <= 0xCBF9) return "S";
             if (iAsc >= 0xCBFA && iAsc <= 0xCDD9) return "T";
             if (iAsc >= 0xCDDA && iAsc <= 0xCEF3) return "W";
-            if (iAsc >= 0xCEF4 && iAsc <= 0xD188) return "X";
+            if (iAsc >= 0xCEF4 && iAsc <= 0xD1B8) return "X";
             if (iAsc >= 0xD1B9 && iAsc <= 0xD4D0) return "Y";
             if (iAsc >= 0xD4D1 && iAsc <= 0xD7F9) return "Z";
             return "?";
@@ -424,6 +424,8 @@ namespace RalmeRa
                 }
                 mo.Dispose();
             }
+            moc.Dispose();
+            mc.Dispose();
             return GetSmallestString(macAddresses);
         }
         // 校验mac地址
