@@ -191,6 +191,23 @@ namespace RalmeRa.Tests
         }
 
         [Fact]
+        public void FoodWithBargainPriceZeroSellsAtItsPrice()
+        {
+            List("foods").SelectMany(f => f["prices"]).Single(p => (int)p["id"] == 1102)["bargainPrice"] = 0;
+            string[] row = null;
+            Till.Run(() =>
+            {
+                var main = Open();
+                main.IS_RESTAURANT = true;
+                main.SKey = "宫保鸡丁";
+                Till.Call(main, "Add_food");
+                var r = Till.Grid(main).Rows[0];
+                row = new[] { r.Cells[7].Value, r.Cells[11].Value, Till.Get<Label>(main, "label_money").Text }.Select(Convert.ToString).ToArray();
+            }, PickSecond);
+            Assert.Equal(new[] { "", "18", "￥18.00" }, row);
+        }
+
+        [Fact]
         public void F3FindsAMemberOnTheServer()
         {
             string[] shown = null;
@@ -257,6 +274,21 @@ namespace RalmeRa.Tests
             Assert.Equal("￥10.80", money);
             Assert.Equal(new[] { "取单错误：取单码不存在！", "无此商品！", "订单自取成功！" }, Till.Messages);
             Assert.Equal(new[] { false, true }, List("pickupOrders").Select(o => (bool)o["closed"]));
+        }
+
+        [Fact]
+        public void PickupCodeOfTwoOrdersShowsTheirSum()
+        {
+            List("pickupOrders").Add(new JObject { ["qrCode"] = "20240501000000000002", ["orderId"] = 9003, ["providerId"] = 10, ["closed"] = false,
+                ["lines"] = new JArray(new JObject { ["productPriceId"] = 1201, ["number"] = 1 }) });
+            string[] shown = null;
+            Till.Run(() =>
+            {
+                var main = Open();
+                Till.Type(main, "20240501000000000002");
+                shown = new[] { Till.Grid(main).RowCount.ToString(), Till.Get<Label>(main, "label_goods_no").Text, Till.Get<Label>(main, "label_money").Text };
+            });
+            Assert.Equal(new[] { "2", "【自取订单】共3件", "￥12.80" }, shown);
         }
 
         [Fact]

@@ -156,6 +156,23 @@ namespace RalmeRa.Tests
         }
 
         [Fact]
+        public void MemberCardScoreCountsTheCardAmountOnceOverSeveralLines()
+        {
+            Seed();
+            Till.Sql("insert into product_type_member_score (provider_id, product_type_id, amount_value, score_value) values (0,77,1,1)");
+            Till.Run(() =>
+            {
+                var main = Till.OpenMain();
+                main.S_CARD = "M001";
+                main.S_BALANCE = "50.00";
+                Basket(main);
+                Till.Type(main, "", Keys.Space);
+            }, Pay("button_card", ""));
+            Assert.Equal("17.00|17.00", Till.Scalar("select concat_ws('|', card_price, integral) from sell_order"));
+            Assert.Equal("17.00", WaitFor("17.00", "select score from member where card='M001'"));
+        }
+
+        [Fact]
         public void BankCardPayStoresMoneyType7()
         {
             Seed();

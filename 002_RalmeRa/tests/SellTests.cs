@@ -307,6 +307,27 @@ namespace RalmeRa.Tests
         }
 
         [Fact]
+        public void F4EditsPriceAndDiscountAsDoubleClickDoes()
+        {
+            Data();
+            string[] line = null;
+            Till.Run(() =>
+            {
+                var main = Till.OpenMain();
+                Till.Type(main, Biscuit);
+                Press(main, Keys.F4);
+                line = new[] { Cell(main, 0, 6), Cell(main, 0, 8), Cell(main, 0, 10), Cell(main, 0, 11), Total(main) };
+            }, f =>
+            {
+                f.Controls["textBox_price"].Text = "4";
+                f.Controls["textBox_num"].Text = "2";
+                f.Controls["textBox_discount"].Text = "50";
+                Till.Call(f, "Button_OK_Click", f, EventArgs.Empty);
+            });
+            Assert.Equal(new[] { "4.00", "2", "50", "4.00", "￥4.00" }, line);
+        }
+
+        [Fact]
         public void ArrowKeysKeepQuantityAtOneAndSkipWeighedLines()
         {
             Data();

@@ -150,17 +150,17 @@ namespace RalmeRa
                 intCurrent = sFoodProperty.IndexOf("'");
                 if (intCurrent > -1)
                 {
-                    sFoodProperty = sFoodProperty.Remove(intCurrent, 1);
+                    sFoodProperty = sFoodProperty.Replace("'", "");
                 }
                 intCurrent = sFoodProperty.IndexOf("/");
                 if (intCurrent > -1)
                 {
-                    sFoodProperty = sFoodProperty.Remove(intCurrent, 1);
+                    sFoodProperty = sFoodProperty.Replace("/", "");
                 }
                 intCurrent = sFoodProperty.IndexOf("\\");
                 if (intCurrent > -1)
                 {
-                    sFoodProperty = sFoodProperty.Remove(intCurrent, 1);
+                    sFoodProperty = sFoodProperty.Replace("\\", "");
                 }
                
                 if (dataGridView_goods.Rows[i].Cells[14].Value.ToString() == "是")
@@ -322,15 +322,15 @@ namespace RalmeRa
             // iCount keeps running across all returned orders, so the lines of several orders are
             // added one after another in the same grid.
             int iCount = 0;
+            // dAmount and dNum add up over all returned orders.
+            dNum = 0;
+            dAmount = 0;
             //自取订单是只读状态，不用校验用户是否修改价格
             for (int j = 0; j < go.Data.List.Count; j++)
             {
                 //保存订单id
                 iTakeOrderIds.Add(go.Data.List[j].OrderId);
-                dNum = 0;
-                // dAmount and dNum are overwritten for each order rather than added up, so with
-                // several orders the labels show only the last order's totals.
-                dAmount = go.Data.List[j].TotalPayPrice;
+                dAmount += go.Data.List[j].TotalPayPrice;
                 OrderGetData orderGetData = go.Data.List[j];
                 for (int j2 = 0; j2 < orderGetData.CashierOrderDetailVoList.Count; j2++)
                 {
@@ -536,8 +536,6 @@ namespace RalmeRa
         private bool PrintBill()
         {
             Mysql.MysqlDatabase mysql = new Mysql.MysqlDatabase(this);
-            // Each early return after a successful open leaves the port open, because close is
-            // reached only at the end.
             bool bOpen = printer.open();
             if (!bOpen)
             {
@@ -550,6 +548,7 @@ namespace RalmeRa
                 MessageBoxEx asd = new MessageBoxEx("打印失败！", "提示");
                 asd.Owner = this;
                 asd.ShowDialog();
+                printer.close();
                 return false;
             }
             bool bPrint = printer.PrintLine("收银员：" + WORK_NO);
@@ -558,6 +557,7 @@ namespace RalmeRa
                 MessageBoxEx asd = new MessageBoxEx("打印失败！", "提示");
                 asd.Owner = this;
                 asd.ShowDialog();
+                printer.close();
                 return false;
             }
 
@@ -567,6 +567,7 @@ namespace RalmeRa
                 MessageBoxEx asd = new MessageBoxEx("打印失败！", "提示");
                 asd.Owner = this;
                 asd.ShowDialog();
+                printer.close();
                 return false;
             }
             if (S_CARD != "")
@@ -577,6 +578,7 @@ namespace RalmeRa
                     MessageBoxEx asd = new MessageBoxEx("打印失败！", "提示");
                     asd.Owner = this;
                     asd.ShowDialog();
+                    printer.close();
                     return false;
                 }
             }
@@ -588,6 +590,7 @@ namespace RalmeRa
                 MessageBoxEx asd = new MessageBoxEx("打印失败！", "提示");
                 asd.Owner = this;
                 asd.ShowDialog();
+                printer.close();
                 return false;
             }
             string sTitle = GetPrintString("商品名称", 16) + "条码编号";
@@ -597,6 +600,7 @@ namespace RalmeRa
                 MessageBoxEx asd = new MessageBoxEx("打印失败！", "提示");
                 asd.Owner = this;
                 asd.ShowDialog();
+                printer.close();
                 return false;
             }
             sTitle =
@@ -607,6 +611,7 @@ namespace RalmeRa
                 MessageBoxEx asd = new MessageBoxEx("打印失败！", "提示");
                 asd.Owner = this;
                 asd.ShowDialog();
+                printer.close();
                 return false;
             }
             for (int i = 0; i < dataGridView_goods.Rows.Count; i++)
@@ -625,6 +630,7 @@ namespace RalmeRa
                     MessageBoxEx asd = new MessageBoxEx("打印失败！", "提示");
                     asd.Owner = this;
                     asd.ShowDialog();
+                    printer.close();
                     return false;
                 }
                 sText = GetPrintString(sPrice + "/" + sUnit, 14) + GetPrintString(sNum, 7) + sActualMoney + "元";
@@ -634,6 +640,7 @@ namespace RalmeRa
                     MessageBoxEx asd = new MessageBoxEx("打印失败！", "提示");
                     asd.Owner = this;
                     asd.ShowDialog();
+                    printer.close();
                     return false;
                 }
                 if (sTj != "")
@@ -645,6 +652,7 @@ namespace RalmeRa
                         MessageBoxEx asd = new MessageBoxEx("打印失败！", "提示");
                         asd.Owner = this;
                         asd.ShowDialog();
+                        printer.close();
                         return false;
                     }
                 }
@@ -656,6 +664,7 @@ namespace RalmeRa
                 MessageBoxEx asd = new MessageBoxEx("打印失败！", "提示");
                 asd.Owner = this;
                 asd.ShowDialog();
+                printer.close();
                 return false;
             }
 
@@ -665,6 +674,7 @@ namespace RalmeRa
                 MessageBoxEx asd = new MessageBoxEx("打印失败！", "提示");
                 asd.Owner = this;
                 asd.ShowDialog();
+                printer.close();
                 return false;
             }
             bool bPay1 = printer.PrintLine("总金额：" + ACTUAL_MONEY.ToString("#0.00") + "元");
@@ -673,6 +683,7 @@ namespace RalmeRa
                 MessageBoxEx asd = new MessageBoxEx("打印失败！", "提示");
                 asd.Owner = this;
                 asd.ShowDialog();
+                printer.close();
                 return false;
             }
             string sMoneyType = "";
@@ -744,6 +755,7 @@ namespace RalmeRa
                 MessageBoxEx asd = new MessageBoxEx("打印失败！", "提示");
                 asd.Owner = this;
                 asd.ShowDialog();
+                printer.close();
                 return false;
             }
             bool bEnd = printer.PrintEnd();
@@ -752,6 +764,7 @@ namespace RalmeRa
                 MessageBoxEx asd = new MessageBoxEx("打印失败！", "提示");
                 asd.Owner = this;
                 asd.ShowDialog();
+                printer.close();
                 return false;
             }
             printer.close();
@@ -809,6 +822,7 @@ namespace RalmeRa
                 MessageBoxEx asd = new MessageBoxEx("打印挂单号失败！", "提示");
                 asd.Owner = this;
                 asd.ShowDialog();
+                printer.close();
                 return false;
             }
             printer.close();

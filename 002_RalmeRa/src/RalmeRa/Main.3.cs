@@ -1092,7 +1092,7 @@ namespace RalmeRa
             }
 
             // Cleared on every path that reaches the end, including a failed AddOrder, which
-            // returns without rollback or commit.
+            // has already rolled back and set S_MSG.
             B_RUN = false;
         }
     }

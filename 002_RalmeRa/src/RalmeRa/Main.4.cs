@@ -281,8 +281,9 @@ namespace RalmeRa
                         if (!bRes)
                             continue;
                     }
-                    if (sAmount != "0.00" && sScore != "0.00")
-                        dCardScore += dCardPriceIn / double.Parse(sAmount) * double.Parse(sScore);
+                    // 会员卡金额按本行金额占订单金额的比例计入积分
+                    if (sAmount != "0.00" && sScore != "0.00" && dAmount != 0)
+                        dCardScore += dCardPriceIn * double.Parse(dataGridView_goods.Rows[i].Cells[11].Value.ToString()) / dAmount / double.Parse(sAmount) * double.Parse(sScore);
                 }
 
             }
@@ -329,8 +330,9 @@ namespace RalmeRa
                         if (!bRes)
                             continue;
                     }
-                    if (sAmount != "0.00" && sScore != "0.00")
-                        dCardScore += dCardPriceIn / double.Parse(sAmount) * double.Parse(sScore);
+                    // 会员卡金额按本行金额占订单金额的比例计入积分
+                    if (sAmount != "0.00" && sScore != "0.00" && dAmount != 0)
+                        dCardScore += dCardPriceIn * double.Parse(dataGridView_goods.Rows[i].Cells[11].Value.ToString()) / dAmount / double.Parse(sAmount) * double.Parse(sScore);
                 }
 
             }

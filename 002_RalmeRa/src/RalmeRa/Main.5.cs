@@ -464,10 +464,11 @@ namespace RalmeRa
                         form.Owner = this;
                         if (form.ShowDialog() == DialogResult.OK)
                         {
-                            // On this path only the quantity is copied back to the row. The
-                            // double-click handler also copies price and discount.
+                            // As on double-click, the price goes back to column 7 if it holds text,
+                            // otherwise to column 6.
+                            dataGridView_goods.Rows[rowIndex].Cells[dataGridView_goods.Rows[rowIndex].Cells[7].Value.ToString() != "" ? 7 : 6].Value = CUR_PRICE;
                             dataGridView_goods.Rows[rowIndex].Cells[8].Value = CUR_NUM;
-                           
+                            dataGridView_goods.Rows[rowIndex].Cells[10].Value = CUR_DISCOUNT;
                             Calculate(rowIndex, true);
                         }
                     }
@@ -797,7 +798,9 @@ namespace RalmeRa
                                 form.Owner = this;
                                 if (form.ShowDialog() == DialogResult.OK)
                                 {
+                                    dataGridView_goods.Rows[rowIndex].Cells[dataGridView_goods.Rows[rowIndex].Cells[7].Value.ToString() != "" ? 7 : 6].Value = CUR_PRICE;
                                     dataGridView_goods.Rows[rowIndex].Cells[8].Value = CUR_NUM;
+                                    dataGridView_goods.Rows[rowIndex].Cells[10].Value = CUR_DISCOUNT;
                                     Calculate(rowIndex, true);
                                 }
                             }

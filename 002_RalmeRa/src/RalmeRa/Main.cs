@@ -183,9 +183,8 @@ namespace RalmeRa
                         {
                             sTempStr = sSpecialPrice;
                         }
-                        // Any bargain price of 0 or more is used. A bargain of 0 therefore yields
-                        // a 0.00 line amount.
-                        if (foodData.bargainPrice >= 0)
+                        // Only a bargain price above 0 is used; 0 means none was set, as -1 does.
+                        if (foodData.bargainPrice > 0)
                         {
                             sBargainPrice = foodData.bargainPrice.ToString("#0.00");
                         }
@@ -448,8 +447,8 @@ namespace RalmeRa
             dBtime = Convert.ToDouble(rowData[16]);
             // The bargain price applies only while now lies inside [start, end], inclusive
             // at both ends. Formatting now to whole seconds drops fractions, so a start
-            // equal to the current second still counts.
-            if (dBtime >= 0)
+            // equal to the current second still counts. A bargain of 0 means none was set.
+            if (dBtime > 0)
             {
                 string startTime = rowData[17];
                 string endTime = rowData[18];
@@ -709,21 +708,21 @@ namespace RalmeRa
                 j = sSpec.IndexOf("'");
                 if (j > -1)
                 {
-                    sSpec = sSpec.Remove(j, 1);
+                    sSpec = sSpec.Replace("'", "");
                 }
 
                 //过滤/字符
                 j = sSpec.IndexOf("/");
                 if (j > -1)
                 {
-                    sSpec = sSpec.Remove(j, 1);
+                    sSpec = sSpec.Replace("/", "");
                 }
 
                 //过滤\字符
                 j = sSpec.IndexOf("\\");
                 if (j > -1)
                 {
-                    sSpec = sSpec.Remove(j, 1);
+                    sSpec = sSpec.Replace("\\", "");
                 }
 
                 if ((dataGridView_goods.Rows[iIndex].Cells[14].Value).ToString() == "是")//是否称重
