@@ -136,6 +136,7 @@ namespace RalmeRa.Tests
         {
             Seed();
             Till.Sql("insert into product_type_member_score (provider_id, product_type_id, amount_value, score_value) values (0,77,1,1)");
+            Till.Sql("update member set score=5 where card='M001'");
             Till.Run(() =>
             {
                 var main = Till.OpenMain();
@@ -151,8 +152,23 @@ namespace RalmeRa.Tests
             Assert.Equal("4|10.00|M001", Till.Scalar("select concat_ws('|', money_type, card_price, card) from sell_order"));
             Assert.Equal("40.00", WaitFor("40.00", "select balance from member where card='M001'"));
             Assert.Equal("50.00|40.00", WaitFor("50.00|40.00", "select concat_ws('|', balance_before, balance_after) from member_balance_log where card='M001'"));
-            Assert.Equal("1", WaitFor("1", "select count(*) from member_score_log where card='M001'"));
-            Assert.True(double.Parse(Till.Scalar("select score from member where card='M001'")) > 0);
+            Assert.Equal("5.00", WaitFor("5.00", "select score_before from member_score_log where card='M001'"));
+            Assert.True(double.Parse(Till.Scalar("select score from member where card='M001'")) > 5);
+        }
+
+        [Fact]
+        public void CategoryPointsRuleIsSavedThenUpdated()
+        {
+            Seed();
+            bool saved = false, updated = false;
+            Till.Run(() =>
+            {
+                var db = new Mysql.MysqlDatabase(null);
+                saved = db.SaveOneTypeScore("77", "饮料", "1", "1");
+                updated = db.SaveOneTypeScore("77", "饮料", "2", "1");
+            });
+            Assert.True(saved && updated);
+            Assert.Equal("饮料|2.00|1.00", Till.Scalar("select concat_ws('|', product_type_name, amount_value, score_value) from product_type_member_score"));
         }
 
         [Fact]

@@ -49,7 +49,7 @@ namespace RalmeRa.Tests
         {
             Till.Sql("delete from cashier where emp_no='admin'");
             Till.Sql("insert into cashier (emp_no, work_no, psw, name) values ('admin', '001', md5('123456'), '张三')");
-            Till.Sql("delete from member where card in ('C7001', 'MC7002')");
+            Till.Sql("delete from member where card in ('C7001', 'MC7002', 'MC700')");
             Till.Sql("insert into member (card, name, balance, unit_balance, pay_code, mem_provider_id) values ('C7001', '李四', 0, 50, 'PCU7001', 0), ('MC7002', '王五', 5, 5, 'PCU7002', 0)");
             Till.Sql("delete from consumer_log where device_id='T1'");
         }
@@ -143,6 +143,22 @@ namespace RalmeRa.Tests
                 Assert.Equal("4.00", Till.Scalar("select balance from member where card='MC7002'"));
                 Close(main);
             }, f => f.DialogResult = DialogResult.OK);
+        }
+
+        [Fact]
+        public void ConsumerTerminalChargesTheCardItIsGivenNotOneContainingIt()
+        {
+            Setup(0, 1);
+            Members();
+            Till.Sql("insert into member (mem_id, card, name, balance) values (700, 'MC700', '赵六', 5)");
+            Till.Run(() =>
+            {
+                var main = Open();
+                Assert.Contains("\"Status\":1", Post("QRCodeTransaction", "{\"Amount\":1,\"QR\":\"MC700" + Stamp(5) + "\"}"));
+                Close(main);
+            }, f => f.DialogResult = DialogResult.OK);
+            Assert.Equal("4.00 5.00", Till.Scalar("select group_concat(balance order by card separator ' ') from member where card in ('MC700', 'MC7002')"));
+            Assert.Equal("700|赵六", Till.Scalar("select concat(customer_id, '|', customer_name) from sell_order where card='MC700' order by id desc limit 1"));
         }
 
         [Fact]

@@ -487,14 +487,17 @@ namespace Mysql
             string database = "jxc";//数据库名
             string path = sPath;//备份的路径E:\\20140802172118_backup.sql
             // Host and result file are wrapped in quotes so that paths with spaces survive as one
-            // argument.
-            string str = "-h\"" + source + "\" -P" + port + " -u" + userid + " -p" + password + " " + database + " --result-file=\"" + path + "\"";
+            // argument. The password goes to mysqldump in MYSQL_PWD, not on its command line.
+            string str = "-h\"" + source + "\" -P" + port + " -u" + userid + " " + database + " --result-file=\"" + path + "\"";
             try
             {
                 // Process.Start returns as soon as mysqldump is launched, without waiting for it
                 // to finish. A true result therefore means the dump was started, not that the file
                 // is complete.
-                Process.Start("mysqldump", str);
+                ProcessStartInfo startInfo = new ProcessStartInfo("mysqldump", str);
+                startInfo.UseShellExecute = false;
+                startInfo.EnvironmentVariables["MYSQL_PWD"] = password;
+                Process.Start(startInfo);
             }
             catch (Exception ea)
             {

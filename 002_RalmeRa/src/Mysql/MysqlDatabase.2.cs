@@ -463,6 +463,15 @@ namespace Mysql
                 // condition.
                 MySqlCommand mySqlCmd = new MySqlCommand("select * from product_type_member_score where product_type_id=@product_type_id;", MySqlConnectionsqlCon);
                 mySqlCmd.Parameters.AddWithValue("@product_type_id", sProductTypeId);
+                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                {
+                    MySqlConnectionsqlCon.Open();
+                    IsTransCloseFlag = true;
+                }
+                else
+                {
+                    mySqlCmd.Transaction = mySqlTransaction;
+                }
                 MySqlDataReader sdr = mySqlCmd.ExecuteReader();
                 while (sdr.Read())
                 {

@@ -550,6 +550,7 @@ namespace Mysql
             if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
             {
                 MySqlConnectionsqlCon.Open();
+                mySqlTransaction = MySqlConnectionsqlCon.BeginTransaction();
                 isOpenState = true;
             }
             try
@@ -591,6 +592,7 @@ namespace Mysql
                     {
                         mySqlTransaction.Rollback();
                         RalmeRa.Log.Write("增加会员余额日志失败！");
+                        return false;
                     }
                 }
                 //增加单位余额日志
@@ -612,6 +614,7 @@ namespace Mysql
                     {
                         mySqlTransaction.Rollback();
                         RalmeRa.Log.Write("增加会员单位余额日志失败！");
+                        return false;
                     }
                 }
 
@@ -630,7 +633,12 @@ namespace Mysql
                     {
                         mySqlTransaction.Rollback();
                         RalmeRa.Log.Write("增加会员积分日志失败");
+                        return false;
                     }
+                }
+                if (isOpenState)
+                {
+                    mySqlTransaction.Commit();
                 }
             }
             catch (Exception ex)

@@ -173,6 +173,7 @@ namespace Mysql
             if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
             {
                 MySqlConnectionsqlCon.Open();
+                mySqlTransaction = MySqlConnectionsqlCon.BeginTransaction();
                 bFlag = true;//是属于直接更新会员数据
             }
             try
@@ -263,13 +264,14 @@ namespace Mysql
 
                     lstLog.Add(Main.CASHIER_ID.ToString());
 
-                    // When the log write fails, the shared transaction is rolled back and a local
-                    // log line is written. The method then carries on and still returns true.
+                    // When the log write fails, the transaction is rolled back, a local log line is
+                    // written and the method returns false.
                     if (!AddOneBalanceLog(lstLog))
                     {
                         mySqlTransaction.Rollback();
 
                         Log.Write("增加会员余额日志失败");
+                        return false;
                     }
                 }
                 if (dDeferUnitBalance != 0)
@@ -303,6 +305,7 @@ namespace Mysql
                         mySqlTransaction.Rollback();
 
                         Log.Write("增加会员单位余额日志失败");
+                        return false;
                     }
                 }
                 if (dDeferScore != 0)
@@ -334,7 +337,12 @@ namespace Mysql
                         mySqlTransaction.Rollback();
 
                         Log.Write("增加会员积分日志失败");
+                        return false;
                     }
+                }
+                if (bFlag)
+                {
+                    mySqlTransaction.Commit();
                 }
             }
             catch (Exception exception)
@@ -944,9 +952,8 @@ namespace Mysql
                 MySqlCommand sqlcmd = new MySqlCommand();
                 sqlcmd.Connection = MySqlConnectionsqlCon;
                 // sProviderIds is a comma-separated list, and each value is bound as its own
-                // parameter. Card or phone is matched as a substring, so only the first matching
-                // row is used.
-                string sql = "select * from member where mem_provider_id in (" + AddInParameters(sqlcmd, "provider_id", sProviderIds) + ") and (card like CONCAT('%', @card, '%')  or mobile_tel like CONCAT('%', @card, '%')) and is_del=0;";
+                // parameter. Card or phone must match in full.
+                string sql = "select * from member where mem_provider_id in (" + AddInParameters(sqlcmd, "provider_id", sProviderIds) + ") and (card = @card  or mobile_tel = @card) and is_del=0;";
                 sqlcmd.CommandText = sql;
                 sqlcmd.Parameters.AddWithValue("@card", sCard);
                 //判断数据库状态是否关闭

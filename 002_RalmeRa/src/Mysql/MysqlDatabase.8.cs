@@ -68,8 +68,8 @@ namespace Mysql
         }
 
         /// <summary>
-        /// Looks up a balance by partial card or partial phone. sCard is overwritten with the card
-        /// that actually matched, so callers can pass a fragment and get the full card back.
+        /// Looks up a balance by card or phone. sCard is overwritten with the card that actually
+        /// matched, so a caller that passes a phone gets the card back.
         /// </summary>
         public bool GetOneMemberBalance(ref string sCard, string sPhone, out double dBalance)
         {
@@ -79,12 +79,9 @@ namespace Mysql
             bool isFlag2 = false;
             try
             {
-                MySqlCommand sqlComm = new MySqlCommand("select card,balance from member where mem_provider_id=" + Main.PROVIDER_ID + " and (card like @card or mobile_tel like @mobile_tel) and is_del=0;", MySqlConnectionsqlCon);
-                // Both values are wrapped in % for a substring match. An empty sPhone becomes
-                // "%%", which matches any member with a non-null mobile_tel, so the first such
-                // member of the provider is returned.
-                sqlComm.Parameters.AddWithValue("@card", "%" + sCard + "%");
-                sqlComm.Parameters.AddWithValue("@mobile_tel", "%" + sPhone + "%");
+                MySqlCommand sqlComm = new MySqlCommand("select card,balance from member where mem_provider_id=" + Main.PROVIDER_ID + " and (card = @card or mobile_tel = @mobile_tel) and is_del=0;", MySqlConnectionsqlCon);
+                sqlComm.Parameters.AddWithValue("@card", sCard);
+                sqlComm.Parameters.AddWithValue("@mobile_tel", sPhone);
                 if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
                 {
                     MySqlConnectionsqlCon.Open();
@@ -271,7 +268,7 @@ namespace Mysql
             bool isFlag = false;
             try
             {
-                MySqlCommand sqlComm = new MySqlCommand("select score from member where mem_provider_id=" + Main.PROVIDER_ID + " and card = @card and mobile_tel=@card and is_del=0;", MySqlConnectionsqlCon);
+                MySqlCommand sqlComm = new MySqlCommand("select score from member where mem_provider_id=" + Main.PROVIDER_ID + " and (card = @card or mobile_tel=@card) and is_del=0;", MySqlConnectionsqlCon);
                 // One parameter value fills both @card placeholders.
                 sqlComm.Parameters.AddWithValue("@card", sCard);
                 if (MySqlConnectionsqlCon.State == ConnectionState.Closed)

@@ -29,6 +29,7 @@ namespace Mysql
                 steamReader.ReadLine();
                 steamReader.ReadLine();
                 String getP = steamReader.ReadLine();//读取主机ip
+                steamReader.Close();
                 // ReadLine gives null when the file has fewer than three lines. In that case only
                 // the message is shown, and the connection, sConnectStr and out_form are left
                 // unset.
