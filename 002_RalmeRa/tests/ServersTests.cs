@@ -90,7 +90,7 @@ namespace RalmeRa.Tests
         {
             return Pump(() =>
             {
-                using (var client = new TcpClient("127.0.0.1", 6666))
+                using (var client = new TcpClient("127.0.0.1", 6666) { ReceiveTimeout = 5000 })
                 {
                     byte[] b = Encoding.ASCII.GetBytes(code);
                     client.GetStream().Write(b, 0, b.Length);
@@ -219,6 +219,9 @@ namespace RalmeRa.Tests
             Till.Run(() =>
             {
                 var main = Open();
+                // A device that resets its connection leaves the server listening.
+                using (var reset = new TcpClient("127.0.0.1", 6666) { LingerState = new LingerOption(true, 0) })
+                    reset.Close();
                 Assert.Equal("OK", Device("6900000070021"));
                 Assert.Equal(1, Till.Grid(main).RowCount);
                 Assert.Equal("矿泉水", Till.Grid(main).Rows[0].Cells[3].Value);
@@ -237,6 +240,25 @@ namespace RalmeRa.Tests
                 rowsWhileOpen = Till.Grid((Main)f.Owner).RowCount;
                 f.DialogResult = DialogResult.Cancel;
             });
+        }
+
+        // A port that another program holds: the listener's thread ends instead of spinning.
+        [Fact]
+        public void ConsumerListenerThatCannotBindItsPortEnds()
+        {
+            Setup(0, 1);
+            var taken = new TcpListener(IPAddress.Loopback, int.Parse(Port));
+            taken.Start();
+            try
+            {
+                Till.Run(() =>
+                {
+                    var main = Open();
+                    Assert.True(Till.Get<Thread>(main, "threadConsumer").Join(2000));
+                    Close(main);
+                }, f => f.DialogResult = DialogResult.OK);
+            }
+            finally { taken.Stop(); }
         }
     }
 }

@@ -23,7 +23,8 @@ namespace RalmeRa
                 FileStream fs = new FileStream("port.dat", FileMode.Open, FileAccess.Read);
                 StreamReader sr = new StreamReader(fs);
                 string s = sr.ReadLine();
-                this.sPort = s;
+                if (!string.IsNullOrEmpty(s))
+                    this.sPort = s;
                 fs.Close();
             }
             catch (Exception e)
@@ -48,12 +49,16 @@ namespace RalmeRa
                 catch (Exception e)
                 {
                     Log.Write(e.Message);
+                    //未能启动则不进入监听循环；清除前缀，停止时不再重新绑定端口
+                    listener.Prefixes.Clear();
+                    B_RUN = false;
                 }
                 while (this.B_RUN)
                 {
+                    HttpListenerContext ctx = null;
                     try
                     {
-                        HttpListenerContext ctx = listener.GetContext();
+                        ctx = listener.GetContext();
                         string userHostAddress = ctx.Request.UserHostAddress;
                         Uri url = ctx.Request.Url;
                         string absolutePath = url.AbsolutePath;
@@ -165,8 +170,11 @@ namespace RalmeRa
                             sw.Flush();
                         }
                     }
-                    catch (Exception)
+                    catch (Exception e)
                     {
+                        Log.Write(e.Message);
+                        if (ctx != null)
+                            ctx.Response.Abort();
                     }
                 }//end while
                 Log.Write("Run Out......");

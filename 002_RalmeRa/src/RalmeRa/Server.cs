@@ -56,29 +56,42 @@ namespace RalmeRa
         {
             while (B_RUN)
             {
-                //接收连接请求
-                Socket clientSocket = tcpServer.Accept();
-                //连接成功后,接收客户端发来的消息
-                byte[] recvBytes = new byte[1024];
-                int byteNum = clientSocket.Receive(recvBytes, recvBytes.Length, SocketFlags.None);
-                //实际的消息数据
-                string recvStr = Encoding.ASCII.GetString(recvBytes, 0, byteNum);
-                Log.Write("接收的客户端消息 ： {0}", recvStr);
-
-                bool b = Main.main.DoDispatch(recvStr);
-
-                string ss = "NOT";
-
-                if (b)
+                Socket clientSocket = null;
+                try
                 {
-                    ss = "OK";
+                    //接收连接请求
+                    clientSocket = tcpServer.Accept();
+                    //连接成功后,接收客户端发来的消息
+                    byte[] recvBytes = new byte[1024];
+                    int byteNum = clientSocket.Receive(recvBytes, recvBytes.Length, SocketFlags.None);
+                    //实际的消息数据
+                    string recvStr = Encoding.ASCII.GetString(recvBytes, 0, byteNum);
+                    Log.Write("接收的客户端消息 ： {0}", recvStr);
+
+                    bool b = Main.main.DoDispatch(recvStr);
+
+                    string ss = "NOT";
+
+                    if (b)
+                    {
+                        ss = "OK";
+                    }
+
+                    Log.Write("发送给客户端消息 ： {0}", ss);
+
+                    byte[] sendBytes = Encoding.ASCII.GetBytes(ss);
+                    clientSocket.Send(sendBytes, sendBytes.Length, SocketFlags.None);
                 }
-
-                Log.Write("发送给客户端消息 ： {0}", ss);
-
-                byte[] sendBytes = Encoding.ASCII.GetBytes(ss);
-                clientSocket.Send(sendBytes, sendBytes.Length, SocketFlags.None);
-                clientSocket.Close();
+                catch (Exception e)
+                {
+                    //连接出错或服务器已关闭，继续等待下一个连接或退出
+                    Log.Write(e.Message);
+                }
+                finally
+                {
+                    if (clientSocket != null)
+                        clientSocket.Close();
+                }
             }
         }
         
