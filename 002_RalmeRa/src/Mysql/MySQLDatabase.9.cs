@@ -479,15 +479,17 @@ namespace Mysql
             {
                 MySqlCommand msc = new MySqlCommand("update product set num=num+" + dNum + ",update_at='" + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' where id=@id and is_food=1;", MySqlConnectionsqlCon);
                 msc.Parameters.AddWithValue("@id", sId);
-                // Uses the class-level transaction field, not a parameter.
-                msc.Transaction = mySqlTransaction;
+                // Both updates are enlisted in the class-level transaction only when the caller
+                // already had the connection open.
+                if (!isOpenned)
+                {
+                    msc.Transaction = mySqlTransaction;
+                }
                 msc.ExecuteNonQuery();
 
                 MySqlCommand msc2 = new MySqlCommand("update product_price set num=num+" + dNum + ",updated_at='" + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' where product_id=@product_id and spec_real=@spec_real and is_food=1; ", MySqlConnectionsqlCon);
                 msc2.Parameters.AddWithValue("@product_id", sId);
                 msc2.Parameters.AddWithValue("@spec_real", sSpecReal);
-                // The second update is enlisted in the transaction only when the caller already
-                // had the connection open.
                 if (!isOpenned)
                 {
                     msc2.Transaction = mySqlTransaction;
@@ -543,6 +545,7 @@ namespace Mysql
                     if (dNum < System.Convert.ToDouble(sNum))
                     {
                         System.Windows.Forms.MessageBox.Show("调出产品库存不足！");
+                        MysqlReadertable.Close();
                         return false;
                     }
                 }

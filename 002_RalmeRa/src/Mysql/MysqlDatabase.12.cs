@@ -392,6 +392,8 @@ namespace Mysql
         #region DeleteMachines
         public Boolean DeleteMachines(List<string> lstDeletedMachines)
         {
+            if (lstDeletedMachines.Count == 0)
+                return true;
             string sIds = "";
             List<MySqlParameter> lstParams = new List<MySqlParameter>();
             foreach (string id in lstDeletedMachines)

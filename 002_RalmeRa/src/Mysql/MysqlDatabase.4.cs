@@ -372,7 +372,9 @@ namespace Mysql
                 // The old add_num is read first so that only the difference is applied to stock.
                 // If the id is not found, dNowNum stays 0 and the whole new amount is added.
                 double dNowNum = 0;
-                MySqlCommand strCmdSel = new MySqlCommand("select add_num from inventory where id=@id;",MySqlConnectionsqlCon);
+                string sOldProductId = lstData[3];
+                string sOldSpecReal = lstData[6];
+                MySqlCommand strCmdSel = new MySqlCommand("select add_num,product_id,spec_real from inventory where id=@id;",MySqlConnectionsqlCon);
                 // The list indexes here differ from InsertOneInventory: 0 id, 1 supplier_id, 2
                 // supplier_name, 3 product_id, 4 product_name, 5 product_bh, 6 spec_real, 7
                 // barcode, 8 add_num, 9 unit, 10 price, 11 sell_unit, 12 sell_price.
@@ -387,6 +389,8 @@ namespace Mysql
                 if (sdrKeeplogSel.Read())
                 {
                     dNowNum = double.Parse(sdrKeeplogSel["add_num"].ToString());
+                    sOldProductId = sdrKeeplogSel["product_id"].ToString();
+                    sOldSpecReal = sdrKeeplogSel["spec_real"].ToString();
                 }
                 // The reader has to be closed before the next command runs on the same connection,
                 // because MySql allows only one open reader per connection.
@@ -419,10 +423,17 @@ namespace Mysql
                 strCmd.ExecuteNonQuery();
 
                 // The stock change is the new quantity minus the old one. For example, old 10 and
-                // new 15 gives +5, and old 10 and new 8 gives -2. The change is applied to the
-                // product and spec in the new values, so changing the product or spec of a receipt
-                // does not move the old amount back.
+                // new 15 gives +5, and old 10 and new 8 gives -2. When the receipt's product or spec
+                // changes, the old amount is first taken back from the old product and spec.
                 double dNewNum = Convert.ToDouble(lstData[8]);
+                if (sOldProductId != lstData[3] || sOldSpecReal != lstData[6])
+                {
+                    if (!AddProductNum("1", sOldProductId, sOldSpecReal, -dNowNum))
+                    {
+                        return false;
+                    }
+                    dNowNum = 0;
+                }
                 // When the quantity is unchanged, no stock update or stock log entry is made.
                 if (dNewNum != dNowNum)  //数量有变则更改产品数量
                 {
@@ -542,8 +553,8 @@ namespace Mysql
                         lstData.Add(lstItems);
                         blnReturn = true;
                     }
-                    sdrKeeplog.Close();
                 }
+                sdrKeeplog.Close();
             }
             catch (Exception f)   //异常处理  
             {
@@ -624,8 +635,8 @@ namespace Mysql
                         lstData.Add(lstItems);
                         blnReturn = true;
                     }
-                    sdrKeeplog.Close();
                 }
+                sdrKeeplog.Close();
             }
             catch (Exception f)   //异常处理  
             {

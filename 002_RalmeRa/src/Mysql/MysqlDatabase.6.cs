@@ -337,6 +337,7 @@ namespace Mysql
                 }
                 else
                 {
+                    sdr.Close();
                     if (isOpenState)
                     {
                         MySqlConnectionsqlCon.Close();

@@ -609,9 +609,10 @@ namespace Mysql
             }
             finally
             {
-                // The connection is closed here even if the caller had it open before the call,
-                // which ends the caller's open session.
-                MySqlConnectionsqlCon.Close();
+                if (bFlag)
+                {
+                    MySqlConnectionsqlCon.Close();
+                }
             }
             return bRes;
         }
