@@ -61,57 +61,55 @@ namespace ExcelWriter
                 }                
             }
 
-            byte[] fileBytes = null;
             using (ExcelPackage excelPackage = new ExcelPackage())
             {
                 ExcelWorksheet worksheet = excelPackage.Workbook.Worksheets.Add("ExcelWriterSheet");
                 //Populate headers
                 IEnumerable<string> orderedHeader = objectMetaDataList.OrderBy(x => x.propertyOrder).GroupBy(x => x.propertyOrder).Select(x => x.First().propertyHeaderName);
                 // Columns are numbered from 1 (A); GetAddress names those past Z as AA, AB, ...
-                int c = 1;
-                string newLine = String.Empty;
+                int column = 1;
+                string cellAddress = String.Empty;
                 foreach (string header in orderedHeader)
                 {
-                    newLine = ExcelCellBase.GetAddress(1, c);
-                    worksheet.Cells[newLine].Value = header;
-                    c++;
+                    cellAddress = ExcelCellBase.GetAddress(1, column);
+                    worksheet.Cells[cellAddress].Value = header;
+                    column++;
                 }
                 // With no marked properties or an empty list there is no header row to bold.
-                if (newLine != String.Empty)
+                if (cellAddress != String.Empty)
                 {
-                    worksheet.Cells[String.Format("A1:{0}", newLine)].Style.Font.Bold = true;
+                    worksheet.Cells[String.Format("A1:{0}", cellAddress)].Style.Font.Bold = true;
                 }
 
                 //Populate values
-                c = 1;
-                int lineIndex = 2;
+                column = 1;
+                int row = 2;
                 // Null until the first entry, so an order value of 0 starts a column like any other.
-                int? minOrder = null;
+                int? columnOrder = null;
                 foreach (objectMetaData metadata in objectMetaDataList.OrderBy(x => x.propertyOrder))
                 {
-                    if(minOrder == null)
+                    if(columnOrder == null)
                     {
-                        minOrder = metadata.propertyOrder;
+                        columnOrder = metadata.propertyOrder;
                     }
 
                     // Each new order value starts a new column and resets to row 2; records with
                     // equal order values share one column. E.g. orders 1,1,2 over two records fill
                     // A2, A3, B2, B3.
-                    if(minOrder != metadata.propertyOrder)
+                    if(columnOrder != metadata.propertyOrder)
                     {
-                        lineIndex = 2;
-                        c++;
-                        minOrder = metadata.propertyOrder;
+                        row = 2;
+                        column++;
+                        columnOrder = metadata.propertyOrder;
                     }
 
-                    newLine = ExcelCellBase.GetAddress(lineIndex, c);
-                    worksheet.Cells[newLine].Value = metadata.propertyValue;
-                    lineIndex++;
+                    cellAddress = ExcelCellBase.GetAddress(row, column);
+                    worksheet.Cells[cellAddress].Value = metadata.propertyValue;
+                    row++;
                 }
 
-                fileBytes = excelPackage.GetAsByteArray();
+                return excelPackage.GetAsByteArray();
             }
-            return fileBytes;
         }
     }
 }
