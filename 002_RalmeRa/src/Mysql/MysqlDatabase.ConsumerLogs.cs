@@ -20,7 +20,7 @@ namespace Mysql
             try
             {
 
-                MySqlCommand MySqlCommandsqlCommand = new MySqlCommand(sSQL, MySqlConnectionsqlCon);
+                MySqlCommand MySqlCommandsqlCommand = new MySqlCommand(sSQL, sqlCon);
                 MySqlCommandsqlCommand.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
                 MySqlCommandsqlCommand.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
                 MySqlCommandsqlCommand.Parameters.AddWithValue("@user_id", Main.USER_ID);
@@ -34,9 +34,9 @@ namespace Mysql
                 MySqlCommandsqlCommand.Parameters.AddWithValue("@content", lstData[5]);
                 MySqlCommandsqlCommand.Parameters.AddWithValue("@ret_content", lstData[6]);
                 MySqlCommandsqlCommand.Parameters.AddWithValue("@log_time", exectime);
-                if (MySqlConnectionsqlCon.State == System.Data.ConnectionState.Closed)
+                if (sqlCon.State == System.Data.ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bclose = true;
                 }
                 else
@@ -59,7 +59,7 @@ namespace Mysql
             {
                 if (bclose == true)
                 { 
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
 
             }
@@ -72,16 +72,16 @@ namespace Mysql
             bool bclose = false;
             // Opened outside the try, so a failure to open throws to the caller instead of
             // returning false.
-            if (MySqlConnectionsqlCon.State == System.Data.ConnectionState.Closed)
+            if (sqlCon.State == System.Data.ConnectionState.Closed)
             {
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 bclose = true;
             }
             
             try
             {
                 string sSQL = "update consumer_log set order_id=@order_id where local_order_id=@local_order_id; ";
-                MySqlCommand mySqlCommand = new MySqlCommand(sSQL, MySqlConnectionsqlCon);
+                MySqlCommand mySqlCommand = new MySqlCommand(sSQL, sqlCon);
                 mySqlCommand.Parameters.AddWithValue("@order_id", sOrderId);
                 mySqlCommand.Parameters.AddWithValue("@local_order_id", sId);
                 if (bclose == false)
@@ -98,7 +98,7 @@ namespace Mysql
                 // effect.
                 if (bclose == true)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
                 return false;
             }
@@ -107,7 +107,7 @@ namespace Mysql
 
                 if (bclose == true)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
 

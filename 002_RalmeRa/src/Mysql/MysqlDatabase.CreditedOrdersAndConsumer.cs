@@ -29,7 +29,7 @@ namespace Mysql
                                                                 " and warehouse_id=@warehouse_id" +
                                                                 " and machine_code=@machine_code" +
                                                                 " and delay_num=@delay_num" +
-                                                                "; ", MySqlConnectionsqlCon);
+                                                                "; ", sqlCon);
                 mySqlCommandsql.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
                 mySqlCommandsql.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
                 mySqlCommandsql.Parameters.AddWithValue("@machine_code", Main.MACHINE_CODE);
@@ -37,9 +37,9 @@ namespace Mysql
                 // A closed connection means no outer work is running, so this call opens and owns
                 // it. An open one is assumed to belong to a caller's shared mySqlTransaction,
                 // which the command must join.
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bIsOpenTransaction = true;
                 }
                 else
@@ -57,7 +57,7 @@ namespace Mysql
                 mb.ShowDialog();
                 if (bIsOpenTransaction)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
                 // The failure is shown to the user first and then reported with level "1". The
                 // method returns false only after both.
@@ -69,7 +69,7 @@ namespace Mysql
             {
                 if (bIsOpenTransaction)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
 
@@ -92,14 +92,14 @@ namespace Mysql
                 MySqlCommand mySqlCommandsql = new MySqlCommand("select * from delay_list where provider_id=@provider_id" +
                                                                 " and warehouse_id=@warehouse_id" +
                                                                 " and machine_code=@machine_code" +
-                                                                " and delay_num=@delay_num;", MySqlConnectionsqlCon);
+                                                                " and delay_num=@delay_num;", sqlCon);
                 mySqlCommandsql.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
                 mySqlCommandsql.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
                 mySqlCommandsql.Parameters.AddWithValue("@machine_code", Main.MACHINE_CODE);
                 mySqlCommandsql.Parameters.AddWithValue("@delay_num", sDelayNum);
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bIsOpenTransaction = true;
                 }
                 else
@@ -125,7 +125,7 @@ namespace Mysql
             {
                 if (bIsOpenTransaction)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
 
@@ -147,12 +147,12 @@ namespace Mysql
                 // not to the machine.
                 MySqlCommand mySqlCommandsql = new MySqlCommand("select MAX(credit_num) as credit_num from sell_order where provider_id=@provider_id" +
                                                                 " and warehouse_id=@warehouse_id" +
-                                                                ";", MySqlConnectionsqlCon);
+                                                                ";", sqlCon);
                 mySqlCommandsql.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
                 mySqlCommandsql.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bIsOpenTransaction = true;
                 }
                 else
@@ -183,7 +183,7 @@ namespace Mysql
             {
                 if (bIsOpenTransaction)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
 
@@ -210,7 +210,7 @@ namespace Mysql
                                                                 " where provider_id=@provider_id" +
                                                                 " and warehouse_id=@warehouse_id" +
                                                                 " and credit_num=@credit_num" +
-                                                                "; ", MySqlConnectionsqlCon);
+                                                                "; ", sqlCon);
                 mySqlCommandsql.Parameters.AddWithValue("@money_type", sPayType);
                 // The reversal time is the local clock, formatted as text in the same layout the
                 // other timestamps use.
@@ -218,9 +218,9 @@ namespace Mysql
                 mySqlCommandsql.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
                 mySqlCommandsql.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
                 mySqlCommandsql.Parameters.AddWithValue("@credit_num", sCreditNum);
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bIsOpenTransaction = true;
                 }
                 else
@@ -236,7 +236,7 @@ namespace Mysql
                 mb.ShowDialog();
                 if (bIsOpenTransaction)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
                 BackInterface backInterface = new BackInterface();
                 backInterface.UploadErr(Main.PROVIDER_ID.ToString(), Main.SHOP_NAME, Main.MACHINE_CODE, "更新挂账记录失败：" + ex.Message, "1");
@@ -246,7 +246,7 @@ namespace Mysql
             {
                 if (bIsOpenTransaction)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
 
@@ -273,12 +273,12 @@ namespace Mysql
                 MySqlCommand mySqlCommandsql = new MySqlCommand("select * from sell_order where money_type=0" +
                                                                 " and provider_id=@provider_id" +
                                                                 " and warehouse_id=@warehouse_id" +
-                                                                " and is_credit=1;", MySqlConnectionsqlCon);
+                                                                " and is_credit=1;", sqlCon);
                 mySqlCommandsql.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
                 mySqlCommandsql.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bIsOpenTransaction = true;
                 }
                 else
@@ -316,7 +316,7 @@ namespace Mysql
             {
                 if (bIsOpenTransaction)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
 
@@ -342,13 +342,13 @@ namespace Mysql
                                                                 " and warehouse_id=@warehouse_id" +
                                                                 " and is_credit=1" +
                                                                 " and credit_num=@credit_num" +
-                                                                ";", MySqlConnectionsqlCon);
+                                                                ";", sqlCon);
                 mySqlCommandsql.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
                 mySqlCommandsql.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
                 mySqlCommandsql.Parameters.AddWithValue("@credit_num", sCreditNum);
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bIsOpenTransaction = true;
                 }
                 else
@@ -383,7 +383,7 @@ namespace Mysql
             {
                 if (bIsOpenTransaction)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
 
@@ -411,13 +411,13 @@ namespace Mysql
                                                                 " and sell_order.provider_id=@provider_id" +
                                                                 " and sell_order.warehouse_id=@warehouse_id" +
                                                                 " and credit_num=@credit_num" +
-                                                                " and sell_sub_order.sell_order_id=sell_order.id;", MySqlConnectionsqlCon);
+                                                                " and sell_sub_order.sell_order_id=sell_order.id;", sqlCon);
                 mySqlCommandsql.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
                 mySqlCommandsql.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
                 mySqlCommandsql.Parameters.AddWithValue("@credit_num", sCreditNum);
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bIsOpenTransaction = true;
                 }
                 else
@@ -465,7 +465,7 @@ namespace Mysql
             {
                 if (bIsOpenTransaction)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
 
@@ -529,12 +529,12 @@ namespace Mysql
                 MySqlCommand mySqlCommandsql = new MySqlCommand("select * from shortcuts" +
                                                                 " where provider_id=@provider_id" +
                                                                 " and warehouse_id=@warehouse_id" +
-                                                                ";", MySqlConnectionsqlCon);
+                                                                ";", sqlCon);
                 mySqlCommandsql.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
                 mySqlCommandsql.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bIsOpenTransaction = true;
                 }
                 else
@@ -579,7 +579,7 @@ namespace Mysql
             {
                 if (bIsOpenTransaction)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
 
@@ -596,7 +596,7 @@ namespace Mysql
             // The connection is opened unconditionally, so it must be closed when this is called.
             // The method also closes it in all cases, which means it never joins an outer
             // transaction.
-            MySqlConnectionsqlCon.Open();
+            sqlCon.Open();
             try
             {
                 Boolean bIsExist = false;
@@ -606,7 +606,7 @@ namespace Mysql
                 MySqlCommand mySqlCommandsqlCheck = new MySqlCommand("select * from shortcuts" +
                                                                      " where provider_id=@provider_id" +
                                                                      " and warehouse_id=@warehouse_id" +
-                                                                     ";", MySqlConnectionsqlCon);
+                                                                     ";", sqlCon);
                 mySqlCommandsqlCheck.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
                 mySqlCommandsqlCheck.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
                 MySqlDataReader mySqlDataReaderSql = mySqlCommandsqlCheck.ExecuteReader();
@@ -642,7 +642,7 @@ namespace Mysql
                                                                        ", switch_restaurant=@p18" +
                                                                        " where provider_id=@provider_id" +
                                                                        " and warehouse_id=@warehouse_id" +
-                                                                       ";", MySqlConnectionsqlCon);
+                                                                       ";", sqlCon);
                 }
                 else
                 {
@@ -667,7 +667,7 @@ namespace Mysql
                                                                     + "@p15,"
                                                                     + "@p16,"
                                                                     + "@p17,"
-                                                                    + "@p18);", MySqlConnectionsqlCon);
+                                                                    + "@p18);", sqlCon);
                 }
                 mySqlCommandsqlCheckOrInsert.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
                 mySqlCommandsqlCheckOrInsert.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
@@ -684,14 +684,14 @@ namespace Mysql
                 MessageBoxEx mb = new MessageBoxEx(ex.Message, "提示");
                 mb.Owner = out_form;
                 mb.ShowDialog();
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
                 BackInterface backInterface = new BackInterface();
                 backInterface.UploadErr(Main.PROVIDER_ID.ToString(), Main.SHOP_NAME, Main.MACHINE_CODE, "保存快捷键配置信息失败：" + ex.Message, "1");
                 return false;
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return true;
         }
@@ -722,15 +722,15 @@ namespace Mysql
                                                                 " AND device_id = @device_id" +
                                                                 " AND consume_time >= @today_start" +
                                                                 " AND consume_time <= @today_end" +
-                                                                ";", MySqlConnectionsqlCon);
+                                                                ";", sqlCon);
                 mySqlCommandsql.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
                 mySqlCommandsql.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
                 mySqlCommandsql.Parameters.AddWithValue("@device_id", sDeviceId);
                 mySqlCommandsql.Parameters.AddWithValue("@today_start", sTodayStart);
                 mySqlCommandsql.Parameters.AddWithValue("@today_end", sTodayEnd);
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bIsOpenTransaction = true;
                 }
                 else
@@ -764,7 +764,7 @@ namespace Mysql
             {
                 if (bIsOpenTransaction)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
 
@@ -793,13 +793,13 @@ namespace Mysql
                                                                     " WHERE provider_id = @provider_id" +
                                                                     " AND warehouse_id = @warehouse_id" +
                                                                     " AND device_id = @device_id" +
-                                                                    ";", MySqlConnectionsqlCon);
+                                                                    ";", sqlCon);
                 mySqlCommandsqlSum.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
                 mySqlCommandsqlSum.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
                 mySqlCommandsqlSum.Parameters.AddWithValue("@device_id", sDeviceId);
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bIsOpenTransaction = true;
                 }
                 else
@@ -833,7 +833,7 @@ namespace Mysql
                                                                     " WHERE provider_id = @provider_id" +
                                                                     " AND warehouse_id = @warehouse_id" +
                                                                     " AND device_id = @device_id" +
-                                                                    " order by id DESC limit " + iNumber + ",1;", MySqlConnectionsqlCon);
+                                                                    " order by id DESC limit " + iNumber + ",1;", sqlCon);
                     mySqlCommandsql.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
                     mySqlCommandsql.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
                     mySqlCommandsql.Parameters.AddWithValue("@device_id", sDeviceId);
@@ -866,7 +866,7 @@ namespace Mysql
             {
                 if (bIsOpenTransaction)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
 
@@ -893,13 +893,13 @@ namespace Mysql
                 MySqlCommand mySqlCommandsql = new MySqlCommand("SELECT * FROM consumer_log" +
                                                                 " WHERE provider_id = @provider_id" +
                                                                 " AND warehouse_id = @warehouse_id" +
-                                                                " AND local_order_id = @local_order_id;", MySqlConnectionsqlCon);
+                                                                " AND local_order_id = @local_order_id;", sqlCon);
                 mySqlCommandsql.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
                 mySqlCommandsql.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
                 mySqlCommandsql.Parameters.AddWithValue("@local_order_id", sOrderId);
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bIsOpenTransaction = true;
                 }
                 else
@@ -957,7 +957,7 @@ namespace Mysql
             {
                 if (bIsOpenTransaction)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
 
@@ -990,7 +990,7 @@ namespace Mysql
                                                                 + "@pay_code,"
                                                                 + "@amount,"
                                                                 + "@consume_time,"
-                                                                + "@log_time);", MySqlConnectionsqlCon);
+                                                                + "@log_time);", sqlCon);
                 mySqlCommandsql.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
                 mySqlCommandsql.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
                 mySqlCommandsql.Parameters.AddWithValue("@user_id", Main.USER_ID);
@@ -1007,9 +1007,9 @@ namespace Mysql
                 mySqlCommandsql.Parameters.AddWithValue("@amount", lstData[7]);
                 mySqlCommandsql.Parameters.AddWithValue("@consume_time", lstData[8]);
                 mySqlCommandsql.Parameters.AddWithValue("@log_time", sNowTime);
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bIsOpenTransaction = true;
                 }
                 else
@@ -1028,7 +1028,7 @@ namespace Mysql
             {
                 if (bIsOpenTransaction)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
 

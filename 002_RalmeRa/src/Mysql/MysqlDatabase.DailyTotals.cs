@@ -30,7 +30,7 @@ namespace Mysql
                 // The query selects one aggregate row. Read() is true even when no orders match,
                 // with the value NULL.
                 MySqlCommand sqlcom;
-                sqlcom = new MySqlCommand("select sum(sell_actual_amount) as actual_amount from sell_order where provider_id=@provider_id and is_del=0 and shift_log_id=@shift_log_id;", MySqlConnectionsqlCon);
+                sqlcom = new MySqlCommand("select sum(sell_actual_amount) as actual_amount from sell_order where provider_id=@provider_id and is_del=0 and shift_log_id=@shift_log_id;", sqlCon);
                 // PROVIDER_ID is read at call time, so the figures follow whatever provider Main
                 // holds at that moment.
                 sqlcom.Parameters.AddWithValue("@provider_id", RalmeRa.Main.PROVIDER_ID);
@@ -39,10 +39,10 @@ namespace Mysql
                 // also owns the close in finally. When the connection is already open, a caller is
                 // using it, so the command joins the caller's transaction and the connection is
                 // left open.
-                if (MySqlConnectionsqlCon.State == System.Data.ConnectionState.Closed)
+                if (sqlCon.State == System.Data.ConnectionState.Closed)
                 {
                     // Opened here, and closed in finally only for this case.
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     IsOpen = true;
                 }
                 else
@@ -79,7 +79,7 @@ namespace Mysql
                 if (IsOpen)
                 {
                     #region 关闭MysqlConnection
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                     #endregion
                 }
             }
@@ -102,12 +102,12 @@ namespace Mysql
             {
 
                 MySqlCommand sqlcom;
-                sqlcom = new MySqlCommand("select sum(card_price) as actual_amount from sell_order where provider_id=@provider_id and is_del=0 and shift_log_id=@shift_log_id;", MySqlConnectionsqlCon);
+                sqlcom = new MySqlCommand("select sum(card_price) as actual_amount from sell_order where provider_id=@provider_id and is_del=0 and shift_log_id=@shift_log_id;", sqlCon);
                 sqlcom.Parameters.AddWithValue("@provider_id", RalmeRa.Main.PROVIDER_ID);
                 sqlcom.Parameters.AddWithValue("@shift_log_id", sCashierLogId);
-                if (MySqlConnectionsqlCon.State == System.Data.ConnectionState.Closed)
+                if (sqlCon.State == System.Data.ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     IsOpen = true;
                 }
                 else
@@ -133,7 +133,7 @@ namespace Mysql
                 if (IsOpen)
                 {
                     #region 关闭MysqlConnection
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                     #endregion
                 }
             }
@@ -154,12 +154,12 @@ namespace Mysql
             {
 
                 MySqlCommand sqlcom;
-                sqlcom = new MySqlCommand("select sum(wx_price) as actual_amount from sell_order where provider_id=@provider_id and is_del=0 and shift_log_id=@shift_log_id;", MySqlConnectionsqlCon);
+                sqlcom = new MySqlCommand("select sum(wx_price) as actual_amount from sell_order where provider_id=@provider_id and is_del=0 and shift_log_id=@shift_log_id;", sqlCon);
                 sqlcom.Parameters.AddWithValue("@provider_id", RalmeRa.Main.PROVIDER_ID);
                 sqlcom.Parameters.AddWithValue("@shift_log_id", sCashierLogId);
-                if (MySqlConnectionsqlCon.State == System.Data.ConnectionState.Closed)
+                if (sqlCon.State == System.Data.ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     IsOpen = true;
                 }
                 else
@@ -178,14 +178,14 @@ namespace Mysql
                 MySqlCommand sqlcom1;
                 // This query filters on pay_method and the shift id only. It has no provider_id or
                 // is_del condition, so every such member_balance_log row of the shift is counted.
-                sqlcom1 = new MySqlCommand("select sum(amount) as amount from member_balance_log where pay_method=2 and shift_log_id=@shift_log_id;", MySqlConnectionsqlCon);
+                sqlcom1 = new MySqlCommand("select sum(amount) as amount from member_balance_log where pay_method=2 and shift_log_id=@shift_log_id;", sqlCon);
                 sqlcom1.Parameters.AddWithValue("@shift_log_id", sCashierLogId);
                 // The connection state is tested again because this is a separate command. By now
                 // the connection is open either way, so this takes the else branch, and IsOpen
                 // keeps the value set for the first query.
-                if (MySqlConnectionsqlCon.State == System.Data.ConnectionState.Closed)
+                if (sqlCon.State == System.Data.ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     IsOpen = true;
                 }
                 else
@@ -218,7 +218,7 @@ namespace Mysql
                 if (IsOpen)
                 {
                     #region 关闭MysqlConnection
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                     #endregion
                 }
             }
@@ -240,12 +240,12 @@ namespace Mysql
             {
 
                 MySqlCommand sqlcom;
-                sqlcom = new MySqlCommand("select sum(alipay_price) as actual_amount from sell_order where provider_id=@provider_id and is_del=0 and shift_log_id=@shift_log_id;", MySqlConnectionsqlCon);
+                sqlcom = new MySqlCommand("select sum(alipay_price) as actual_amount from sell_order where provider_id=@provider_id and is_del=0 and shift_log_id=@shift_log_id;", sqlCon);
                 sqlcom.Parameters.AddWithValue("@provider_id", RalmeRa.Main.PROVIDER_ID);
                 sqlcom.Parameters.AddWithValue("@shift_log_id", sCashierLogId);
-                if (MySqlConnectionsqlCon.State == System.Data.ConnectionState.Closed)
+                if (sqlCon.State == System.Data.ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     IsOpen = true;
                 }
                 else
@@ -262,11 +262,11 @@ namespace Mysql
                 MySqlCommand sqlcom1;
                 // Same shape as the WeChat top-up query, but with pay_method=1. Again there is no
                 // provider_id or is_del filter.
-                sqlcom1 = new MySqlCommand("select sum(amount) as amount from member_balance_log where pay_method=1 and shift_log_id=@shift_log_id;", MySqlConnectionsqlCon);
+                sqlcom1 = new MySqlCommand("select sum(amount) as amount from member_balance_log where pay_method=1 and shift_log_id=@shift_log_id;", sqlCon);
                 sqlcom1.Parameters.AddWithValue("@shift_log_id", sCashierLogId);
-                if (MySqlConnectionsqlCon.State == System.Data.ConnectionState.Closed)
+                if (sqlCon.State == System.Data.ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     IsOpen = true;
                 }
                 else
@@ -292,7 +292,7 @@ namespace Mysql
                 if (IsOpen)
                 {
                     #region 关闭MysqlConnection
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                     #endregion
                 }
             }
@@ -315,12 +315,12 @@ namespace Mysql
                 MySqlCommand sqlcom;
                 // The column alias here is return_amount, and the reader below must use the same
                 // name.
-                sqlcom = new MySqlCommand("select sum(return_money) as return_amount from sell_order where provider_id=@provider_id and is_del=0 and shift_log_id=@shift_log_id;", MySqlConnectionsqlCon);
+                sqlcom = new MySqlCommand("select sum(return_money) as return_amount from sell_order where provider_id=@provider_id and is_del=0 and shift_log_id=@shift_log_id;", sqlCon);
                 sqlcom.Parameters.AddWithValue("@provider_id", RalmeRa.Main.PROVIDER_ID);
                 sqlcom.Parameters.AddWithValue("@shift_log_id", sCashierLogId);
-                if (MySqlConnectionsqlCon.State == System.Data.ConnectionState.Closed)
+                if (sqlCon.State == System.Data.ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     // This method owns the connection from here on.
                     IsOpen = true;
                 }
@@ -346,7 +346,7 @@ namespace Mysql
                 if (IsOpen)
                 {
                     #region 关闭MysqlConnection
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                     #endregion
                 }
             }
@@ -369,12 +369,12 @@ namespace Mysql
                 MySqlCommand sqlcom;
                 // COUNT never yields NULL. An empty shift returns the row 0, so the empty-string
                 // check below never takes effect here.
-                sqlcom = new MySqlCommand("select count(id) as order_count from sell_order where provider_id=@provider_id and is_del=0 and shift_log_id=@shift_log_id;", MySqlConnectionsqlCon);
+                sqlcom = new MySqlCommand("select count(id) as order_count from sell_order where provider_id=@provider_id and is_del=0 and shift_log_id=@shift_log_id;", sqlCon);
                 sqlcom.Parameters.AddWithValue("@provider_id", RalmeRa.Main.PROVIDER_ID);
                 sqlcom.Parameters.AddWithValue("@shift_log_id", sCashierLogId);
-                if (MySqlConnectionsqlCon.State == System.Data.ConnectionState.Closed)
+                if (sqlCon.State == System.Data.ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     IsOpen = true;
                 }
                 else
@@ -401,7 +401,7 @@ namespace Mysql
                 if (IsOpen)
                 {
                     #region 关闭MysqlConnection
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                     #endregion
                 }
             }
@@ -423,12 +423,12 @@ namespace Mysql
             {
 
                 MySqlCommand sqlcom;
-                sqlcom = new MySqlCommand("select sum(amount) as amount from member_balance_log where type=1 and shift_log_id=@shift_log_id;", MySqlConnectionsqlCon);
+                sqlcom = new MySqlCommand("select sum(amount) as amount from member_balance_log where type=1 and shift_log_id=@shift_log_id;", sqlCon);
                 // The same shift id string is used for the log table as for the orders.
                 sqlcom.Parameters.AddWithValue("@shift_log_id", sCashierLogId);
-                if (MySqlConnectionsqlCon.State == System.Data.ConnectionState.Closed)
+                if (sqlCon.State == System.Data.ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     IsOpen = true;
                 }
                 else
@@ -454,7 +454,7 @@ namespace Mysql
                 if (IsOpen)
                 {
                     #region 关闭MysqlConnection
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                     #endregion
                 }
             }
@@ -479,14 +479,14 @@ namespace Mysql
                 MySqlCommand sqlcom;
                 // Cash takings come from rmb_price. Change given back is reported separately by
                 // GetTodayReturnAmountLocal and is not subtracted here.
-                sqlcom = new MySqlCommand("select sum(rmb_price) as actual_amount from sell_order where provider_id=@provider_id and is_del=0 and local_shift_log_id=@local_shift_log_id;", MySqlConnectionsqlCon);
+                sqlcom = new MySqlCommand("select sum(rmb_price) as actual_amount from sell_order where provider_id=@provider_id and is_del=0 and local_shift_log_id=@local_shift_log_id;", sqlCon);
                 sqlcom.Parameters.AddWithValue("@provider_id", RalmeRa.Main.PROVIDER_ID);
                 // The local id is passed as a string, as the server id is. The parameter type
                 // follows the .NET value, not the column.
                 sqlcom.Parameters.AddWithValue("@local_shift_log_id", sLocalCashierLogId);
-                if (MySqlConnectionsqlCon.State == System.Data.ConnectionState.Closed)
+                if (sqlCon.State == System.Data.ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     IsOpen = true;
                 }
                 else
@@ -503,11 +503,11 @@ namespace Mysql
                 MySqlCommand sqlcom1;
                 // This cash top-up query is keyed on local_shift_log_id, matching the order query
                 // above. It has no provider_id or is_del condition.
-                sqlcom1 = new MySqlCommand("select sum(amount) as amount from member_balance_log where pay_method=3 and local_shift_log_id=@local_shift_log_id;", MySqlConnectionsqlCon);
+                sqlcom1 = new MySqlCommand("select sum(amount) as amount from member_balance_log where pay_method=3 and local_shift_log_id=@local_shift_log_id;", sqlCon);
                 sqlcom1.Parameters.AddWithValue("@local_shift_log_id", sLocalCashierLogId);
-                if (MySqlConnectionsqlCon.State == System.Data.ConnectionState.Closed)
+                if (sqlCon.State == System.Data.ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     IsOpen = true;
                 }
                 else
@@ -535,7 +535,7 @@ namespace Mysql
                 if (IsOpen)
                 {
                     #region 关闭MysqlConnection
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                     #endregion
                 }
             }
@@ -557,12 +557,12 @@ namespace Mysql
                 MySqlCommand sqlcom;
                 // Only orders whose local_shift_log_id matches are summed. Orders that carry only
                 // a server shift id are not counted.
-                sqlcom = new MySqlCommand("select sum(sell_actual_amount) as actual_amount from sell_order where provider_id=@provider_id and is_del=0 and local_shift_log_id=@local_shift_log_id;", MySqlConnectionsqlCon);
+                sqlcom = new MySqlCommand("select sum(sell_actual_amount) as actual_amount from sell_order where provider_id=@provider_id and is_del=0 and local_shift_log_id=@local_shift_log_id;", sqlCon);
                 sqlcom.Parameters.AddWithValue("@provider_id", RalmeRa.Main.PROVIDER_ID);
                 sqlcom.Parameters.AddWithValue("@local_shift_log_id", sLocalCashierLogId);
-                if (MySqlConnectionsqlCon.State == System.Data.ConnectionState.Closed)
+                if (sqlCon.State == System.Data.ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     IsOpen = true;
                 }
                 else
@@ -588,7 +588,7 @@ namespace Mysql
                 if (IsOpen)
                 {
                     #region 关闭MysqlConnection
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                     #endregion
                 }
             }
@@ -608,12 +608,12 @@ namespace Mysql
             {
 
                 MySqlCommand sqlcom;
-                sqlcom = new MySqlCommand("select sum(card_price) as actual_amount from sell_order where provider_id=@provider_id and is_del=0 and local_shift_log_id=@local_shift_log_id;", MySqlConnectionsqlCon);
+                sqlcom = new MySqlCommand("select sum(card_price) as actual_amount from sell_order where provider_id=@provider_id and is_del=0 and local_shift_log_id=@local_shift_log_id;", sqlCon);
                 sqlcom.Parameters.AddWithValue("@provider_id", RalmeRa.Main.PROVIDER_ID);
                 sqlcom.Parameters.AddWithValue("@local_shift_log_id", sLocalCashierLogId);
-                if (MySqlConnectionsqlCon.State == System.Data.ConnectionState.Closed)
+                if (sqlCon.State == System.Data.ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     IsOpen = true;
                 }
                 else
@@ -639,7 +639,7 @@ namespace Mysql
                 if (IsOpen)
                 {
                     #region 关闭MysqlConnection
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                     #endregion
                 }
             }
@@ -660,12 +660,12 @@ namespace Mysql
             {
 
                 MySqlCommand sqlcom;
-                sqlcom = new MySqlCommand("select sum(wx_price) as actual_amount from sell_order where provider_id=@provider_id and is_del=0 and local_shift_log_id=@local_shift_log_id;", MySqlConnectionsqlCon);
+                sqlcom = new MySqlCommand("select sum(wx_price) as actual_amount from sell_order where provider_id=@provider_id and is_del=0 and local_shift_log_id=@local_shift_log_id;", sqlCon);
                 sqlcom.Parameters.AddWithValue("@provider_id", RalmeRa.Main.PROVIDER_ID);
                 sqlcom.Parameters.AddWithValue("@local_shift_log_id", sLocalCashierLogId);
-                if (MySqlConnectionsqlCon.State == System.Data.ConnectionState.Closed)
+                if (sqlCon.State == System.Data.ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     IsOpen = true;
                 }
                 else
@@ -682,11 +682,11 @@ namespace Mysql
                 MySqlCommand sqlcom1;
                 // Top-ups are matched on local_shift_log_id here, so this figure can differ from
                 // GetTodayWxAmount for the same shift.
-                sqlcom1 = new MySqlCommand("select sum(amount) as amount from member_balance_log where pay_method=2 and local_shift_log_id=@local_shift_log_id;", MySqlConnectionsqlCon);
+                sqlcom1 = new MySqlCommand("select sum(amount) as amount from member_balance_log where pay_method=2 and local_shift_log_id=@local_shift_log_id;", sqlCon);
                 sqlcom1.Parameters.AddWithValue("@local_shift_log_id", sLocalCashierLogId);
-                if (MySqlConnectionsqlCon.State == System.Data.ConnectionState.Closed)
+                if (sqlCon.State == System.Data.ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     IsOpen = true;
                 }
                 else
@@ -713,7 +713,7 @@ namespace Mysql
                 if (IsOpen)
                 {
                     #region 关闭MysqlConnection
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                     #endregion
                 }
             }
@@ -735,12 +735,12 @@ namespace Mysql
             {
 
                 MySqlCommand sqlcom;
-                sqlcom = new MySqlCommand("select sum(alipay_price) as actual_amount from sell_order where provider_id=@provider_id and is_del=0 and local_shift_log_id=@local_shift_log_id;", MySqlConnectionsqlCon);
+                sqlcom = new MySqlCommand("select sum(alipay_price) as actual_amount from sell_order where provider_id=@provider_id and is_del=0 and local_shift_log_id=@local_shift_log_id;", sqlCon);
                 sqlcom.Parameters.AddWithValue("@provider_id", RalmeRa.Main.PROVIDER_ID);
                 sqlcom.Parameters.AddWithValue("@local_shift_log_id", sLocalCashierLogId);
-                if (MySqlConnectionsqlCon.State == System.Data.ConnectionState.Closed)
+                if (sqlCon.State == System.Data.ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     IsOpen = true;
                 }
                 else
@@ -756,11 +756,11 @@ namespace Mysql
                 sqlread.Close();
                 MySqlCommand sqlcom1;
                 // This query has no provider_id or is_del filter, unlike the order query.
-                sqlcom1 = new MySqlCommand("select sum(amount) as amount from member_balance_log where pay_method=1 and local_shift_log_id=@local_shift_log_id;", MySqlConnectionsqlCon);
+                sqlcom1 = new MySqlCommand("select sum(amount) as amount from member_balance_log where pay_method=1 and local_shift_log_id=@local_shift_log_id;", sqlCon);
                 sqlcom1.Parameters.AddWithValue("@local_shift_log_id", sLocalCashierLogId);
-                if (MySqlConnectionsqlCon.State == System.Data.ConnectionState.Closed)
+                if (sqlCon.State == System.Data.ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     IsOpen = true;
                 }
                 else
@@ -787,7 +787,7 @@ namespace Mysql
                 if (IsOpen)
                 {
                     #region 关闭MysqlConnection
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                     #endregion
                 }
             }
@@ -808,12 +808,12 @@ namespace Mysql
             {
 
                 MySqlCommand sqlcom;
-                sqlcom = new MySqlCommand("select sum(return_money) as return_amount from sell_order where provider_id=@provider_id and is_del=0 and local_shift_log_id=@local_shift_log_id;", MySqlConnectionsqlCon);
+                sqlcom = new MySqlCommand("select sum(return_money) as return_amount from sell_order where provider_id=@provider_id and is_del=0 and local_shift_log_id=@local_shift_log_id;", sqlCon);
                 sqlcom.Parameters.AddWithValue("@provider_id", RalmeRa.Main.PROVIDER_ID);
                 sqlcom.Parameters.AddWithValue("@local_shift_log_id", sLocalCashierLogId);
-                if (MySqlConnectionsqlCon.State == System.Data.ConnectionState.Closed)
+                if (sqlCon.State == System.Data.ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     IsOpen = true;
                 }
                 else
@@ -839,7 +839,7 @@ namespace Mysql
                 if (IsOpen)
                 {
                     #region 关闭MysqlConnection
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                     #endregion
                 }
             }
@@ -859,12 +859,12 @@ namespace Mysql
             {
 
                 MySqlCommand sqlcom;
-                sqlcom = new MySqlCommand("select count(id) as order_count from sell_order where provider_id=@provider_id and is_del=0 and local_shift_log_id=@local_shift_log_id;", MySqlConnectionsqlCon);
+                sqlcom = new MySqlCommand("select count(id) as order_count from sell_order where provider_id=@provider_id and is_del=0 and local_shift_log_id=@local_shift_log_id;", sqlCon);
                 sqlcom.Parameters.AddWithValue("@provider_id", RalmeRa.Main.PROVIDER_ID);
                 sqlcom.Parameters.AddWithValue("@local_shift_log_id", sLocalCashierLogId);
-                if (MySqlConnectionsqlCon.State == System.Data.ConnectionState.Closed)
+                if (sqlCon.State == System.Data.ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     IsOpen = true;
                 }
                 else
@@ -891,7 +891,7 @@ namespace Mysql
                 if (IsOpen)
                 {
                     #region 关闭MysqlConnection
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                     #endregion
                 }
             }

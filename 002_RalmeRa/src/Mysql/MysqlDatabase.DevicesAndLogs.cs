@@ -24,10 +24,10 @@ namespace Mysql
         {
             // The connection is opened before the try. If Open throws, the exception leaves the
             // method without the message box or the error upload.
-            MySqlConnectionsqlCon.Open();//链接数据库
+            sqlCon.Open();//链接数据库
             try
             {
-                MySqlCommand MySQLCon = new MySqlCommand("update scale_management set name=@name,ip=@ip,port=@port,barcode_setting=@barcode,status=@status where id=@id;", MySqlConnectionsqlCon);//条件语句
+                MySqlCommand MySQLCon = new MySqlCommand("update scale_management set name=@name,ip=@ip,port=@port,barcode_setting=@barcode,status=@status where id=@id;", sqlCon);//条件语句
                 MySQLCon.Parameters.AddWithValue("@name", sName);
                 MySQLCon.Parameters.AddWithValue("@ip", sIP);
                 MySQLCon.Parameters.AddWithValue("@port", sPort);
@@ -43,7 +43,7 @@ namespace Mysql
                 msg.ShowDialog();//错误的原因是什么
                 // Closing here lets the error upload run with the connection already released. The
                 // finally block closes again, which has no effect on a closed connection.
-                MySqlConnectionsqlCon.Close();//关闭数据库
+                sqlCon.Close();//关闭数据库
 
                 //回传错误日志
                 RalmeRa.BackInterface backInterface = new RalmeRa.BackInterface();
@@ -61,7 +61,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return true;
         }
@@ -88,8 +88,8 @@ namespace Mysql
             try
             {
                 // Newest scales come first because of the descending id order.
-                MySqlCommand MySQLCon = new MySqlCommand("select * from scale_management where is_del=0 and provider_id=" + RalmeRa.Main.PROVIDER_ID + " order by id desc;", MySqlConnectionsqlCon);//条件语句
-                MySqlConnectionsqlCon.Open();//链接数据库
+                MySqlCommand MySQLCon = new MySqlCommand("select * from scale_management where is_del=0 and provider_id=" + RalmeRa.Main.PROVIDER_ID + " order by id desc;", sqlCon);//条件语句
+                sqlCon.Open();//链接数据库
                 MySqlDataReader msd = MySQLCon.ExecuteReader();//这个类SqlDataReader的一个实例
                 while (msd.Read())
                 {
@@ -116,7 +116,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return bSuccess;
         }
@@ -147,13 +147,13 @@ namespace Mysql
             sIds = "(" + sIds + ")";
             try
             {
-                MySqlCommand MySQLCon = new MySqlCommand("update scale_management set is_del=1 where id in " + sIds + ";", MySqlConnectionsqlCon);//条件语句
+                MySqlCommand MySQLCon = new MySqlCommand("update scale_management set is_del=1 where id in " + sIds + ";", sqlCon);//条件语句
                 // The parameter names must match the placeholders built above, index for index.
                 for (int i = 0; i < lstDeletedScales.Count; i++)
                 {
                     MySQLCon.Parameters.AddWithValue("@id" + i, lstDeletedScales[i]);
                 }
-                MySqlConnectionsqlCon.Open();//链接数据库
+                sqlCon.Open();//链接数据库
                 MySQLCon.ExecuteNonQuery();
             }
             catch (Exception ex)
@@ -161,7 +161,7 @@ namespace Mysql
                 RalmeRa.MessageBoxEx msg = new RalmeRa.MessageBoxEx(ex.Message, "提示");
                 msg.Owner = out_form;
                 msg.ShowDialog();//错误的原因是什么
-                MySqlConnectionsqlCon.Close();//关闭数据库
+                sqlCon.Close();//关闭数据库
 
                 //回传错误日志
                 RalmeRa.BackInterface backInterface = new RalmeRa.BackInterface();
@@ -176,7 +176,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return true;
         }
@@ -189,11 +189,11 @@ namespace Mysql
         /// </summary>
         public bool SavePrinterSetup(string sLogo)
         {
-            MySqlConnectionsqlCon.Open();//链接数据库
+            sqlCon.Open();//链接数据库
             try
             {
                 bool bHaveRec = false;
-                MySqlCommand MySQLCon = new MySqlCommand("select * from bill_setup where provider_id=" + RalmeRa.Main.PROVIDER_ID + ";", MySqlConnectionsqlCon);//条件语句
+                MySqlCommand MySQLCon = new MySqlCommand("select * from bill_setup where provider_id=" + RalmeRa.Main.PROVIDER_ID + ";", sqlCon);//条件语句
                 MySqlDataReader msd = MySQLCon.ExecuteReader();//这个类SqlDataReader的一个实例
                 // Any row at all counts as existing; the loop only drains the reader. The reader
                 // must be closed before the next command, because a connection allows one open
@@ -206,11 +206,11 @@ namespace Mysql
                 MySqlCommand MySQLCon1;
                 if (bHaveRec)
                 {
-                    MySQLCon1 = new MySqlCommand("update bill_setup set logo=@logo where provider_id=" + RalmeRa.Main.PROVIDER_ID + ";", MySqlConnectionsqlCon);
+                    MySQLCon1 = new MySqlCommand("update bill_setup set logo=@logo where provider_id=" + RalmeRa.Main.PROVIDER_ID + ";", sqlCon);
                 }
                 else
                 {
-                    MySQLCon1 = new MySqlCommand("insert into bill_setup (provider_id,logo) values(" + RalmeRa.Main.PROVIDER_ID + ",@logo);", MySqlConnectionsqlCon);
+                    MySQLCon1 = new MySqlCommand("insert into bill_setup (provider_id,logo) values(" + RalmeRa.Main.PROVIDER_ID + ",@logo);", sqlCon);
                 }
                 MySQLCon1.Parameters.AddWithValue("@logo", sLogo);
                 MySQLCon1.ExecuteNonQuery();
@@ -220,7 +220,7 @@ namespace Mysql
                 RalmeRa.MessageBoxEx msg = new RalmeRa.MessageBoxEx(ex.Message, "提示");
                 msg.Owner = out_form;
                 msg.ShowDialog();//错误的原因是什么
-                MySqlConnectionsqlCon.Close();//关闭数据库
+                sqlCon.Close();//关闭数据库
 
                 //回传错误日志
                 RalmeRa.BackInterface backInterface = new RalmeRa.BackInterface();
@@ -235,7 +235,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return true;
         }
@@ -252,8 +252,8 @@ namespace Mysql
             sData = "";
             try
             {
-                MySqlCommand MySQLCon = new MySqlCommand("select * from bill_setup where provider_id=" + RalmeRa.Main.PROVIDER_ID + ";", MySqlConnectionsqlCon);//条件语句
-                MySqlConnectionsqlCon.Open();//链接数据库
+                MySqlCommand MySQLCon = new MySqlCommand("select * from bill_setup where provider_id=" + RalmeRa.Main.PROVIDER_ID + ";", sqlCon);//条件语句
+                sqlCon.Open();//链接数据库
                 MySqlDataReader msd = MySQLCon.ExecuteReader();//这个类SqlDataReader的一个实例
                 if (msd.Read())
                 {
@@ -270,7 +270,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return bSuccess;
         }
@@ -285,15 +285,15 @@ namespace Mysql
         {
             bool bUnionQuery = false;
             //判断是第一次操作还是手动执行多条操作
-            if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+            if (sqlCon.State == ConnectionState.Closed)
             {//第一次操作
-                MySqlConnectionsqlCon.Open();//链接数据库
+                sqlCon.Open();//链接数据库
                 bUnionQuery = true;
             }
             try
             {
                 bool bHaveRec = false;
-                MySqlCommand MySQLCon = new MySqlCommand("select * from barcode_bh where provider_id=" + RalmeRa.Main.PROVIDER_ID + ";", MySqlConnectionsqlCon);//条件语句
+                MySqlCommand MySQLCon = new MySqlCommand("select * from barcode_bh where provider_id=" + RalmeRa.Main.PROVIDER_ID + ";", sqlCon);//条件语句
                 // Both the lookup and the write must join the caller's transaction. MySQL
                 // Connector/NET rejects a command on a connection that has an open transaction
                 // unless the command's Transaction property is set.
@@ -312,11 +312,11 @@ namespace Mysql
                 MySqlCommand MySQLCon1;
                 if (bHaveRec)
                 {
-                    MySQLCon1 = new MySqlCommand("update barcode_bh set last_num=@num where provider_id=" + RalmeRa.Main.PROVIDER_ID + ";", MySqlConnectionsqlCon);
+                    MySQLCon1 = new MySqlCommand("update barcode_bh set last_num=@num where provider_id=" + RalmeRa.Main.PROVIDER_ID + ";", sqlCon);
                 }
                 else
                 {
-                    MySQLCon1 = new MySqlCommand("insert into barcode_bh (provider_id,last_num) values(" + RalmeRa.Main.PROVIDER_ID + ",@num);", MySqlConnectionsqlCon);
+                    MySQLCon1 = new MySqlCommand("insert into barcode_bh (provider_id,last_num) values(" + RalmeRa.Main.PROVIDER_ID + ",@num);", sqlCon);
                 }
                 MySQLCon1.Parameters.AddWithValue("@num", sNum);
                 // This is the same enlistment as for the lookup. Without it, the update or insert
@@ -336,7 +336,7 @@ namespace Mysql
                 // commit. Only a connection this method opened is closed here.
                 if (bUnionQuery)
                 {
-                    MySqlConnectionsqlCon.Close();//关闭数据库
+                    sqlCon.Close();//关闭数据库
                 }
 
                 //回传错误日志
@@ -355,7 +355,7 @@ namespace Mysql
                 //倒数第一次操作时关闭数据库
                 if (bUnionQuery)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return true;
@@ -376,11 +376,11 @@ namespace Mysql
             bool bUnionQuery = false;
             try
             {
-                MySqlCommand MySQLCon = new MySqlCommand("select * from barcode_bh where provider_id=" + RalmeRa.Main.PROVIDER_ID + " limit 1;", MySqlConnectionsqlCon);//条件语句
+                MySqlCommand MySQLCon = new MySqlCommand("select * from barcode_bh where provider_id=" + RalmeRa.Main.PROVIDER_ID + " limit 1;", sqlCon);//条件语句
                 //判断是第一次操作还是手动执行多条操作
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {//第一次操作
-                    MySqlConnectionsqlCon.Open();//链接数据库
+                    sqlCon.Open();//链接数据库
                     bUnionQuery = true;
                 }
                 else
@@ -406,7 +406,7 @@ namespace Mysql
                 //倒数第一次操作时关闭数据库
                 if (bUnionQuery)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return bSuccess;
@@ -426,13 +426,13 @@ namespace Mysql
                 // created_at is the local clock of this machine, formatted as "yyyy-MM-dd
                 // HH:mm:ss", so it is 19 characters with no time zone.
                 MySqlCommand MySQLCon = new MySqlCommand("insert into warehouse (provider_id,warehouse_id,warehouse_name,warehouse_desc,created_at,is_default) values("
-                                                + "@providerId,@warehouseId,@warehouseName,@warehouseDesc,'" + dCurDateTime.ToString("yyyy-MM-dd HH:mm:ss") + "',@isDefault);", MySqlConnectionsqlCon);//条件语句
+                                                + "@providerId,@warehouseId,@warehouseName,@warehouseDesc,'" + dCurDateTime.ToString("yyyy-MM-dd HH:mm:ss") + "',@isDefault);", sqlCon);//条件语句
                 MySQLCon.Parameters.AddWithValue("@providerId", lstData[0]);
                 MySQLCon.Parameters.AddWithValue("@warehouseId", lstData[1]);
                 MySQLCon.Parameters.AddWithValue("@warehouseName", lstData[2]);
                 MySQLCon.Parameters.AddWithValue("@warehouseDesc", lstData[3]);
                 MySQLCon.Parameters.AddWithValue("@isDefault", lstData[4]);
-                MySqlConnectionsqlCon.Open();//链接数据库
+                sqlCon.Open();//链接数据库
                 MySQLCon.ExecuteNonQuery();
             }
             catch (Exception ex)
@@ -440,7 +440,7 @@ namespace Mysql
                 RalmeRa.MessageBoxEx msg = new RalmeRa.MessageBoxEx(ex.Message, "提示");
                 msg.Owner = out_form;
                 msg.ShowDialog();//错误的原因是什么
-                MySqlConnectionsqlCon.Close();//关闭数据库
+                sqlCon.Close();//关闭数据库
 
                 //回传错误日志
                 RalmeRa.BackInterface backInterface = new RalmeRa.BackInterface();
@@ -455,7 +455,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return true;
         }
@@ -473,11 +473,11 @@ namespace Mysql
             {
                 // The query is not filtered by provider, so the maximum is taken across every row
                 // in product.
-                MySqlCommand MySQLCon = new MySqlCommand("select MAX(plu) as plu from product;", MySqlConnectionsqlCon);//条件语句
+                MySqlCommand MySQLCon = new MySqlCommand("select MAX(plu) as plu from product;", sqlCon);//条件语句
                 //判断是第一次操作还是手动执行多条操作
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {//第一次操作
-                    MySqlConnectionsqlCon.Open();//链接数据库
+                    sqlCon.Open();//链接数据库
                     bUnionQuery = true;
                 }
                 else
@@ -502,7 +502,7 @@ namespace Mysql
                 //倒数第一次操作时关闭数据库
                 if (bUnionQuery)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return sPlu;
@@ -518,12 +518,12 @@ namespace Mysql
             string sProductId = "";
             try
             {
-                MySqlCommand MySQLCon = new MySqlCommand("select product_id from product where plu=@plu;", MySqlConnectionsqlCon);//条件语句
+                MySqlCommand MySQLCon = new MySqlCommand("select product_id from product where plu=@plu;", sqlCon);//条件语句
                 MySQLCon.Parameters.AddWithValue("@plu", sPlu);
                 //判断是第一次操作还是手动执行多条操作
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {//第一次操作
-                    MySqlConnectionsqlCon.Open();//链接数据库
+                    sqlCon.Open();//链接数据库
                     bUnionQuery = true;
                 }
                 else
@@ -548,7 +548,7 @@ namespace Mysql
                 //倒数第一次操作时关闭数据库
                 if (bUnionQuery)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return sProductId;
@@ -562,13 +562,13 @@ namespace Mysql
         /// </summary>
         public bool SaveOneBulkGoods(string sGoodsId, string sGoodsName, string sSpecReal, string sFromDate, string sToDate)
         {
-            MySqlConnectionsqlCon.Open();//链接数据库
+            sqlCon.Open();//链接数据库
             try
             {
                 bool bHaveRec = false;
                 // The lookup is not filtered by provider; goods_id alone decides whether the row
                 // exists.
-                MySqlCommand MySQLCon = new MySqlCommand("select * from product_bulk where goods_id=@goodsId; ", MySqlConnectionsqlCon);//条件语句
+                MySqlCommand MySQLCon = new MySqlCommand("select * from product_bulk where goods_id=@goodsId; ", sqlCon);//条件语句
                 MySQLCon.Parameters.AddWithValue("@goodsId", sGoodsId);
                 MySqlDataReader msd = MySQLCon.ExecuteReader();//这个类SqlDataReader的一个实例
                 while (msd.Read())
@@ -581,12 +581,12 @@ namespace Mysql
                 if (bHaveRec)
                 {
                     MySQLCon1 = new MySqlCommand("update product_bulk set goods_name=@goodsName,spec_real=@specReal, from_date=@fromDate, to_date=@toDate, modify_at='"
-                        + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") +"' where goods_id=@goodsId;", MySqlConnectionsqlCon);
+                        + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") +"' where goods_id=@goodsId;", sqlCon);
                 }
                 else
                 {
                     MySQLCon1 = new MySqlCommand("insert into product_bulk (goods_id,goods_name,spec_real,from_date,to_date,modify_at) values("
-                        + "@goodsId,@goodsName,@specReal,@fromDate,@toDate,'"+ DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") +"');", MySqlConnectionsqlCon);
+                        + "@goodsId,@goodsName,@specReal,@fromDate,@toDate,'"+ DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") +"');", sqlCon);
                 }
                 // Both statement texts use the same five placeholders, so one set of parameters
                 // serves the update and the insert.
@@ -602,7 +602,7 @@ namespace Mysql
                 RalmeRa.MessageBoxEx msg = new RalmeRa.MessageBoxEx(ex.Message, "提示");
                 msg.Owner = out_form;
                 msg.ShowDialog();//错误的原因是什么
-                MySqlConnectionsqlCon.Close();//关闭数据库
+                sqlCon.Close();//关闭数据库
 
                 //回传错误日志
                 RalmeRa.BackInterface backInterface = new RalmeRa.BackInterface();
@@ -617,7 +617,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return true;
         }
@@ -637,7 +637,7 @@ namespace Mysql
                 MySqlCommand MySQLCon = new MySqlCommand("insert into member_score_log (type,card,title,content,amount,score_before,score_after,log_time) values("
                                                 + "@type,@card,@title,@content,@amount,"
                                                 + "@scoreBefore,@scoreAfter,'" + dCurDateTime.ToString("yyyy-MM-dd HH:mm:ss")
-                                                + "');", MySqlConnectionsqlCon);//条件语句
+                                                + "');", sqlCon);//条件语句
                 MySQLCon.Parameters.AddWithValue("@type", lstData[0]);
                 MySQLCon.Parameters.AddWithValue("@card", lstData[1]);
                 MySQLCon.Parameters.AddWithValue("@title", lstData[2]);
@@ -646,9 +646,9 @@ namespace Mysql
                 MySQLCon.Parameters.AddWithValue("@scoreBefore", lstData[5]);
                 MySQLCon.Parameters.AddWithValue("@scoreAfter", lstData[6]);
                 //判断是第一次操作还是手动执行多条操作
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {//第一次操作
-                    MySqlConnectionsqlCon.Open();//链接数据库
+                    sqlCon.Open();//链接数据库
                     bUnionQuery = true;
                 }
                 else
@@ -664,7 +664,7 @@ namespace Mysql
                 msg.ShowDialog();//错误的原因是什么
                 if (bUnionQuery)
                 {
-                    MySqlConnectionsqlCon.Close();//关闭数据库
+                    sqlCon.Close();//关闭数据库
                 }
 
                 //回传错误日志
@@ -683,7 +683,7 @@ namespace Mysql
                 //倒数第一次操作时关闭数据库
                 if (bUnionQuery)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return true;
@@ -708,7 +708,7 @@ namespace Mysql
                         + "@type,@card,@title,@content,@amount,"
                         + "@balanceBefore,@balanceAfter,@payMethod,'" + dCurDateTime.ToString("yyyy-MM-dd HH:mm:ss") + "',"
                         + "@cashierId," + RalmeRa.Main.CASHIER_LOG_ID.ToString() + "," + RalmeRa.Main.LOCAL_CASHIER_LOG_ID.ToString()
-                        + ");", MySqlConnectionsqlCon);//条件语句
+                        + ");", sqlCon);//条件语句
                 MySQLCon.Parameters.AddWithValue("@type", lstData[0]);
                 MySQLCon.Parameters.AddWithValue("@card", lstData[1]);
                 MySQLCon.Parameters.AddWithValue("@title", lstData[2]);
@@ -719,9 +719,9 @@ namespace Mysql
                 MySQLCon.Parameters.AddWithValue("@payMethod", lstData[7]);
                 MySQLCon.Parameters.AddWithValue("@cashierId", lstData[8]);
                 //判断是第一次操作还是手动执行多条操作
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {//第一次操作
-                    MySqlConnectionsqlCon.Open();//链接数据库
+                    sqlCon.Open();//链接数据库
                     bUnionQuery = true;
                 }
                 else
@@ -737,7 +737,7 @@ namespace Mysql
                 msg.ShowDialog();//错误的原因是什么
                 if (bUnionQuery)
                 {
-                    MySqlConnectionsqlCon.Close();//关闭数据库
+                    sqlCon.Close();//关闭数据库
                 }
 
                 //回传错误日志
@@ -756,7 +756,7 @@ namespace Mysql
                 //倒数第一次操作时关闭数据库
                 if (bUnionQuery)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return true;
@@ -777,7 +777,7 @@ namespace Mysql
                 MySqlCommand MySQLCon = new MySqlCommand(
                         "insert into stock_log (log_from,log_type,product_id,spec_real,title,content,amount,log_time) values("
                         + "@logFrom,@logType,@productId,@specReal,@title,@content,@amount,'" + dCurDateTime.ToString("yyyy-MM-dd HH:mm:ss") + "'"
-                        + ");", MySqlConnectionsqlCon);//条件语句
+                        + ");", sqlCon);//条件语句
                 MySQLCon.Parameters.AddWithValue("@logFrom", lstData[0]);
                 MySQLCon.Parameters.AddWithValue("@logType", lstData[1]);
                 MySQLCon.Parameters.AddWithValue("@productId", lstData[2]);
@@ -786,9 +786,9 @@ namespace Mysql
                 MySQLCon.Parameters.AddWithValue("@content", lstData[5]);
                 MySQLCon.Parameters.AddWithValue("@amount", lstData[6]);
                 //判断是第一次操作还是手动执行多条操作
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {//第一次操作
-                    MySqlConnectionsqlCon.Open();//链接数据库
+                    sqlCon.Open();//链接数据库
                     bUnionQuery = true;
                 }
                 else
@@ -804,7 +804,7 @@ namespace Mysql
                 msg.ShowDialog();//错误的原因是什么
                 if (bUnionQuery)
                 {
-                    MySqlConnectionsqlCon.Close();//关闭数据库
+                    sqlCon.Close();//关闭数据库
                 }
 
                 //回传错误日志
@@ -823,7 +823,7 @@ namespace Mysql
                 //倒数第一次操作时关闭数据库
                 if (bUnionQuery)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return true;
@@ -863,12 +863,12 @@ namespace Mysql
 
             try
             {
-                MySqlCommand MySQLCon = new MySqlCommand("select * from product_split where product_id=@productId;", MySqlConnectionsqlCon);//条件语句
+                MySqlCommand MySQLCon = new MySqlCommand("select * from product_split where product_id=@productId;", sqlCon);//条件语句
                 MySQLCon.Parameters.AddWithValue("@productId", sProductId);
                 //判断是第一次操作还是手动执行多条操作
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {//第一次操作
-                    MySqlConnectionsqlCon.Open();//链接数据库
+                    sqlCon.Open();//链接数据库
                     bUnionQuery = true;
                 }
                 else
@@ -920,7 +920,7 @@ namespace Mysql
                 //倒数第一次操作时关闭数据库
                 if (bUnionQuery)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return bSuccess;
@@ -944,12 +944,12 @@ namespace Mysql
             try
             {
                 // The lookup is matched against OA_product_id, not against a local product id.
-                MySqlCommand MySQLCon = new MySqlCommand("select * from product_price where OA_product_id=@productId and is_del=0;", MySqlConnectionsqlCon);//条件语句
+                MySqlCommand MySQLCon = new MySqlCommand("select * from product_price where OA_product_id=@productId and is_del=0;", sqlCon);//条件语句
                 MySQLCon.Parameters.AddWithValue("@productId", sProductId);
                 //判断是第一次操作还是手动执行多条操作
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {//第一次操作
-                    MySqlConnectionsqlCon.Open();//链接数据库
+                    sqlCon.Open();//链接数据库
                     bUnionQuery = true;
                 }
                 else
@@ -984,7 +984,7 @@ namespace Mysql
                 //倒数第一次操作时关闭数据库
                 if (bUnionQuery)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return bSuccess;

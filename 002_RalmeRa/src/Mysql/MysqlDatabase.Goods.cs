@@ -51,9 +51,9 @@ namespace Mysql
                 // Rows come newest first (highest id first), and deleted goods (is_del=1) are left
                 // out.
                 string sqlTxt = "select * from product where provider_id=@provider_id and is_del=0 order by id desc;";
-                MySqlCommand cmd = new MySqlCommand(sqlTxt, MySqlConnectionsqlCon);
+                MySqlCommand cmd = new MySqlCommand(sqlTxt, sqlCon);
                 cmd.Parameters.AddWithValue("@provider_id", sProvider_id);
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 MySqlDataReader dr = cmd.ExecuteReader();
                 while (dr.Read())
                 {
@@ -95,7 +95,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return bFlag;
         }
@@ -143,9 +143,9 @@ namespace Mysql
                     + "left join product_bulk on product_price.product_id=product_bulk.goods_id "
                     + "where product.provider_id=@provider_id and product.is_del=0 and product.is_bulk=1 limit " + iOffset + "," + iPageSize + ";";
 
-                MySqlCommand cmd = new MySqlCommand(sqlTxt, MySqlConnectionsqlCon);
+                MySqlCommand cmd = new MySqlCommand(sqlTxt, sqlCon);
                 cmd.Parameters.AddWithValue("@provider_id", sProvider_id);
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 MySqlDataReader dr = cmd.ExecuteReader();
                 while (dr.Read())
                 {
@@ -184,7 +184,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return bFlag;
         }
@@ -219,11 +219,11 @@ namespace Mysql
                     + "from (product_price left join product on product.product_id=product_price.product_id) "
                     + "where product.provider_id=@provider_id and product.is_del=0 and product.is_bulk=1 and product.product_name like @key limit " + iOffset + "," + iPageSize + ";";
 
-                MySqlCommand cmd = new MySqlCommand(sqlTxt, MySqlConnectionsqlCon);
+                MySqlCommand cmd = new MySqlCommand(sqlTxt, sqlCon);
                 cmd.Parameters.AddWithValue("@provider_id", sProvider_id);
                 // The key is wrapped in % for a substring match. An empty sKey matches every name.
                 cmd.Parameters.AddWithValue("@key", "%" + sKey + "%");
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 MySqlDataReader dr = cmd.ExecuteReader();
                 while (dr.Read())
                 {
@@ -256,7 +256,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return bFlag;
         }
@@ -279,10 +279,10 @@ namespace Mysql
             try
             {
                 string sqlTxt = "select * from product_bulk where goods_id=@goods_id and spec_real=@spec_real;";
-                MySqlCommand cmd = new MySqlCommand(sqlTxt, MySqlConnectionsqlCon);
+                MySqlCommand cmd = new MySqlCommand(sqlTxt, sqlCon);
                 cmd.Parameters.AddWithValue("@goods_id", sOAProductId);
                 cmd.Parameters.AddWithValue("@spec_real", sSpecReal);
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 MySqlDataReader dr = cmd.ExecuteReader();
                 // If several rows match, the last one read wins. A database error is reported by
                 // message box and returns false, leaving the defaults in place.
@@ -302,7 +302,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return bFlag;
         }
@@ -342,10 +342,10 @@ namespace Mysql
             try
             {
                 string sqlTxt = "select * from product where provider_id=@provider_id and product_type_id=@type_id and is_del=0;";
-                MySqlCommand cmd = new MySqlCommand(sqlTxt, MySqlConnectionsqlCon);
+                MySqlCommand cmd = new MySqlCommand(sqlTxt, sqlCon);
                 cmd.Parameters.AddWithValue("@provider_id", sProvider_id);
                 cmd.Parameters.AddWithValue("@type_id", sTypeId);
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 MySqlDataReader dr = cmd.ExecuteReader();
                 while (dr.Read())
                 {
@@ -385,7 +385,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
 
             return bFlag;
@@ -409,9 +409,9 @@ namespace Mysql
                 // Scoped to the current shop through Main.PROVIDER_ID and Main.WAREHOUSE_ID. The
                 // same product_id under another warehouse is not found.
                 string sqlTxt = "select * from product where provider_id=" + Main.PROVIDER_ID + " and warehouse_id=" + Main.WAREHOUSE_ID + " and product_id=@product_id and is_del=0;";
-                MySqlCommand cmd = new MySqlCommand(sqlTxt, MySqlConnectionsqlCon);
+                MySqlCommand cmd = new MySqlCommand(sqlTxt, sqlCon);
                 cmd.Parameters.AddWithValue("@product_id", sProductId);
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 MySqlDataReader dr = cmd.ExecuteReader();
                 while (dr.Read())
                 {
@@ -446,7 +446,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return bFlag;
         }
@@ -466,9 +466,9 @@ namespace Mysql
             try
             {
                 string sqlTxt = "select product_name from product where id=@id and is_del=0;";
-                MySqlCommand cmd = new MySqlCommand(sqlTxt, MySqlConnectionsqlCon);
+                MySqlCommand cmd = new MySqlCommand(sqlTxt, sqlCon);
                 cmd.Parameters.AddWithValue("@id", sId);
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 MySqlDataReader dr = cmd.ExecuteReader();
                 if (dr.Read())
                 {
@@ -485,7 +485,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
 
             return bFlag;
@@ -519,14 +519,14 @@ namespace Mysql
             try
             {
                 string sqlTxt = "select * from warehouse where is_del=0 and provider_id=@provider_id;";
-                MySqlCommand cmd = new MySqlCommand(sqlTxt, MySqlConnectionsqlCon);
+                MySqlCommand cmd = new MySqlCommand(sqlTxt, sqlCon);
                 cmd.Parameters.AddWithValue("@provider_id", sProviderId);
                 // An already open connection is taken to belong to a caller running
                 // mySqlTransaction. The command joins that transaction so it can see the caller's
                 // uncommitted rows.
-                if (MySqlConnectionsqlCon.State == System.Data.ConnectionState.Closed)
+                if (sqlCon.State == System.Data.ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bClose = true;
                 }
                 else
@@ -563,7 +563,7 @@ namespace Mysql
             {
                 if (bClose)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return bFlag;
@@ -596,14 +596,14 @@ namespace Mysql
                 string sqlTxt = "insert into product (provider_id,warehouse_id,product_id,product_name,product_bh,article_no,product_type_id,product_type_name,brand,place_area,basic_unit,unit,price,create_at,update_at,is_bulk,plu,bulk_barcode_pre,pinyin_name,oa_supplier_id,oa_supplier_name) values"
                     + "(@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10,@p11,@p12,@p13,@p14,@p15,@p16,@p17,@p18,@p19,@p20);";
 
-                MySqlCommand cmd = new MySqlCommand(sqlTxt, MySqlConnectionsqlCon);
+                MySqlCommand cmd = new MySqlCommand(sqlTxt, sqlCon);
                 for (int n = 0; n <= 20; n++)
                 {
                     cmd.Parameters.AddWithValue("@p" + n, lstData[n]);
                 }
-                if (MySqlConnectionsqlCon.State == System.Data.ConnectionState.Closed)
+                if (sqlCon.State == System.Data.ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bClose = true;
                 }
                 else
@@ -622,7 +622,7 @@ namespace Mysql
                     // empty and status is 2. Both timestamps share one local time.
                     string sqlTxt2 = "insert into product_price (provider_id,warehouse_id,product_id,product_name,spec_real,retail_price,wholesale_price,special_price,purchasing_price,unit,bar_code,status,updated_at,created_at,OA_product_id,OA_product_price_id,OA_spec_real) values"
                                 + "(@p0,@p1," + lProductId.ToString() + ",@p3,'',@p12,0,@p12,0,@p11,'',2,'" + datetime.ToString("yyyy-MM-dd HH:mm:ss") + "','" + datetime.ToString("yyyy-MM-dd HH:mm:ss") + "',@oa_product_id,@oa_product_price_id,@oa_spec_real);";
-                    MySqlCommand cmd2 = new MySqlCommand(sqlTxt2, MySqlConnectionsqlCon);
+                    MySqlCommand cmd2 = new MySqlCommand(sqlTxt2, sqlCon);
                     cmd2.Parameters.AddWithValue("@p0", lstData[0]);
                     cmd2.Parameters.AddWithValue("@p1", lstData[1]);
                     cmd2.Parameters.AddWithValue("@p3", lstData[3]);
@@ -650,7 +650,7 @@ namespace Mysql
                 // identity.
                 if (bClose)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
                 BackInterface u = new BackInterface();
                 u.UploadErr(Main.PROVIDER_ID.ToString(), Main.SHOP_NAME, Main.MACHINE_CODE, "插入商品记录失败：" + ex.Message, "1");
@@ -660,7 +660,7 @@ namespace Mysql
             {
                 if (bClose)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return true;
@@ -681,16 +681,16 @@ namespace Mysql
                 //插入商品规格
                 string sqlTxt = "insert into product_price (provider_id,warehouse_id,product_id,product_name,spec_real,retail_price,wholesale_price,special_price,purchasing_price,unit,num,in_num,bar_code,status,updated_at,created_at,OA_product_id,OA_product_price_id,OA_spec_real) values"
                     + "(@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10,@p10,@p11,@p12,'" + datetime.ToString("yyyy-MM-dd HH:mm:ss") + "','" + datetime.ToString("yyyy-MM-dd HH:mm:ss") + "',@p13,@p14,@p15);";
-                MySqlCommand cmd = new MySqlCommand(sqlTxt, MySqlConnectionsqlCon);
+                MySqlCommand cmd = new MySqlCommand(sqlTxt, sqlCon);
                 for (int n = 0; n <= 15; n++)
                 {
                     cmd.Parameters.AddWithValue("@p" + n, lstData[n]);
                 }
                 // Same connection rule as InsertOneGoods. The connection is opened and closed here
                 // only when it was closed on entry; otherwise the caller's transaction is joined.
-                if (MySqlConnectionsqlCon.State == System.Data.ConnectionState.Closed)
+                if (sqlCon.State == System.Data.ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bClose = true;
                 }
                 else
@@ -706,7 +706,7 @@ namespace Mysql
                 msg.ShowDialog();
                 if (bClose)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
                 BackInterface u = new BackInterface();
                 u.UploadErr(Main.PROVIDER_ID.ToString(), Main.SHOP_NAME, Main.MACHINE_CODE, "插入商品规格记录失败：" + ex.Message, "1");
@@ -716,7 +716,7 @@ namespace Mysql
             {
                 if (bClose)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return true;
@@ -747,15 +747,15 @@ namespace Mysql
                     +",oa_supplier_name=@p16"
                     +" where product_id=@p0; ";
 
-                MySqlCommand cmd = new MySqlCommand(sqlTxt, MySqlConnectionsqlCon);
+                MySqlCommand cmd = new MySqlCommand(sqlTxt, sqlCon);
                 for (int n = 0; n <= 16; n++)
                 {
                     cmd.Parameters.AddWithValue("@p" + n, lstData[n]);
                 }
                 // Same connection and transaction rule as the inserts.
-                if (MySqlConnectionsqlCon.State == System.Data.ConnectionState.Closed)
+                if (sqlCon.State == System.Data.ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bClose = true;
                 }
                 else
@@ -771,7 +771,7 @@ namespace Mysql
                 msg.ShowDialog();
                 if (bClose)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
                 // Write failures go to the backend as well as to the user. Read failures above are
                 // only shown on screen.
@@ -783,7 +783,7 @@ namespace Mysql
             {
                 if (bClose)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return true;

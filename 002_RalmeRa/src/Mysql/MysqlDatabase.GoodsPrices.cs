@@ -25,11 +25,11 @@ namespace Mysql
                 // The old stock count is read before the update runs, because the stock correction
                 // below is the difference between it and the new count.
                 MySqlCommand cmd0 = new MySqlCommand("select num from product_price where OA_product_price_id=@OA_product_price_id and provider_id="
-                    + Main.PROVIDER_ID + " and warehouse_id=" + Main.WAREHOUSE_ID + ";", MySqlConnectionsqlCon);
+                    + Main.PROVIDER_ID + " and warehouse_id=" + Main.WAREHOUSE_ID + ";", sqlCon);
                 cmd0.Parameters.AddWithValue("@OA_product_price_id", lstData[0]);
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bClose = true;
                 }
                 else
@@ -54,7 +54,7 @@ namespace Mysql
                 MySqlCommand cmd = new MySqlCommand("update product_price set product_id=@product_id,product_name=@product_name"
                     + ",spec_real=@spec_real,retail_price=@retail_price,wholesale_price=@wholesale_price" 
                     + ",special_price=@special_price,purchasing_price=@purchasing_price,unit=@unit,updated_at='" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")
-                    + "',bar_code=@bar_code,OA_spec_real=@OA_spec_real where OA_product_price_id=@OA_product_price_id and provider_id=" + Main.PROVIDER_ID + " and warehouse_id=" + Main.WAREHOUSE_ID + ";", MySqlConnectionsqlCon);
+                    + "',bar_code=@bar_code,OA_spec_real=@OA_spec_real where OA_product_price_id=@OA_product_price_id and provider_id=" + Main.PROVIDER_ID + " and warehouse_id=" + Main.WAREHOUSE_ID + ";", sqlCon);
                 // updated_at takes the local machine time formatted as text, not the database
                 // server's clock.
                 cmd.Parameters.AddWithValue("@product_id", lstData[1]);
@@ -70,9 +70,9 @@ namespace Mysql
                 cmd.Parameters.AddWithValue("@OA_product_price_id", lstData[0]);
                 // After the first command this connection is already open, so this branch only
                 // attaches the transaction when the caller owns the connection.
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bClose = true;
                 }
                 else
@@ -117,7 +117,7 @@ namespace Mysql
 
                 if (bClose == true)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
 
                 BackInterface backInterFace = new BackInterface();
@@ -130,7 +130,7 @@ namespace Mysql
             {
                 if (bClose == true)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
 
@@ -148,16 +148,16 @@ namespace Mysql
                 // deleted flag are left as they are.
                 MySqlCommand cmd = new MySqlCommand("update product_price set bargain_price=@bargain_price"
                     + ",bargain_start_time=@bargain_start_time,bargain_end_time=@bargain_end_time,updated_at='" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")
-                    + "' where OA_product_price_id=@OA_product_price_id and provider_id=" + Main.PROVIDER_ID + " and warehouse_id=" + Main.WAREHOUSE_ID + ";", MySqlConnectionsqlCon);
+                    + "' where OA_product_price_id=@OA_product_price_id and provider_id=" + Main.PROVIDER_ID + " and warehouse_id=" + Main.WAREHOUSE_ID + ";", sqlCon);
                 // lstData holds 0 head-office price id, 1 bargain price, 2 start time, 3 end time.
                 // The times are passed as given, with no format check here.
                 cmd.Parameters.AddWithValue("@bargain_price", lstData[1]);
                 cmd.Parameters.AddWithValue("@bargain_start_time", lstData[2]);
                 cmd.Parameters.AddWithValue("@bargain_end_time", lstData[3]);
                 cmd.Parameters.AddWithValue("@OA_product_price_id", lstData[0]);
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bClose = true;
                 }
                 else
@@ -174,7 +174,7 @@ namespace Mysql
 
                 if (bClose == true)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
 
                 BackInterface backInterFace = new BackInterface();
@@ -187,7 +187,7 @@ namespace Mysql
             {
                 if (bClose == true)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
 
@@ -221,13 +221,13 @@ namespace Mysql
                 // A nonzero bargain_price is what marks a record as on promotion. Deleted records
                 // are excluded.
                 MySqlCommand command = new MySqlCommand("select * from product_price where provider_id=" + Main.PROVIDER_ID + " and warehouse_id="
-                    + Main.WAREHOUSE_ID + " and is_del=0 and bargain_price<>0 and product_name like @keyword order by id desc limit " + iOffset + "," + iPageSize +"; ", MySqlConnectionsqlCon);
+                    + Main.WAREHOUSE_ID + " and is_del=0 and bargain_price<>0 and product_name like @keyword order by id desc limit " + iOffset + "," + iPageSize +"; ", sqlCon);
                 // The keyword is wrapped in % for a contains match. An empty keyword matches every
                 // name.
                 command.Parameters.AddWithValue("@keyword", "%" + keyword + "%");
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bClose = true;
                 }
                 else
@@ -266,7 +266,7 @@ namespace Mysql
             {
                 if (bClose == true)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
 
@@ -302,14 +302,14 @@ namespace Mysql
                 // Records are only flagged with is_del=1, never removed. The read queries filter
                 // on is_del=0 to hide them.
                 MySqlCommand command = new MySqlCommand("update product_price set is_del=1 where OA_product_price_id in "
-                    + sPriceId + " and provider_id=" + Main.PROVIDER_ID + " and warehouse_id=" + Main.WAREHOUSE_ID + ";", MySqlConnectionsqlCon);
+                    + sPriceId + " and provider_id=" + Main.PROVIDER_ID + " and warehouse_id=" + Main.WAREHOUSE_ID + ";", sqlCon);
                 for (int i = 0; i < lstDeletedPrice.Count; i++)
                 {
                     command.Parameters.AddWithValue("@price_id" + i, lstDeletedPrice[i]);
                 }
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bClose = true;
                 }
                 else
@@ -326,7 +326,7 @@ namespace Mysql
 
                 if (bClose == true)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
 
                 BackInterface backInterFace = new BackInterface();
@@ -339,7 +339,7 @@ namespace Mysql
             {
                 if (bClose == true)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
 
@@ -370,9 +370,9 @@ namespace Mysql
                 // product.product_id. It is filtered only by the given warehouse, not by provider
                 // or is_del.
                 MySqlCommand command = new MySqlCommand("select product.*,product_price.spec_real,product_price.OA_product_id,product_price.OA_product_price_id,product_price.OA_spec_real from product "
-                    + "join product_price on product.id=product_price.product_id where product.warehouse_id=@warehouse_id;", MySqlConnectionsqlCon);
+                    + "join product_price on product.id=product_price.product_id where product.warehouse_id=@warehouse_id;", sqlCon);
                 command.Parameters.AddWithValue("@warehouse_id", sWarehouseId);
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 MySqlDataReader dr = command.ExecuteReader();
                 while (dr.Read())
                 {
@@ -403,7 +403,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
 
             return bRet;
@@ -423,11 +423,11 @@ namespace Mysql
             try
             {
                 MySqlCommand command = new MySqlCommand("select * from product_price where warehouse_id=@warehouse_id and product_name=@product_name" 
-                    + " and spec_real=@spec_real;", MySqlConnectionsqlCon);
+                    + " and spec_real=@spec_real;", sqlCon);
                 command.Parameters.AddWithValue("@warehouse_id", sWarehouseId);
                 command.Parameters.AddWithValue("@product_name", sProductName);
                 command.Parameters.AddWithValue("@spec_real", sSpecReal);
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 MySqlDataReader dr = command.ExecuteReader();
                 if (dr.Read())
                 {
@@ -444,7 +444,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
 
             return bRet;
@@ -459,11 +459,11 @@ namespace Mysql
 
             try
             {
-                MySqlCommand command = new MySqlCommand("select * from product where product_bh=@product_bh;", MySqlConnectionsqlCon);
+                MySqlCommand command = new MySqlCommand("select * from product where product_bh=@product_bh;", sqlCon);
                 command.Parameters.AddWithValue("@product_bh", sProductBh);
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bClose = true;
                 }
                 else
@@ -487,7 +487,7 @@ namespace Mysql
             {
                 if (bClose == true)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
 
@@ -503,11 +503,11 @@ namespace Mysql
 
             try
             {
-                MySqlCommand command = new MySqlCommand("select * from product where product_name=@product_name;", MySqlConnectionsqlCon);
+                MySqlCommand command = new MySqlCommand("select * from product where product_name=@product_name;", sqlCon);
                 command.Parameters.AddWithValue("@product_name", sProductName);
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bClose = true;
                 }
                 else
@@ -531,7 +531,7 @@ namespace Mysql
             {
                 if (bClose == true)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return bRet;
@@ -570,9 +570,9 @@ namespace Mysql
                 // including id and product_name, comes from product_price.
                 MySqlCommand command = new MySqlCommand("select product.product_bh,product.price,product.basic_unit,product.is_bulk,product.bulk_barcode_pre,product_price.* "
                     +"from (product join product_price on product.product_id=product_price.product_id) where product_price.provider_id=@provider_id and product_price.warehouse_id=" + Main.WAREHOUSE_ID
-                    +" and product_price.is_del=0 order by product_price.id desc;", MySqlConnectionsqlCon);
+                    +" and product_price.is_del=0 order by product_price.id desc;", sqlCon);
                 command.Parameters.AddWithValue("@provider_id", sProviderId);
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 MySqlDataReader dr = command.ExecuteReader();
                 while (dr.Read())
                 {
@@ -613,7 +613,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
 
             return bRet;
@@ -649,9 +649,9 @@ namespace Mysql
             {
                 MySqlCommand command = new MySqlCommand("select product.product_bh,product.price,product.basic_unit,product.is_bulk,product.bulk_barcode_pre,product_price.* "
                     + "from (product join product_price on product.product_id=product_price.product_id) where product_price.provider_id=@provider_id and product_price.warehouse_id=" + Main.WAREHOUSE_ID
-                    + " and product_price.is_del=0 limit " + iOffset + "," + iPageSize + ";", MySqlConnectionsqlCon);
+                    + " and product_price.is_del=0 limit " + iOffset + "," + iPageSize + ";", sqlCon);
                 command.Parameters.AddWithValue("@provider_id", sProviderId);
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 MySqlDataReader dr = command.ExecuteReader();
                 while (dr.Read())
                 {
@@ -691,7 +691,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
 
             return bRet;
@@ -728,10 +728,10 @@ namespace Mysql
             {
                 MySqlCommand command = new MySqlCommand("select product.product_bh,product.price,product.basic_unit,product.is_bulk,product.bulk_barcode_pre,product_price.* "
                     + "from (product join product_price on product.product_id=product_price.product_id) where product_price.provider_id=@provider_id and product_price.warehouse_id=" + Main.WAREHOUSE_ID
-                    + " and (product_price.product_name like @keyword) and product_price.is_del=0 limit " + iOffset + "," + iPageSize + ";", MySqlConnectionsqlCon);
+                    + " and (product_price.product_name like @keyword) and product_price.is_del=0 limit " + iOffset + "," + iPageSize + ";", sqlCon);
                 command.Parameters.AddWithValue("@provider_id", sProviderId);
                 command.Parameters.AddWithValue("@keyword", "%" + keyword + "%");
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 MySqlDataReader dr = command.ExecuteReader();
                 while (dr.Read())
                 {
@@ -771,7 +771,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
 
             return bRet;
@@ -801,9 +801,9 @@ namespace Mysql
 
             try
             {
-                MySqlCommand command = new MySqlCommand("select * from product_price where product_id=@product_id and is_del=0;", MySqlConnectionsqlCon);
+                MySqlCommand command = new MySqlCommand("select * from product_price where product_id=@product_id and is_del=0;", sqlCon);
                 command.Parameters.AddWithValue("@product_id", sProductId);
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 MySqlDataReader dr = command.ExecuteReader();
                 while (dr.Read())
                 {
@@ -837,7 +837,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
 
             return bRet;

@@ -25,14 +25,14 @@ namespace Mysql
             {
                 // sProviderIds is placed as-is inside "in (...)", so it must be a comma-separated
                 // id list. An empty list makes the SQL invalid, and the exception is logged below.
-                MySqlCommand sqlComm = new MySqlCommand("select * from member where mem_provider_id in (" + sProviderIds + ") and pay_code=@pay_code and is_del=0;", MySqlConnectionsqlCon);
+                MySqlCommand sqlComm = new MySqlCommand("select * from member where mem_provider_id in (" + sProviderIds + ") and pay_code=@pay_code and is_del=0;", sqlCon);
                 sqlComm.Parameters.AddWithValue("@pay_code", sPayCode);
                 // The connection is opened here only when it is closed, and then only this method
                 // closes it. If a caller already holds it open, the command joins that caller's
                 // transaction so it can see uncommitted rows.
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     isFlag2 = true;
                 }
                 else
@@ -60,7 +60,7 @@ namespace Mysql
                 // connection and transaction survive the call.
                 if (isFlag2)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
 
@@ -79,12 +79,12 @@ namespace Mysql
             bool isFlag2 = false;
             try
             {
-                MySqlCommand sqlComm = new MySqlCommand("select card,balance from member where mem_provider_id=" + Main.PROVIDER_ID + " and (card = @card or mobile_tel = @mobile_tel) and is_del=0;", MySqlConnectionsqlCon);
+                MySqlCommand sqlComm = new MySqlCommand("select card,balance from member where mem_provider_id=" + Main.PROVIDER_ID + " and (card = @card or mobile_tel = @mobile_tel) and is_del=0;", sqlCon);
                 sqlComm.Parameters.AddWithValue("@card", sCard);
                 sqlComm.Parameters.AddWithValue("@mobile_tel", sPhone);
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     isFlag = true;
                 }
                 else
@@ -118,7 +118,7 @@ namespace Mysql
                 // is the reverse of the naming used in GetOneMemberCard.
                 if (isFlag)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
 
@@ -136,11 +136,11 @@ namespace Mysql
             bool isFlag2 = false;
             try
             {
-                MySqlCommand sqlComm = new MySqlCommand("select unit_balance from member where mem_provider_id in (" + sProviderIds + ") and (pay_code = @pay_code) and is_del=0;", MySqlConnectionsqlCon);
+                MySqlCommand sqlComm = new MySqlCommand("select unit_balance from member where mem_provider_id in (" + sProviderIds + ") and (pay_code = @pay_code) and is_del=0;", sqlCon);
                 sqlComm.Parameters.AddWithValue("@pay_code", sPayCode);
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     isFlag = true;
                 }
                 else
@@ -169,7 +169,7 @@ namespace Mysql
             {
                 if (isFlag)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
 
@@ -187,11 +187,11 @@ namespace Mysql
             bool isFlag2 = false;
             try
             {
-                MySqlCommand sqlComm = new MySqlCommand("select unit_balance from member where mem_provider_id in (" + sProviderIds + ") and (card = @card) and is_del=0;", MySqlConnectionsqlCon);
+                MySqlCommand sqlComm = new MySqlCommand("select unit_balance from member where mem_provider_id in (" + sProviderIds + ") and (card = @card) and is_del=0;", sqlCon);
                 sqlComm.Parameters.AddWithValue("@card", sCard);
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     // Here isFlag2 marks that this method opened the connection, and isFlag holds
                     // the result.
                     isFlag2 = true;
@@ -218,7 +218,7 @@ namespace Mysql
             {
                 if (isFlag2)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return isFlag;
@@ -235,9 +235,9 @@ namespace Mysql
             sName = "";
             try
             {
-                MySqlCommand sqlComm = new MySqlCommand("select * from member where mem_provider_id in (" + sProviderIds + ") and card = @card and is_del=0;", MySqlConnectionsqlCon);
+                MySqlCommand sqlComm = new MySqlCommand("select * from member where mem_provider_id in (" + sProviderIds + ") and card = @card and is_del=0;", sqlCon);
                 sqlComm.Parameters.AddWithValue("@card", sCard);
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 MySqlDataReader sqlReader = sqlComm.ExecuteReader();
                 if (sqlReader.Read())
                 {
@@ -254,7 +254,7 @@ namespace Mysql
             {
                 // This closes the connection unconditionally, even one a caller had opened, ending
                 // any work the caller had pending on it.
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return isFlag;
         }
@@ -268,12 +268,12 @@ namespace Mysql
             bool isFlag = false;
             try
             {
-                MySqlCommand sqlComm = new MySqlCommand("select score from member where mem_provider_id=" + Main.PROVIDER_ID + " and (card = @card or mobile_tel=@card) and is_del=0;", MySqlConnectionsqlCon);
+                MySqlCommand sqlComm = new MySqlCommand("select score from member where mem_provider_id=" + Main.PROVIDER_ID + " and (card = @card or mobile_tel=@card) and is_del=0;", sqlCon);
                 // One parameter value fills both @card placeholders.
                 sqlComm.Parameters.AddWithValue("@card", sCard);
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     isFlag = true;
                 }
                 else
@@ -301,7 +301,7 @@ namespace Mysql
             {
                 if (isFlag)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             
@@ -319,11 +319,11 @@ namespace Mysql
             sData = new string[3];
             try
             {
-                MySqlCommand sqlComm = new MySqlCommand("select * from member where mem_provider_id in (" + sProviderIds + ") and card = @card and is_del=0;", MySqlConnectionsqlCon);
+                MySqlCommand sqlComm = new MySqlCommand("select * from member where mem_provider_id in (" + sProviderIds + ") and card = @card and is_del=0;", sqlCon);
                 sqlComm.Parameters.AddWithValue("@card", sCard);
                 // This requires a closed connection, like GetOneMemberName, and the finally closes
                 // it regardless of who opened it.
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 MySqlDataReader sqlReader = sqlComm.ExecuteReader();
                 if (sqlReader.Read())
                 {
@@ -340,7 +340,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return isFlag;
         }
@@ -355,11 +355,11 @@ namespace Mysql
             sId = "";
             try
             {
-                MySqlCommand sqlComm = new MySqlCommand("select * from member where mem_id = @mem_id and is_del=0;", MySqlConnectionsqlCon);
+                MySqlCommand sqlComm = new MySqlCommand("select * from member where mem_id = @mem_id and is_del=0;", sqlCon);
                 sqlComm.Parameters.AddWithValue("@mem_id", sMemId);
                 // This requires a closed connection; an open one makes Open throw, and the method
                 // returns false.
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 MySqlDataReader sqlReader = sqlComm.ExecuteReader();
                 if (sqlReader.Read())
                 {
@@ -374,7 +374,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return isFlag;
         }
@@ -405,10 +405,10 @@ namespace Mysql
             
             try
             {
-                MySqlCommand sqlComm = new MySqlCommand("select * from member where is_del=0 and is_uploaded=0;", MySqlConnectionsqlCon);
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                MySqlCommand sqlComm = new MySqlCommand("select * from member where is_del=0 and is_uploaded=0;", sqlCon);
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     isFlag = true;
                 }
                 else
@@ -453,7 +453,7 @@ namespace Mysql
             {
                 if (isFlag)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
 
@@ -486,10 +486,10 @@ namespace Mysql
             try
             {
                 // The warehouse comes from Main.WAREHOUSE_ID. The provider is a parameter.
-                MySqlCommand sqlComm = new MySqlCommand("select * from product_price where provider_id=@provider_id and warehouse_id=" + Main.WAREHOUSE_ID + " and is_del=0;", this.MySqlConnectionsqlCon);
+                MySqlCommand sqlComm = new MySqlCommand("select * from product_price where provider_id=@provider_id and warehouse_id=" + Main.WAREHOUSE_ID + " and is_del=0;", this.sqlCon);
                 sqlComm.Parameters.AddWithValue("@provider_id", sProvider_id);
                 // The connection must be closed on entry, because Open is called unconditionally.
-                this.MySqlConnectionsqlCon.Open();
+                this.sqlCon.Open();
                 MySqlDataReader sqlReader = sqlComm.ExecuteReader();
                 while (sqlReader.Read())
                 {
@@ -530,7 +530,7 @@ namespace Mysql
                     // The connection is closed before the loop, so each GetTodayInNum and
                     // GetTodayOutNum call opens and closes it again on its own. That is two round
                     // trips per product.
-                    this.MySqlConnectionsqlCon.Close();
+                    this.sqlCon.Close();
                 }
             }
 
@@ -576,12 +576,12 @@ namespace Mysql
             try
             {
                 MySqlCommand sqlComm = new MySqlCommand("select product_price.*,product.product_bh from (product join product_price on product.product_id=product_price.product_id) where product_price.provider_id=@provider_id and product_price.warehouse_id=" + Main.WAREHOUSE_ID + 
-                    " and ((product_price.bar_code like @keyword) or (product_price.product_name like @keyword)) and product_price.is_del=0;", this.MySqlConnectionsqlCon);
+                    " and ((product_price.bar_code like @keyword) or (product_price.product_name like @keyword)) and product_price.is_del=0;", this.sqlCon);
                 sqlComm.Parameters.AddWithValue("@provider_id", sProvider_id);
                 // An empty sBarcode becomes "%%", which lists every non-null name or barcode, much
                 // like GetAllGoodsNum.
                 sqlComm.Parameters.AddWithValue("@keyword", "%" + sBarcode + "%");
-                this.MySqlConnectionsqlCon.Open();
+                this.sqlCon.Open();
                 MySqlDataReader sqlReader = sqlComm.ExecuteReader();
                 while (sqlReader.Read())
                 {
@@ -618,7 +618,7 @@ namespace Mysql
             finally
             {
                 {
-                    this.MySqlConnectionsqlCon.Close();
+                    this.sqlCon.Close();
                 }
             }
 
@@ -651,13 +651,13 @@ namespace Mysql
                 // This opens the connection only when it is closed, so it works both inside the
                 // GetAllGoodsNum loop and with a caller's open connection. It does not join the
                 // caller's transaction.
-                if (this.MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (this.sqlCon.State == ConnectionState.Closed)
                 {
-                    this.MySqlConnectionsqlCon.Open();
+                    this.sqlCon.Open();
                     isFlag = true;
                 }
                 
-                MySqlCommand sqlComm = new MySqlCommand("select sum(amount) as today_in from stock_log where log_type=1 and product_id=@product_id and spec_real=@spec_real and log_time>='" + today + "' and log_time<='" + today2 + "';", this.MySqlConnectionsqlCon);
+                MySqlCommand sqlComm = new MySqlCommand("select sum(amount) as today_in from stock_log where log_type=1 and product_id=@product_id and spec_real=@spec_real and log_time>='" + today + "' and log_time<='" + today2 + "';", this.sqlCon);
                 sqlComm.Parameters.AddWithValue("@product_id", sProductId);
                 sqlComm.Parameters.AddWithValue("@spec_real", sSpecReal);
                 MySqlDataReader sqlReader = sqlComm.ExecuteReader();
@@ -682,7 +682,7 @@ namespace Mysql
             {
                 if (isFlag)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return 0.00;
@@ -697,12 +697,12 @@ namespace Mysql
             bool isFlag = false;
             try
             {
-                MySqlCommand sqlComm = new MySqlCommand("select sum(number) as today_in from warehouse_transfer where to_product_id=@product_id and to_spec_real=@spec_real and created_at>='" + today + "' and created_at<='" + today2 + "';", this.MySqlConnectionsqlCon);
+                MySqlCommand sqlComm = new MySqlCommand("select sum(number) as today_in from warehouse_transfer where to_product_id=@product_id and to_spec_real=@spec_real and created_at>='" + today + "' and created_at<='" + today2 + "';", this.sqlCon);
                 sqlComm.Parameters.AddWithValue("@product_id", sProductId);
                 sqlComm.Parameters.AddWithValue("@spec_real", sSpecReal);
-                if (this.MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (this.sqlCon.State == ConnectionState.Closed)
                 {
-                    this.MySqlConnectionsqlCon.Open();
+                    this.sqlCon.Open();
                     isFlag = true;
                 }
 
@@ -727,7 +727,7 @@ namespace Mysql
             {
                 if (isFlag)
                 {
-                    this.MySqlConnectionsqlCon.Close();
+                    this.sqlCon.Close();
                 }
             }
             return 0.00;
@@ -743,12 +743,12 @@ namespace Mysql
             bool isFlag = false;
             try
             {
-                if (this.MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (this.sqlCon.State == ConnectionState.Closed)
                 {
-                    this.MySqlConnectionsqlCon.Open();
+                    this.sqlCon.Open();
                     isFlag = true;
                 }
-                MySqlCommand sqlComm = new MySqlCommand("select sum(amount) as today_out from stock_log where log_type=2 and product_id=@product_id and spec_real=@spec_real and log_time>='" + today + "' and log_time<='" + today2 + "';", this.MySqlConnectionsqlCon);
+                MySqlCommand sqlComm = new MySqlCommand("select sum(amount) as today_out from stock_log where log_type=2 and product_id=@product_id and spec_real=@spec_real and log_time>='" + today + "' and log_time<='" + today2 + "';", this.sqlCon);
                 sqlComm.Parameters.AddWithValue("@product_id", sProductId);
                 sqlComm.Parameters.AddWithValue("@spec_real", sSpecReal);
                 MySqlDataReader sqlReader = sqlComm.ExecuteReader();
@@ -772,7 +772,7 @@ namespace Mysql
             {
                 if (isFlag)
                 {
-                    this.MySqlConnectionsqlCon.Close();
+                    this.sqlCon.Close();
                 }
             }
             return 0.00;
@@ -787,12 +787,12 @@ namespace Mysql
             bool isFlag = false;
             try
             {
-                MySqlCommand sqlComm = new MySqlCommand("select sum(number) as today_out from warehouse_transfer where from_product_id=@product_id and from_spec_real=@spec_real and created_at>='" + today + "' and created_at<='" + today2 + "';", this.MySqlConnectionsqlCon);
+                MySqlCommand sqlComm = new MySqlCommand("select sum(number) as today_out from warehouse_transfer where from_product_id=@product_id and from_spec_real=@spec_real and created_at>='" + today + "' and created_at<='" + today2 + "';", this.sqlCon);
                 sqlComm.Parameters.AddWithValue("@product_id", sProductId);
                 sqlComm.Parameters.AddWithValue("@spec_real", sSpecReal);
-                if (this.MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (this.sqlCon.State == ConnectionState.Closed)
                 {
-                    this.MySqlConnectionsqlCon.Open();
+                    this.sqlCon.Open();
                     isFlag = true;
                 }
                 MySqlDataReader sqlReader = sqlComm.ExecuteReader();
@@ -814,7 +814,7 @@ namespace Mysql
             {
                 if (isFlag)
                 {
-                    this.MySqlConnectionsqlCon.Close();
+                    this.sqlCon.Close();
                 }
             }
             return 0.00;
@@ -845,13 +845,13 @@ namespace Mysql
                 // sell_amount is scaled by the order's discount percent, e.g. 50.00 × 90 / 100 =
                 // 45.00. Returns are summed unscaled. Grouping includes product_id, so two
                 // products with the same name and spec stay on separate lines.
-                MySqlCommand sqlComm = new MySqlCommand("select sell_sub_order.product_name,sell_sub_order.product_bh,sell_sub_order.spec_real,sum(sell_sub_order.sell_num) as sell_num, sum(sell_sub_order.sell_amount * sell_order.discount / 100.00) as sell_amount,sum(sell_sub_order.basic_return_num) as basic_return_num,sum(sell_sub_order.return_amount) as return_amount from sell_order,sell_sub_order where sell_order.id=sell_sub_order.sell_order_id and sell_order.is_del=0 and sell_order.provider_id=" + Main.PROVIDER_ID + " and sell_order.shift_log_id=@shift_log_id group by sell_sub_order.product_id,sell_sub_order.product_name,sell_sub_order.product_bh,sell_sub_order.spec_real;", MySqlConnectionsqlCon);
+                MySqlCommand sqlComm = new MySqlCommand("select sell_sub_order.product_name,sell_sub_order.product_bh,sell_sub_order.spec_real,sum(sell_sub_order.sell_num) as sell_num, sum(sell_sub_order.sell_amount * sell_order.discount / 100.00) as sell_amount,sum(sell_sub_order.basic_return_num) as basic_return_num,sum(sell_sub_order.return_amount) as return_amount from sell_order,sell_sub_order where sell_order.id=sell_sub_order.sell_order_id and sell_order.is_del=0 and sell_order.provider_id=" + Main.PROVIDER_ID + " and sell_order.shift_log_id=@shift_log_id group by sell_sub_order.product_id,sell_sub_order.product_name,sell_sub_order.product_bh,sell_sub_order.spec_real;", sqlCon);
                 sqlComm.Parameters.AddWithValue("@shift_log_id", sCashierLogId);
                 // The ownership rule matches the member lookups: open and close only a closed
                 // connection, otherwise join mySqlTransaction.
-                if (this.MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (this.sqlCon.State == ConnectionState.Closed)
                 {
-                    this.MySqlConnectionsqlCon.Open();
+                    this.sqlCon.Open();
                     isFlag2 = true;
                 }
                 else
@@ -890,7 +890,7 @@ namespace Mysql
             {
                 if (isFlag2)
                 {
-                    this.MySqlConnectionsqlCon.Close();
+                    this.sqlCon.Close();
                 }
             }
             return isFlag;

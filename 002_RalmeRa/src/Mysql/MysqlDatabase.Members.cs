@@ -49,11 +49,11 @@ namespace Mysql
                 // iPageSize 10 returns the 21st to 30th rows, newest id first. No provider filter
                 // is applied here, unlike the other member queries.
                 string sql = "select * from member where is_del=0 order by id desc limit " + iOffset + "," + iPageSize + ";";
-                MySqlCommand sqlcmd = new MySqlCommand(sql, MySqlConnectionsqlCon);
+                MySqlCommand sqlcmd = new MySqlCommand(sql, sqlCon);
                 //判断数据库状态是否关闭
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bFlag = true;
                 }
                 else
@@ -102,7 +102,7 @@ namespace Mysql
             {
                 if (bFlag)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             // On an exception the dialog is shown and false is returned. The out table may then be
@@ -122,12 +122,12 @@ namespace Mysql
             try
             {
                 string sql = "select * from member where mem_provider_id=" + Main.PROVIDER_ID.ToString() + " and card = @card and is_del=0;";
-                MySqlCommand sqlcmd = new MySqlCommand(sql, MySqlConnectionsqlCon);
+                MySqlCommand sqlcmd = new MySqlCommand(sql, sqlCon);
                 sqlcmd.Parameters.AddWithValue("@card", sCard);
                 //判断数据库状态是否关闭
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bFlag = true;
                 }
                 else
@@ -154,7 +154,7 @@ namespace Mysql
             {
                 if (bFlag)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return bRes;
@@ -170,10 +170,10 @@ namespace Mysql
             bool bFlag = false;
 
             //判断数据库状态是否关闭
-            if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+            if (sqlCon.State == ConnectionState.Closed)
             {
-                MySqlConnectionsqlCon.Open();
-                mySqlTransaction = MySqlConnectionsqlCon.BeginTransaction();
+                sqlCon.Open();
+                mySqlTransaction = sqlCon.BeginTransaction();
                 bFlag = true;//是属于直接更新会员数据
             }
             try
@@ -187,7 +187,7 @@ namespace Mysql
 
                 //先查询之前的余额和积分
                 string sql = "select * from member where mem_id=@mem_id;";
-                MySqlCommand sqlcmd = new MySqlCommand(sql, MySqlConnectionsqlCon);
+                MySqlCommand sqlcmd = new MySqlCommand(sql, sqlCon);
                 sqlcmd.Parameters.AddWithValue("@mem_id", lstData[0]);
                 // bFlag false means the caller already had the connection open, so both commands
                 // join its transaction.
@@ -209,7 +209,7 @@ namespace Mysql
 
                 string sql2 = "update member set name=@name,sfz=@sfz,gender=@gender,mobile_tel=@mobile_tel,email=@email,weixin_name=@weixin_name,address=@address,score=@score,balance=@balance,unit_balance=@unit_balance,status=@status where mem_id=@mem_id; ";
 
-                MySqlCommand sqlcmdUpd = new MySqlCommand(sql2, MySqlConnectionsqlCon);
+                MySqlCommand sqlcmdUpd = new MySqlCommand(sql2, sqlCon);
                 sqlcmdUpd.Parameters.AddWithValue("@name", lstData[1]);
                 sqlcmdUpd.Parameters.AddWithValue("@sfz", lstData[2]);
                 sqlcmdUpd.Parameters.AddWithValue("@gender", lstData[3]);
@@ -356,7 +356,7 @@ namespace Mysql
                 // MySqlConnection has no effect.
                 if (bFlag)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
 
                 //等待发送
@@ -368,7 +368,7 @@ namespace Mysql
             {
                 if (bFlag)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return true;
@@ -388,14 +388,14 @@ namespace Mysql
             {
                 string sql = "update member set psw=@psw where card=@card; ";
 
-                MySqlCommand sqlcmd = new MySqlCommand(sql, MySqlConnectionsqlCon);
+                MySqlCommand sqlcmd = new MySqlCommand(sql, sqlCon);
                 sqlcmd.Parameters.AddWithValue("@psw", sPsw);
                 sqlcmd.Parameters.AddWithValue("@card", sCard);
 
                 //判断数据库状态是否关闭
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bFlag = true;
                 }
                 else
@@ -412,7 +412,7 @@ namespace Mysql
 
                 if (bFlag)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
 
                 //等待发送
@@ -424,7 +424,7 @@ namespace Mysql
             {
                 if (bFlag)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return true;
@@ -442,12 +442,12 @@ namespace Mysql
             try
             {
                 string sql = "update member set is_uploaded=1 where card=@card; ";
-                MySqlCommand sqlcmd = new MySqlCommand(sql, MySqlConnectionsqlCon);
+                MySqlCommand sqlcmd = new MySqlCommand(sql, sqlCon);
                 sqlcmd.Parameters.AddWithValue("@card", sCard);
                 //判断数据库状态是否关闭
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bFlag = true;
                 }
                 else
@@ -464,7 +464,7 @@ namespace Mysql
 
                 if (bFlag)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
 
                 //等待发送
@@ -476,7 +476,7 @@ namespace Mysql
             {
                 if (bFlag)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return true;
@@ -494,14 +494,14 @@ namespace Mysql
             try
             {
                 string sql = "select * from member where mem_provider_id=@provider_id and (card like CONCAT('%', @card, '%') or mobile_tel like CONCAT('%', @phone, '%')) and is_del=0;";
-                MySqlCommand sqlcmd = new MySqlCommand(sql, MySqlConnectionsqlCon);
+                MySqlCommand sqlcmd = new MySqlCommand(sql, sqlCon);
                 sqlcmd.Parameters.AddWithValue("@provider_id", sProviderId);
                 sqlcmd.Parameters.AddWithValue("@card", sCard);
                 sqlcmd.Parameters.AddWithValue("@phone", sPhone);
                 // Open is called unconditionally. The connection must therefore be closed when
                 // this is called, or Open throws and the dialog is shown. finally always closes
                 // it.
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 MySqlDataReader sqlreader = sqlcmd.ExecuteReader();
                 while (sqlreader.Read())
                 {
@@ -526,7 +526,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return bRes;
         }
@@ -562,12 +562,12 @@ namespace Mysql
             {
                 DataRow dataRow;
                 string sql = "select * from member where mem_provider_id=" + Main.PROVIDER_ID.ToString() + " and (name like CONCAT('%', @keyword, '%')) and is_del=0 order by id desc limit " + iOffset.ToString() + "," + iPageSize.ToString() + ";";
-                MySqlCommand sqlcmd = new MySqlCommand(sql, MySqlConnectionsqlCon);
+                MySqlCommand sqlcmd = new MySqlCommand(sql, sqlCon);
                 sqlcmd.Parameters.AddWithValue("@keyword", keyword);
                 //判断数据库状态是否关闭
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bFlag = true;
                 }
                 else
@@ -611,7 +611,7 @@ namespace Mysql
             {
                 if (bFlag)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return bRes;
@@ -632,12 +632,12 @@ namespace Mysql
                 // The number is written into the SQL text. For example, "5" becomes score=score+5.
                 // A non-numeric sScore throws before anything is executed.
                 string sql = "update member set score=score+" + Convert.ToDouble(sScore) + ",is_uploaded=0 where (card=@card or mobile_tel=@card); ";
-                MySqlCommand sqlcmd = new MySqlCommand(sql, MySqlConnectionsqlCon);
+                MySqlCommand sqlcmd = new MySqlCommand(sql, sqlCon);
                 sqlcmd.Parameters.AddWithValue("@card", sCard);
                 //判断数据库状态是否关闭
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bFlag = true;
                 }
                 else
@@ -654,7 +654,7 @@ namespace Mysql
 
                 if (bFlag)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
 
                 //等待发送
@@ -667,7 +667,7 @@ namespace Mysql
             {
                 if (bFlag)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return true;
@@ -688,12 +688,12 @@ namespace Mysql
                 // For example, "10.5" becomes balance=balance+10.5. This method does not clear
                 // is_uploaded, unlike ReduceMemberBalance.
                 string sql = "update member set balance=balance+" + Convert.ToDecimal(sBalance) + " where card=@card; ";
-                MySqlCommand sqlcmd = new MySqlCommand(sql, MySqlConnectionsqlCon);
+                MySqlCommand sqlcmd = new MySqlCommand(sql, sqlCon);
                 sqlcmd.Parameters.AddWithValue("@card", sCard);
                 //判断数据库状态是否关闭
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bFlag = true;
                 }
                 else
@@ -710,7 +710,7 @@ namespace Mysql
 
                 if (bFlag)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
 
                 //等待发送
@@ -722,7 +722,7 @@ namespace Mysql
             {
                 if (bFlag)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return true;
@@ -744,12 +744,12 @@ namespace Mysql
                 // credited.
                 string sql = "update member set balance=balance+" + Convert.ToDecimal(sBalance) + " where sfz=@sfz; ";
 
-                MySqlCommand sqlcmd = new MySqlCommand(sql, MySqlConnectionsqlCon);
+                MySqlCommand sqlcmd = new MySqlCommand(sql, sqlCon);
                 sqlcmd.Parameters.AddWithValue("@sfz", sSfz);
                 //判断数据库状态是否关闭
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bFlag = true;
                 }
                 else
@@ -766,7 +766,7 @@ namespace Mysql
 
                 if (bFlag)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
 
                 //等待发送
@@ -778,7 +778,7 @@ namespace Mysql
             {
                 if (bFlag)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return true;
@@ -800,12 +800,12 @@ namespace Mysql
                 // amount and the row is marked for upload again.
                 string sql = "update member set balance=balance-" + Convert.ToDecimal(sBalance) + ",is_uploaded=0 where card=@card; ";
 
-                MySqlCommand sqlcmd = new MySqlCommand(sql, MySqlConnectionsqlCon);
+                MySqlCommand sqlcmd = new MySqlCommand(sql, sqlCon);
                 sqlcmd.Parameters.AddWithValue("@card", sCard);
                 //判断数据库状态是否关闭
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bFlag = true;
                 }
                 else
@@ -822,7 +822,7 @@ namespace Mysql
 
                 if (bFlag)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
 
                 //等待发送
@@ -834,7 +834,7 @@ namespace Mysql
             {
                 if (bFlag)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return true;
@@ -856,12 +856,12 @@ namespace Mysql
                 // zero are still updated.
                 string sql = "update member set unit_balance=unit_balance-" + Convert.ToDecimal(sUnitBalance) + " where pay_code=@pay_code; ";
 
-                MySqlCommand sqlcmd = new MySqlCommand(sql, MySqlConnectionsqlCon);
+                MySqlCommand sqlcmd = new MySqlCommand(sql, sqlCon);
                 sqlcmd.Parameters.AddWithValue("@pay_code", sPayCode);
                 //判断数据库状态是否关闭
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bFlag = true;
                 }
                 else
@@ -878,7 +878,7 @@ namespace Mysql
 
                 if (bFlag)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
 
                 //等待发送
@@ -890,7 +890,7 @@ namespace Mysql
             {
                 if (bFlag)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return true;
@@ -908,10 +908,10 @@ namespace Mysql
             try
             {
                 string sql = "select * from member where mem_provider_id=" + Main.PROVIDER_ID.ToString() + " and card = @card and psw=@psw and is_del=0;";
-                MySqlCommand sqlcmd = new MySqlCommand(sql, MySqlConnectionsqlCon);
+                MySqlCommand sqlcmd = new MySqlCommand(sql, sqlCon);
                 sqlcmd.Parameters.AddWithValue("@card", sCard);
                 sqlcmd.Parameters.AddWithValue("@psw", sPassword);
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 MySqlDataReader sqlreader = sqlcmd.ExecuteReader();
                 if (sqlreader.Read())
                 {
@@ -927,7 +927,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return bRes;
         }
@@ -951,16 +951,16 @@ namespace Mysql
             try
             {
                 MySqlCommand sqlcmd = new MySqlCommand();
-                sqlcmd.Connection = MySqlConnectionsqlCon;
+                sqlcmd.Connection = sqlCon;
                 // sProviderIds is a comma-separated list, and each value is bound as its own
                 // parameter. Card or phone must match in full.
                 string sql = "select * from member where mem_provider_id in (" + AddInParameters(sqlcmd, "provider_id", sProviderIds) + ") and (card = @card  or mobile_tel = @card) and is_del=0;";
                 sqlcmd.CommandText = sql;
                 sqlcmd.Parameters.AddWithValue("@card", sCard);
                 //判断数据库状态是否关闭
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bFlag = true;
                 }
                 else
@@ -986,7 +986,7 @@ namespace Mysql
             {
                 if (bFlag)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return bRes;
@@ -1007,16 +1007,16 @@ namespace Mysql
             try
             {
                 MySqlCommand sqlcmd = new MySqlCommand();
-                sqlcmd.Connection = MySqlConnectionsqlCon;
+                sqlcmd.Connection = sqlCon;
                 // Exact card match across the listed providers. Errors are logged only. sPayCode
                 // stays empty and false is returned.
                 string sql = "select * from member where mem_provider_id in (" + AddInParameters(sqlcmd, "provider_id", sProviderIds) + ") and (card =@card) and is_del=0;";
                 sqlcmd.CommandText = sql;
                 sqlcmd.Parameters.AddWithValue("@card", sCard);
                 //判断数据库状态是否关闭
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bFlag = true;
                 }
                 else
@@ -1039,7 +1039,7 @@ namespace Mysql
             {
                 if (bFlag)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return bRes;

@@ -43,13 +43,13 @@ namespace Mysql
 
             try
             {
-                MySqlCommand myCommand = new MySqlCommand("select * from sell_sub_order where sell_order_id=@sell_order_id;", MySqlConnectionsqlCon);
+                MySqlCommand myCommand = new MySqlCommand("select * from sell_sub_order where sell_order_id=@sell_order_id;", sqlCon);
                 myCommand.Parameters.AddWithValue("@sell_order_id", sOrderId);
                 // A closed connection is opened and closed here; an open one is taken to belong to
                 // a running transaction, which the read must join to see its uncommitted rows.
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     isOpenState = true;
                 }
                 else
@@ -98,7 +98,7 @@ namespace Mysql
             {
                 if (isOpenState)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
 
@@ -135,9 +135,9 @@ namespace Mysql
 
             try
             {
-                MySqlCommand myCommand = new MySqlCommand("select * from sell_sub_order where sell_order_id=@sell_order_id and sub_status<>3 and is_del=0;", MySqlConnectionsqlCon);
+                MySqlCommand myCommand = new MySqlCommand("select * from sell_sub_order where sell_order_id=@sell_order_id and sub_status<>3 and is_del=0;", sqlCon);
                 myCommand.Parameters.AddWithValue("@sell_order_id", sOrderId);
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 MySqlDataReader sdr = myCommand.ExecuteReader();
 
                 while (sdr.Read())
@@ -176,7 +176,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
 
             return isSelect;
@@ -195,10 +195,10 @@ namespace Mysql
 
             try
             {
-                MySqlCommand myCommand = new MySqlCommand("select * from sell_order where provider_id=@provider_id and order_sn=@order_sn and status<>3 and is_del=0;", MySqlConnectionsqlCon);
+                MySqlCommand myCommand = new MySqlCommand("select * from sell_order where provider_id=@provider_id and order_sn=@order_sn and status<>3 and is_del=0;", sqlCon);
                 myCommand.Parameters.AddWithValue("@provider_id", sProviderId);
                 myCommand.Parameters.AddWithValue("@order_sn", sBarcode);
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 MySqlDataReader sdr = myCommand.ExecuteReader();
 
                 if (sdr.Read())
@@ -229,7 +229,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
 
             return isSelect;
@@ -247,10 +247,10 @@ namespace Mysql
 
             try
             {
-                MySqlCommand myCommand = new MySqlCommand("select * from sell_order where provider_id=@provider_id and id=@id and status<>3 and is_del=0;", MySqlConnectionsqlCon);
+                MySqlCommand myCommand = new MySqlCommand("select * from sell_order where provider_id=@provider_id and id=@id and status<>3 and is_del=0;", sqlCon);
                 myCommand.Parameters.AddWithValue("@provider_id", sProviderId);
                 myCommand.Parameters.AddWithValue("@id", sOrderId);
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 MySqlDataReader sdr = myCommand.ExecuteReader();
 
                 if (sdr.Read())
@@ -281,7 +281,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
 
             return isSelect;
@@ -300,16 +300,16 @@ namespace Mysql
             // If the connection was already open, a caller-owned transaction is assumed, and every
             // command below joins mySqlTransaction; if it was closed, this method opens it, runs
             // without a transaction and closes it itself.
-            if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+            if (sqlCon.State == ConnectionState.Closed)
             {
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 isOpenState = true;
             }
             try
             {
                 // The order is found by oa_order_id rather than the local id; lstData must hold
                 // oa_order_id, status, money_status and return_money at indexes 0 to 3.
-                MySqlCommand myCmd = new MySqlCommand("update sell_order set status=@status,money_status=@money_status,return_money=@return_money where oa_order_id=@oa_order_id; ", MySqlConnectionsqlCon);
+                MySqlCommand myCmd = new MySqlCommand("update sell_order set status=@status,money_status=@money_status,return_money=@return_money where oa_order_id=@oa_order_id; ", sqlCon);
                 myCmd.Parameters.AddWithValue("@status", lstData[1]);
                 myCmd.Parameters.AddWithValue("@money_status", lstData[2]);
                 myCmd.Parameters.AddWithValue("@return_money", lstData[3]);
@@ -322,7 +322,7 @@ namespace Mysql
 
                 string order_id = "0";
                 //获得成功上传的order_id
-                MySqlCommand myCommand = new MySqlCommand("select id from sell_order where oa_order_id=@oa_order_id and is_del=0;", MySqlConnectionsqlCon);
+                MySqlCommand myCommand = new MySqlCommand("select id from sell_order where oa_order_id=@oa_order_id and is_del=0;", sqlCon);
                 myCommand.Parameters.AddWithValue("@oa_order_id", lstData[0]);
                 if (!isOpenState)
                 {
@@ -340,7 +340,7 @@ namespace Mysql
                     sdr.Close();
                     if (isOpenState)
                     {
-                        MySqlConnectionsqlCon.Close();
+                        sqlCon.Close();
                     }
                     return false;
                 }
@@ -349,7 +349,7 @@ namespace Mysql
                 string sub_sell_id = "0";
                 string product_price_id = "0";
                 //根据上传成功的order_id获得sell_sub_order的id列表
-                MySqlCommand myCommand1 = new MySqlCommand("select * from sell_sub_order where sell_order_id=" + order_id + " and is_del=0;", MySqlConnectionsqlCon);
+                MySqlCommand myCommand1 = new MySqlCommand("select * from sell_sub_order where sell_order_id=" + order_id + " and is_del=0;", sqlCon);
                 if (!isOpenState)
                 {
                     myCommand1.Transaction = mySqlTransaction;
@@ -387,7 +387,7 @@ namespace Mysql
                     // return_num and basic_return_num are incremented, not overwritten, so
                     // repeated returns on one line add up; return_amount and the two statuses are
                     // replaced by the caller's values.
-                    MySqlCommand myCommand2 = new MySqlCommand("update sell_sub_order set return_num=return_num+" + Convert.ToDouble(ss_return_num) + ",return_amount=@return_amount,sub_status=@sub_status,sub_money_status=@sub_money_status,basic_return_num=basic_return_num+" + bRetNum + " where id=" + sub_sell_id + "; ", MySqlConnectionsqlCon);
+                    MySqlCommand myCommand2 = new MySqlCommand("update sell_sub_order set return_num=return_num+" + Convert.ToDouble(ss_return_num) + ",return_amount=@return_amount,sub_status=@sub_status,sub_money_status=@sub_money_status,basic_return_num=basic_return_num+" + bRetNum + " where id=" + sub_sell_id + "; ", sqlCon);
                     myCommand2.Parameters.AddWithValue("@return_amount", dtData.Rows[i][3].ToString());
                     myCommand2.Parameters.AddWithValue("@sub_status", dtData.Rows[i][4].ToString());
                     myCommand2.Parameters.AddWithValue("@sub_money_status", dtData.Rows[i][5].ToString());
@@ -398,7 +398,7 @@ namespace Mysql
                     myCommand2.ExecuteNonQuery();
 
                     //更新库存
-                    MySqlCommand myCmd2 = new MySqlCommand("update product_price set num=num+" + bRetNum + ",out_num=out_num-" + bRetNum + ",updated_at='" + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' where OA_product_price_id=" + product_price_id + " and provider_id=" + RalmeRa.Main.PROVIDER_ID + " and warehouse_id=" + RalmeRa.Main.WAREHOUSE_ID + ";", MySqlConnectionsqlCon);
+                    MySqlCommand myCmd2 = new MySqlCommand("update product_price set num=num+" + bRetNum + ",out_num=out_num-" + bRetNum + ",updated_at='" + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' where OA_product_price_id=" + product_price_id + " and provider_id=" + RalmeRa.Main.PROVIDER_ID + " and warehouse_id=" + RalmeRa.Main.WAREHOUSE_ID + ";", sqlCon);
                     if (!isOpenState)
                     {
                         myCmd2.Transaction = mySqlTransaction;
@@ -416,7 +416,7 @@ namespace Mysql
                 mBoxEx.ShowDialog();
                 if (isOpenState)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
 
                 // Besides the cashier dialog, the failure is reported to the back office with the
@@ -430,7 +430,7 @@ namespace Mysql
             {
                 if (isOpenState)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
 
@@ -448,14 +448,14 @@ namespace Mysql
         {
             bool isOpenState = false;//是否开启事务
 
-            if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+            if (sqlCon.State == ConnectionState.Closed)
             {
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 isOpenState = true;
             }
             try
             {
-                MySqlCommand myCmd = new MySqlCommand("update sell_order set status=@status,is_billed=@is_billed where id=@id; ", MySqlConnectionsqlCon);
+                MySqlCommand myCmd = new MySqlCommand("update sell_order set status=@status,is_billed=@is_billed where id=@id; ", sqlCon);
                 myCmd.Parameters.AddWithValue("@status", sStatus);
                 myCmd.Parameters.AddWithValue("@is_billed", sIsBilled);
                 myCmd.Parameters.AddWithValue("@id", sId);
@@ -473,7 +473,7 @@ namespace Mysql
                 mBoxEx.ShowDialog();
                 if (isOpenState)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
 
                 RalmeRa.BackInterface mBack = new RalmeRa.BackInterface();
@@ -485,7 +485,7 @@ namespace Mysql
             {
                 if (isOpenState)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
 
@@ -499,14 +499,14 @@ namespace Mysql
         {
             bool isOpenState = false;//是否开启事务
 
-            if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+            if (sqlCon.State == ConnectionState.Closed)
             {
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 isOpenState = true;
             }
             try
             {
-                MySqlCommand myCmd = new MySqlCommand("update sell_order set oa_order_id=@oa_order_id,order_sn=@order_sn,is_uploaded=1 where id=@id; ", MySqlConnectionsqlCon);
+                MySqlCommand myCmd = new MySqlCommand("update sell_order set oa_order_id=@oa_order_id,order_sn=@order_sn,is_uploaded=1 where id=@id; ", sqlCon);
                 myCmd.Parameters.AddWithValue("@oa_order_id", sOrderId);
                 myCmd.Parameters.AddWithValue("@order_sn", sOrderSn);
                 myCmd.Parameters.AddWithValue("@id", sId);
@@ -524,7 +524,7 @@ namespace Mysql
                 mBoxEx.ShowDialog();
                 if (isOpenState)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
 
                 RalmeRa.BackInterface mBack = new RalmeRa.BackInterface();
@@ -536,7 +536,7 @@ namespace Mysql
             {
                 if (isOpenState)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
 
@@ -548,10 +548,10 @@ namespace Mysql
             DateTime dNow = System.DateTime.Now;
             bool isOpenState = false;//是否开启事务
 
-            if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+            if (sqlCon.State == ConnectionState.Closed)
             {
-                MySqlConnectionsqlCon.Open();
-                mySqlTransaction = MySqlConnectionsqlCon.BeginTransaction();
+                sqlCon.Open();
+                mySqlTransaction = sqlCon.BeginTransaction();
                 isOpenState = true;
             }
             try
@@ -559,7 +559,7 @@ namespace Mysql
                 // lstData needs at least 17 entries mapped in order to @p0..@p16; index 1 is the
                 // card number, 10 the opening balance, 11 the opening points and 13 the unit
                 // balance. is_uploaded is always written as 1.
-                MySqlCommand myCommand = new MySqlCommand("insert into member (mem_id,card,name,psw,sfz,gender,mobile_tel,email,weixin_name,address,join_date,balance,is_uploaded,score,pay_code,unit_balance,status,provider_id,mem_provider_id) values(@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@join_date,@p10,1,@p11,@p12,@p13,@p14,@p15,@p16);", MySqlConnectionsqlCon);
+                MySqlCommand myCommand = new MySqlCommand("insert into member (mem_id,card,name,psw,sfz,gender,mobile_tel,email,weixin_name,address,join_date,balance,is_uploaded,score,pay_code,unit_balance,status,provider_id,mem_provider_id) values(@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@join_date,@p10,1,@p11,@p12,@p13,@p14,@p15,@p16);", sqlCon);
                 // Parameter names are built as "@p" plus the index, so the loop bound must match
                 // the highest placeholder in the insert.
                 for (int pIndex = 0; pIndex <= 16; pIndex++)
@@ -649,7 +649,7 @@ namespace Mysql
                 RalmeRa.Log.Write(ex.Message);
                 if (isOpenState)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
 
                 RalmeRa.BackInterface mBack = new RalmeRa.BackInterface();
@@ -661,7 +661,7 @@ namespace Mysql
             {
                 if (isOpenState)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
 
@@ -678,16 +678,16 @@ namespace Mysql
 
                 // lstData needs 13 entries in order for @p0..@p12; here index 10 is score, 11
                 // join_date and 12 balance, a different layout from InsertOneMember.
-                MySqlCommand myCommand = new MySqlCommand("insert into member (mem_id,card,name,psw,sfz,gender,mobile_tel,email,weixin_name,address,score,join_date,balance) values(@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10,@p11,@p12);", MySqlConnectionsqlCon);
+                MySqlCommand myCommand = new MySqlCommand("insert into member (mem_id,card,name,psw,sfz,gender,mobile_tel,email,weixin_name,address,score,join_date,balance) values(@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10,@p11,@p12);", sqlCon);
                 for (int pIndex = 0; pIndex <= 12; pIndex++)
                 {
                     myCommand.Parameters.AddWithValue("@p" + pIndex, lstData[pIndex]);
                 }
                 // Parameters are bound before the connection check, so the command is complete
                 // whether it runs alone or inside the caller's transaction.
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     isOpenState = true;
                 }
                 else
@@ -703,7 +703,7 @@ namespace Mysql
                 mBoxEx.ShowDialog();
                 if (isOpenState)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
 
                 RalmeRa.BackInterface mBack = new RalmeRa.BackInterface();
@@ -715,7 +715,7 @@ namespace Mysql
             {
                 if (isOpenState)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
 
@@ -749,10 +749,10 @@ namespace Mysql
 
             try
             {
-                MySqlCommand myCommand = new MySqlCommand("select * from member where is_del=0 order by id desc;", MySqlConnectionsqlCon);
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                MySqlCommand myCommand = new MySqlCommand("select * from member where is_del=0 order by id desc;", sqlCon);
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     isOpenState = true;
                 }
                 else
@@ -799,7 +799,7 @@ namespace Mysql
             {
                 if (isOpenState)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
 

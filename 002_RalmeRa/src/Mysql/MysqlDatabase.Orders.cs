@@ -23,15 +23,15 @@ namespace Mysql
             // Despite its name, this flag is true only when this call opened the connection and
             // therefore must close it. It is false when the caller's transaction is in use.
             bool bIsTransaction = false;
-            if (this.MySqlConnectionsqlCon.State == ConnectionState.Closed)
+            if (this.sqlCon.State == ConnectionState.Closed)
             {
-                this.MySqlConnectionsqlCon.Open();
+                this.sqlCon.Open();
                 bIsTransaction = true;
             }
             try
             {
                 // 检查product_split是否存在
-                MySqlCommand cmd_search = new MySqlCommand("select * from product_split where product_id=@product_id and small_spec_real=@small_spec_real;", this.MySqlConnectionsqlCon);
+                MySqlCommand cmd_search = new MySqlCommand("select * from product_split where product_id=@product_id and small_spec_real=@small_spec_real;", this.sqlCon);
                 cmd_search.Parameters.AddWithValue("@product_id", sId);
                 cmd_search.Parameters.AddWithValue("@small_spec_real", sSpecReal);
                 // A connection that was already open means a caller's transaction is running, so
@@ -65,7 +65,7 @@ namespace Mysql
                 mySqlDataReader_search.Close();
 
                 // 查询调出产品的当前库存数量
-                MySqlCommand cmd_current = new MySqlCommand("select * from product_price where product_id=@product_id and spec_real=@spec_real and is_food=0 and is_del=0;", this.MySqlConnectionsqlCon);
+                MySqlCommand cmd_current = new MySqlCommand("select * from product_price where product_id=@product_id and spec_real=@spec_real and is_food=0 and is_del=0;", this.sqlCon);
                 cmd_current.Parameters.AddWithValue("@product_id", sId);
                 cmd_current.Parameters.AddWithValue("@spec_real", sSpecReal);
                 if (!bIsTransaction)
@@ -90,7 +90,7 @@ namespace Mysql
                     // happens twice on this path.
                     if (bIsTransaction)
                     {
-                        this.MySqlConnectionsqlCon.Close();
+                        this.sqlCon.Close();
                     }
                     return false;
                 }
@@ -116,7 +116,7 @@ namespace Mysql
 
                 // 更新调出仓库的库存
                 MySqlCommand cmd = new MySqlCommand("update product_price set num=num-" + dInNum + ",out_num=out_num+" + dInNum+",updated_at='" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' where product_id="
-                    + "@product_id and spec_real=@spec_real and is_food=0 and is_del=0; ", this.MySqlConnectionsqlCon);
+                    + "@product_id and spec_real=@spec_real and is_food=0 and is_del=0; ", this.sqlCon);
                 cmd.Parameters.AddWithValue("@product_id", sId);
                 cmd.Parameters.AddWithValue("@spec_real", sSpecReal);
                 if (!bIsTransaction)
@@ -176,7 +176,7 @@ namespace Mysql
                 Log.Write(ex.Message);
                 if (bIsTransaction)
                 {
-                    this.MySqlConnectionsqlCon.Close();
+                    this.sqlCon.Close();
                 }
                 BackInterface backInterface = new BackInterface();
                 backInterface.UploadErr(Main.PROVIDER_ID.ToString(), Main.SHOP_NAME, Main.MACHINE_CODE, "更新产品数量失败：" + ex.Message,"1");
@@ -187,7 +187,7 @@ namespace Mysql
                 // 关闭数据库连接
                 if (bIsTransaction)
                 {
-                    this.MySqlConnectionsqlCon.Close();
+                    this.sqlCon.Close();
                 }
             }
             // 更新调出仓库完成
@@ -211,15 +211,15 @@ namespace Mysql
 
             try
             {
-                MySqlCommand cmd = new MySqlCommand("select * from product where product_id=@product_id and is_food=0;", this.MySqlConnectionsqlCon);
+                MySqlCommand cmd = new MySqlCommand("select * from product where product_id=@product_id and is_food=0;", this.sqlCon);
                 cmd.Parameters.AddWithValue("@product_id", sProductId);
 
                 // A closed connection means no transaction is active, so the method opens it and
                 // must close it. An open one belongs to a caller, so the command joins that
                 // transaction.
-                if (this.MySqlConnectionsqlCon.State == ConnectionState.Closed)  // 如果是商城接口使用，则连接数据库   (未开事务)
+                if (this.sqlCon.State == ConnectionState.Closed)  // 如果是商城接口使用，则连接数据库   (未开事务)
                 {
-                    this.MySqlConnectionsqlCon.Open();
+                    this.sqlCon.Open();
 
                     bIsTransaction = true;
                 }
@@ -270,7 +270,7 @@ namespace Mysql
             {
                 if (bIsTransaction)
                 {
-                    this.MySqlConnectionsqlCon.Close();
+                    this.sqlCon.Close();
                 }
             }
 
@@ -289,12 +289,12 @@ namespace Mysql
 
             try
             {
-                MySqlCommand cmd = new MySqlCommand("select * from product where product_id=@product_id and is_food=1;", this.MySqlConnectionsqlCon);
+                MySqlCommand cmd = new MySqlCommand("select * from product where product_id=@product_id and is_food=1;", this.sqlCon);
                 cmd.Parameters.AddWithValue("@product_id", sProductId);
 
-                if (this.MySqlConnectionsqlCon.State == ConnectionState.Closed)  // 如果是商城接口使用，则连接数据库   (未开事务)
+                if (this.sqlCon.State == ConnectionState.Closed)  // 如果是商城接口使用，则连接数据库   (未开事务)
                 {
-                    this.MySqlConnectionsqlCon.Open();
+                    this.sqlCon.Open();
 
                     bIsTransaction = true;
                 }
@@ -345,7 +345,7 @@ namespace Mysql
             {
                 if (bIsTransaction)
                 {
-                    this.MySqlConnectionsqlCon.Close();
+                    this.sqlCon.Close();
                 }
             }
 
@@ -379,11 +379,11 @@ namespace Mysql
             
             try
             {
-                MySqlCommand cmd = new MySqlCommand("select * from sell_order where provider_id=@provider_id and is_del=0;", this.MySqlConnectionsqlCon);
+                MySqlCommand cmd = new MySqlCommand("select * from sell_order where provider_id=@provider_id and is_del=0;", this.sqlCon);
                 cmd.Parameters.AddWithValue("@provider_id", sProvider_id);
                 // Open throws if the connection is already open, and the exception is caught and
                 // shown as a dialog.
-                this.MySqlConnectionsqlCon.Open();
+                this.sqlCon.Open();
                 MySqlDataReader mySqlDataReader_select = cmd.ExecuteReader();
 
                 while (mySqlDataReader_select.Read())
@@ -426,7 +426,7 @@ namespace Mysql
             }
             finally
             {
-                this.MySqlConnectionsqlCon.Close();
+                this.sqlCon.Close();
             }
 
             return bResult;
@@ -461,9 +461,9 @@ namespace Mysql
             {
                 // The offset and page size are ints, so putting them directly into the SQL text
                 // keeps the LIMIT clause numeric.
-                MySqlCommand cmd = new MySqlCommand("select * from sell_order where provider_id=@provider_id and is_del=0 limit " + iOffset + "," + iPageSize + ";", this.MySqlConnectionsqlCon);
+                MySqlCommand cmd = new MySqlCommand("select * from sell_order where provider_id=@provider_id and is_del=0 limit " + iOffset + "," + iPageSize + ";", this.sqlCon);
                 cmd.Parameters.AddWithValue("@provider_id", sProvider_id);
-                this.MySqlConnectionsqlCon.Open();
+                this.sqlCon.Open();
                 MySqlDataReader mySqlDataReader_select = cmd.ExecuteReader();
 
                 while (mySqlDataReader_select.Read())
@@ -506,7 +506,7 @@ namespace Mysql
             }
             finally
             {
-                this.MySqlConnectionsqlCon.Close();
+                this.sqlCon.Close();
             }
 
             return bResult;
@@ -544,12 +544,12 @@ namespace Mysql
 
             try
             {
-                MySqlCommand cmd = new MySqlCommand("select * from sell_order where (provider_id=0 or provider_id=@provider_id) and order_sn like @keyword and is_del=0 order by id desc limit " + iOffset + "," + iPageSize + ";", this.MySqlConnectionsqlCon);
+                MySqlCommand cmd = new MySqlCommand("select * from sell_order where (provider_id=0 or provider_id=@provider_id) and order_sn like @keyword and is_del=0 order by id desc limit " + iOffset + "," + iPageSize + ";", this.sqlCon);
                 cmd.Parameters.AddWithValue("@provider_id", sProvider_id);
                 // The wildcards are added around the keyword, so any % or _ typed in the keyword
                 // also acts as a wildcard. An empty keyword matches every order.
                 cmd.Parameters.AddWithValue("@keyword", "%" + keyword + "%");
-                this.MySqlConnectionsqlCon.Open();
+                this.sqlCon.Open();
                 MySqlDataReader mySqlDataReader_select = cmd.ExecuteReader();
 
                 while (mySqlDataReader_select.Read())
@@ -597,7 +597,7 @@ namespace Mysql
             }
             finally
             {
-                this.MySqlConnectionsqlCon.Close();
+                this.sqlCon.Close();
             }
 
             return bResult;
@@ -641,11 +641,11 @@ namespace Mysql
             dtData.Columns.Add("is_food");
             try
             {
-                MySqlCommand cmd = new MySqlCommand("select * from sell_order where (provider_id=0 or provider_id=@provider_id) and is_uploaded=0;", this.MySqlConnectionsqlCon);
+                MySqlCommand cmd = new MySqlCommand("select * from sell_order where (provider_id=0 or provider_id=@provider_id) and is_uploaded=0;", this.sqlCon);
                 cmd.Parameters.AddWithValue("@provider_id", sProvider_id);
-                if (this.MySqlConnectionsqlCon.State == ConnectionState.Closed)  // 如果是商城接口使用，则连接数据库   (未开事务)
+                if (this.sqlCon.State == ConnectionState.Closed)  // 如果是商城接口使用，则连接数据库   (未开事务)
                 {
-                    this.MySqlConnectionsqlCon.Open();
+                    this.sqlCon.Open();
 
                     bIsTransaction = true;
                 }
@@ -707,7 +707,7 @@ namespace Mysql
             {
                 if (bIsTransaction)
                 {
-                    this.MySqlConnectionsqlCon.Close();
+                    this.sqlCon.Close();
                 }
             }
 
@@ -752,12 +752,12 @@ namespace Mysql
             dtData.Columns.Add("is_food");
             try
             {
-                MySqlCommand cmd = new MySqlCommand("select * from sell_order where (provider_id=0 or provider_id=@provider_id) and id=@id and is_uploaded=0;", this.MySqlConnectionsqlCon);
+                MySqlCommand cmd = new MySqlCommand("select * from sell_order where (provider_id=0 or provider_id=@provider_id) and id=@id and is_uploaded=0;", this.sqlCon);
                 cmd.Parameters.AddWithValue("@provider_id", sProvider_id);
                 cmd.Parameters.AddWithValue("@id", sLocalOrderId);
-                if (this.MySqlConnectionsqlCon.State == ConnectionState.Closed)  // 如果是商城接口使用，则连接数据库   (未开事务)
+                if (this.sqlCon.State == ConnectionState.Closed)  // 如果是商城接口使用，则连接数据库   (未开事务)
                 {
-                    this.MySqlConnectionsqlCon.Open();
+                    this.sqlCon.Open();
 
                     bIsTransaction = true;
                 }
@@ -819,7 +819,7 @@ namespace Mysql
             {
                 if (bIsTransaction)
                 {
-                    this.MySqlConnectionsqlCon.Close();
+                    this.sqlCon.Close();
                 }
             }
 

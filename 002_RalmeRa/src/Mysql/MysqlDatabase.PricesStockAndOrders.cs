@@ -22,12 +22,12 @@ namespace Mysql
                 // Rows with is_del other than 0 are skipped. One product can have several price
                 // rows, one per spec or barcode, and each becomes one entry.
                 MySqlCommand strCmd = new MySqlCommand("select * from product_price where OA_product_id=@productId and is_del=0;",
-                    MySqlConnectionsqlCon);
+                    sqlCon);
                 strCmd.Parameters.AddWithValue("@productId", sProductId);
                 // This always opens the shared connection, so it expects the connection to be
                 // closed on entry. If a caller has a transaction open, the Open call throws and
                 // the error is shown in the dialog.
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 MySqlDataReader sdrKeeplog = strCmd.ExecuteReader();
                 while (sdrKeeplog.Read())
                 {
@@ -66,7 +66,7 @@ namespace Mysql
             finally
             {
                 // This closes the shared connection whatever its state was on entry.
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
 
             return blnReturn;
@@ -85,13 +85,13 @@ namespace Mysql
             try   //try语句,捕捉异常信息  
             {
                 MySqlCommand strCmd = new MySqlCommand("select * from product_price where bar_code=@barcode"
-                    + " and OA_product_price_id<>@id and is_del=0;", MySqlConnectionsqlCon);
+                    + " and OA_product_price_id<>@id and is_del=0;", sqlCon);
                 strCmd.Parameters.AddWithValue("@barcode", sBarcode);
                 strCmd.Parameters.AddWithValue("@id", sId);
 
-                if (MySqlConnectionsqlCon.State == System.Data.ConnectionState.Closed)
+                if (sqlCon.State == System.Data.ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     blnClassConOpen = true;
                 }
                 else
@@ -121,7 +121,7 @@ namespace Mysql
                 // survives.
                 if (blnClassConOpen)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
 
@@ -158,8 +158,8 @@ namespace Mysql
                 // Newest receipts come first because of the descending id order. The columns are
                 // copied as raw values, so NULLs stay DBNull.
                 MySqlCommand strCmd = new MySqlCommand("select * from inventory order by id desc;",
-                    MySqlConnectionsqlCon);
-                MySqlConnectionsqlCon.Open();
+                    sqlCon);
+                sqlCon.Open();
                 MySqlDataReader sdrKeeplog = strCmd.ExecuteReader();
                 while (sdrKeeplog.Read())
                 {
@@ -196,7 +196,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return blnReturn;
         }
@@ -214,7 +214,7 @@ namespace Mysql
             {
                 MySqlCommand strCmd = new MySqlCommand("insert into inventory (provider_id,warehouse_id,supplier_id,supplier_name,product_id,product_name,product_bh,barcode,add_num,unit,price,sell_unit,sell_price,oa_product_id,add_at,update_at,spec_real) values(" +
                     "@providerId,@warehouseId,@supplierId,@supplierName,@productId,@productName,@productBh,@barcode,@addNum" +
-                    ",@unit,@price,@sellUnit,@sellPrice,@oaProductId,'" + dtTime.ToString("yyyy-MM-dd HH:mm:ss") + "','" + dtTime.ToString("yyyy-MM-dd HH:mm:ss") + "',@specReal);", MySqlConnectionsqlCon);
+                    ",@unit,@price,@sellUnit,@sellPrice,@oaProductId,'" + dtTime.ToString("yyyy-MM-dd HH:mm:ss") + "','" + dtTime.ToString("yyyy-MM-dd HH:mm:ss") + "',@specReal);", sqlCon);
                 strCmd.Parameters.AddWithValue("@providerId", lstData[0]);
                 strCmd.Parameters.AddWithValue("@warehouseId", lstData[1]);
                 strCmd.Parameters.AddWithValue("@supplierId", lstData[2]);
@@ -231,9 +231,9 @@ namespace Mysql
                 strCmd.Parameters.AddWithValue("@oaProductId", lstData[13]);
                 strCmd.Parameters.AddWithValue("@specReal", sSpecReal);
 
-                if (MySqlConnectionsqlCon.State == System.Data.ConnectionState.Closed)
+                if (sqlCon.State == System.Data.ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     blnClassConOpen = true;
                 }
                 else
@@ -265,7 +265,7 @@ namespace Mysql
                 // The connection is also closed in finally. Closing it twice here is harmless.
                 if (blnClassConOpen)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
 
                 RalmeRa.BackInterface backInterface = new RalmeRa.BackInterface();
@@ -278,7 +278,7 @@ namespace Mysql
             {
                 if (blnClassConOpen)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return true;
@@ -290,9 +290,9 @@ namespace Mysql
             bool blnClassConOpen = false;  //本类是否有开启con连接
             // The connection is opened before the try, so a failure to open is not caught here and
             // reaches the caller.
-            if (MySqlConnectionsqlCon.State == System.Data.ConnectionState.Closed)
+            if (sqlCon.State == System.Data.ConnectionState.Closed)
             {
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 blnClassConOpen = true;
             }
 
@@ -301,7 +301,7 @@ namespace Mysql
                 //找到同商品中规格相同的更新，插入记录
                 MySqlCommand strCmd = new MySqlCommand("update product_price set num=num+" + dNum + ",in_num=in_num+" + dNum + ",updated_at='" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") +
                     "' where product_id=@productId and spec_real=@specReal and is_food=0; ",
-                    MySqlConnectionsqlCon);
+                    sqlCon);
                 strCmd.Parameters.AddWithValue("@productId", sId);
                 strCmd.Parameters.AddWithValue("@specReal", sSpecReal);
 
@@ -338,7 +338,7 @@ namespace Mysql
 
                 if (blnClassConOpen)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
 
                 RalmeRa.BackInterface backInterface = new RalmeRa.BackInterface();
@@ -351,7 +351,7 @@ namespace Mysql
             {
                 if (blnClassConOpen)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return true;
@@ -361,9 +361,9 @@ namespace Mysql
         public bool UpdateOneInventory(List<string> lstData)
         {
             bool blnClassConOpen = false;  //本类是否有开启con连接
-            if (MySqlConnectionsqlCon.State == System.Data.ConnectionState.Closed)
+            if (sqlCon.State == System.Data.ConnectionState.Closed)
             {
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 blnClassConOpen = true;
             }
 
@@ -374,7 +374,7 @@ namespace Mysql
                 double dNowNum = 0;
                 string sOldProductId = lstData[3];
                 string sOldSpecReal = lstData[6];
-                MySqlCommand strCmdSel = new MySqlCommand("select add_num,product_id,spec_real from inventory where id=@id;",MySqlConnectionsqlCon);
+                MySqlCommand strCmdSel = new MySqlCommand("select add_num,product_id,spec_real from inventory where id=@id;",sqlCon);
                 // The list indexes here differ from InsertOneInventory: 0 id, 1 supplier_id, 2
                 // supplier_name, 3 product_id, 4 product_name, 5 product_bh, 6 spec_real, 7
                 // barcode, 8 add_num, 9 unit, 10 price, 11 sell_unit, 12 sell_price.
@@ -400,7 +400,7 @@ namespace Mysql
                 MySqlCommand strCmd = new MySqlCommand("update inventory set supplier_id=@supplierId,supplier_name=@supplierName,product_id=@productId" +
                     ",product_name=@productName,product_bh=@productBh,spec_real=@specReal,barcode=@barcode,add_num=@addNum" +
                     ",unit=@unit,price=@price,sell_unit=@sellUnit,sell_price=@sellPrice" +
-                    ",update_at='" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' where id=@id; ", MySqlConnectionsqlCon);
+                    ",update_at='" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' where id=@id; ", sqlCon);
                 strCmd.Parameters.AddWithValue("@supplierId", lstData[1]);
                 strCmd.Parameters.AddWithValue("@supplierName", lstData[2]);
                 strCmd.Parameters.AddWithValue("@productId", lstData[3]);
@@ -451,7 +451,7 @@ namespace Mysql
 
                 if (blnClassConOpen)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
 
                 RalmeRa.BackInterface backInterface = new RalmeRa.BackInterface();
@@ -464,7 +464,7 @@ namespace Mysql
             {
                 if (blnClassConOpen)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return true;
@@ -491,7 +491,7 @@ namespace Mysql
             }
             try   //try语句,捕捉异常信息  
             {
-                MySqlCommand strCmd = new MySqlCommand(strSql, MySqlConnectionsqlCon);
+                MySqlCommand strCmd = new MySqlCommand(strSql, sqlCon);
                 strCmd.Parameters.AddWithValue("@providerId", sProviderId);
                 strCmd.Parameters.AddWithValue("@likeKey", "%" + sKey + "%");
                 if (sKey.Length >= 7)
@@ -501,9 +501,9 @@ namespace Mysql
                     strCmd.Parameters.AddWithValue("@likeBulkKey", "%" + sKey.Substring(0, 7) + "%");
                 }
 
-                if (MySqlConnectionsqlCon.State == System.Data.ConnectionState.Closed)
+                if (sqlCon.State == System.Data.ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     blnClassConOpen = true;
                 }
                 else
@@ -571,7 +571,7 @@ namespace Mysql
             {
                 if (blnClassConOpen)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return blnReturn;
@@ -587,13 +587,13 @@ namespace Mysql
             string strSql = "select distinct product.pinyin_name,product.product_bh,product.price,product.create_at,product.is_bulk,product_price.* from (product inner join product_price on product.product_id = product_price.product_id) where ((product.is_food=1) and (product_price.provider_id=0 or product_price.provider_id=@providerId) and (product_price.food_code=@foodCode));";
             try   //try语句,捕捉异常信息  
             {
-                MySqlCommand strCmd = new MySqlCommand(strSql, MySqlConnectionsqlCon);
+                MySqlCommand strCmd = new MySqlCommand(strSql, sqlCon);
                 strCmd.Parameters.AddWithValue("@providerId", sProviderId);
                 strCmd.Parameters.AddWithValue("@foodCode", sKey);
 
-                if (MySqlConnectionsqlCon.State == System.Data.ConnectionState.Closed)
+                if (sqlCon.State == System.Data.ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     blnClassConOpen = true;
                 }
                 else
@@ -651,7 +651,7 @@ namespace Mysql
             {
                 if (blnClassConOpen)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return blnReturn;
@@ -667,12 +667,12 @@ namespace Mysql
             string strSql = "select distinct product_price.* from (product inner join product_price on product.product_id = product_price.product_id) where ((product.is_food=1) and (product_price.provider_id=0 or product_price.provider_id=@providerId));";
             try   //try语句,捕捉异常信息  
             {
-                MySqlCommand strCmd = new MySqlCommand(strSql, MySqlConnectionsqlCon);
+                MySqlCommand strCmd = new MySqlCommand(strSql, sqlCon);
                 strCmd.Parameters.AddWithValue("@providerId", sProviderId);
 
-                if (MySqlConnectionsqlCon.State == System.Data.ConnectionState.Closed)
+                if (sqlCon.State == System.Data.ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     blnClassConOpen = true;
                 }
                 else
@@ -703,7 +703,7 @@ namespace Mysql
             {
                 if (blnClassConOpen)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return blnReturn;
@@ -716,9 +716,9 @@ namespace Mysql
             // catch runs, it holds the error text instead of an id.
             sOrderId = "0";
             bool blnClassConOpen = false;  //本类是否有开启con连接
-            if (MySqlConnectionsqlCon.State == System.Data.ConnectionState.Closed)
+            if (sqlCon.State == System.Data.ConnectionState.Closed)
             {
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 blnClassConOpen = true;
             }
 
@@ -734,7 +734,7 @@ namespace Mysql
                     ",@oaOrderId,@isUploaded,@shiftLogId,@card,@cardPrice" +
                     ",@rmbPrice,@integral,@wxPrice,@alipayPrice,@isCredit" +
                     ",@creditNum,@bankPrice,@unitPrice,@payCode,@isFood" +
-                    ",@localShiftLogId);", MySqlConnectionsqlCon);
+                    ",@localShiftLogId);", sqlCon);
                 // lstData must hold at least 34 items. Index 15 is never read.
                 strCmd.Parameters.AddWithValue("@providerId", lstData[0]);
                 strCmd.Parameters.AddWithValue("@warehouseId", lstData[1]);
@@ -804,7 +804,7 @@ namespace Mysql
                         ",@sellNum" +
                         ",@sellAmount,@subStatus,@subMoneyStatus," + dAmount.ToString() +
                         ",@weight,@specReal" +
-                        ",@productPriceId);", MySqlConnectionsqlCon);
+                        ",@productPriceId);", sqlCon);
                     strCmdProducts.Parameters.AddWithValue("@providerId", dtData.Rows[i][0].ToString());
                     strCmdProducts.Parameters.AddWithValue("@warehouseId", dtData.Rows[i][1].ToString());
                     strCmdProducts.Parameters.AddWithValue("@productId", dtData.Rows[i][3].ToString());
@@ -845,7 +845,7 @@ namespace Mysql
 
                 if (blnClassConOpen)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
 
                 RalmeRa.BackInterface backInterface = new RalmeRa.BackInterface();
@@ -858,7 +858,7 @@ namespace Mysql
             {
                 if (blnClassConOpen)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return true;
@@ -868,9 +868,9 @@ namespace Mysql
         public bool ReduceOneOrderProducts(System.Data.DataTable dtData)
         {
             bool blnClassConOpen = false;  //本类是否有开启con连接
-            if (MySqlConnectionsqlCon.State == System.Data.ConnectionState.Closed)
+            if (sqlCon.State == System.Data.ConnectionState.Closed)
             {
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 blnClassConOpen = true;
             }
 
@@ -906,7 +906,7 @@ namespace Mysql
 
                 if (blnClassConOpen)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
 
                 RalmeRa.BackInterface backInterface = new  RalmeRa.BackInterface();
@@ -918,7 +918,7 @@ namespace Mysql
             {
                 if (blnClassConOpen)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return true;
@@ -927,9 +927,9 @@ namespace Mysql
         public bool AddOneOrderProductsFood(System.Data.DataTable dtData)
         {
             bool blnClassConOpen = false;  //本类是否有开启con连接
-            if (MySqlConnectionsqlCon.State == System.Data.ConnectionState.Closed)
+            if (sqlCon.State == System.Data.ConnectionState.Closed)
             {
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 blnClassConOpen = true;
             }
 
@@ -962,7 +962,7 @@ namespace Mysql
 
                 if (blnClassConOpen)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
 
                 RalmeRa.BackInterface backInterface = new  RalmeRa.BackInterface();
@@ -974,7 +974,7 @@ namespace Mysql
             {
                 if (blnClassConOpen)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return true;

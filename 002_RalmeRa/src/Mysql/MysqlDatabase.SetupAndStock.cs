@@ -47,12 +47,12 @@ namespace Mysql
                 {
                     mySqlStr = "select supplier_id,supplier_name,product_id,product_name,product_bh,spec_real,sum(add_num) as total_num,price*sum(add_num) as amount from inventory where supplier_name like @supplier_name and status=@status group by id,supplier_id,supplier_name,product_id,product_name,product_bh,spec_real,price order by id desc;";
                 }
-                MySqlCommand msc = new MySqlCommand(mySqlStr, MySqlConnectionsqlCon);
+                MySqlCommand msc = new MySqlCommand(mySqlStr, sqlCon);
                 // Both parameters are always added, even when the chosen query uses neither or
                 // only one.
                 msc.Parameters.AddWithValue("@supplier_name", sSupplierName);
                 msc.Parameters.AddWithValue("@status", sStatus);
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 MySqlDataReader MysqlReader = msc.ExecuteReader();
                 while (MysqlReader.Read())
                 {
@@ -83,7 +83,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return isGet;
         }
@@ -99,9 +99,9 @@ namespace Mysql
             {
                 // The timestamp is formatted into the SQL text. It does not come from the database
                 // server's clock.
-                MySqlCommand msc = new MySqlCommand("update inventory set status=1,close_time='" + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' where id=@id;", MySqlConnectionsqlCon);
+                MySqlCommand msc = new MySqlCommand("update inventory set status=1,close_time='" + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' where id=@id;", sqlCon);
                 msc.Parameters.AddWithValue("@id", sId);
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 msc.ExecuteNonQuery();
             }
             catch (System.Exception err)
@@ -109,7 +109,7 @@ namespace Mysql
                 RalmeRa.MessageBoxEx msgBox = new RalmeRa.MessageBoxEx(err.Message, "提示");
                 msgBox.Owner = out_form;
                 msgBox.ShowDialog();
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
                 //返写日志记录
                 RalmeRa.BackInterface backInterface = new RalmeRa.BackInterface();
                 // After the dialog, the failure is also reported through BackInterface with this
@@ -119,7 +119,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return true;
         }
@@ -130,29 +130,29 @@ namespace Mysql
         /// </summary>
         public bool SaveShopSetup(string sShopCode, string sShopName, string sAddress, string sPhone, string sScore)
         {
-            MySqlConnectionsqlCon.Open();
+            sqlCon.Open();
             try
             {
                 bool isExist = false;
-                MySqlCommand sqlCmdtable = new MySqlCommand("select * from shop_setup where provider_id=" + RalmeRa.Main.PROVIDER_ID + ";", MySqlConnectionsqlCon);
-                MySqlDataReader MysqlDataReadertable = sqlCmdtable.ExecuteReader();
+                MySqlCommand sqlCmdtable = new MySqlCommand("select * from shop_setup where provider_id=" + RalmeRa.Main.PROVIDER_ID + ";", sqlCon);
+                MySqlDataReader sqlReader = sqlCmdtable.ExecuteReader();
                 // A row is only checked for here, and nothing is read from it. Its presence
                 // decides between the update and the insert below.
-                if (MysqlDataReadertable.Read())
+                if (sqlReader.Read())
                 {
                     isExist = true;
                 }
-                MysqlDataReadertable.Close();
+                sqlReader.Close();
                 MySqlCommand msc;
                 if (isExist)
                 {
                     // The provider id goes into the text directly, while the user-entered fields
                     // are bound as parameters.
-                    msc = new MySqlCommand("update shop_setup set shop_code = @shop_code, shop_name = @shop_name, shop_address=@shop_address, customer_service_tel=@customer_service_tel, every_score=@every_score where provider_id=" + RalmeRa.Main.PROVIDER_ID + ";", MySqlConnectionsqlCon);
+                    msc = new MySqlCommand("update shop_setup set shop_code = @shop_code, shop_name = @shop_name, shop_address=@shop_address, customer_service_tel=@customer_service_tel, every_score=@every_score where provider_id=" + RalmeRa.Main.PROVIDER_ID + ";", sqlCon);
                 }
                 else
                 {
-                    msc = new MySqlCommand("insert into shop_setup (provider_id,shop_code,shop_name,shop_address,customer_service_tel,every_score) values(" + RalmeRa.Main.PROVIDER_ID + ",@shop_code,@shop_name,@shop_address,@customer_service_tel,@every_score);", MySqlConnectionsqlCon);
+                    msc = new MySqlCommand("insert into shop_setup (provider_id,shop_code,shop_name,shop_address,customer_service_tel,every_score) values(" + RalmeRa.Main.PROVIDER_ID + ",@shop_code,@shop_name,@shop_address,@customer_service_tel,@every_score);", sqlCon);
                 }
                 msc.Parameters.AddWithValue("@shop_code", sShopCode);
                 msc.Parameters.AddWithValue("@shop_name", sShopName);
@@ -166,7 +166,7 @@ namespace Mysql
                 RalmeRa.MessageBoxEx msgBox = new RalmeRa.MessageBoxEx(err.Message, "提示");
                 msgBox.Owner = out_form;
                 msgBox.ShowDialog();
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
                 //返写日志记录
                 RalmeRa.BackInterface backInterface = new RalmeRa.BackInterface();
                 backInterface.UploadErr(RalmeRa.Main.PROVIDER_ID.ToString(), RalmeRa.Main.SHOP_NAME, RalmeRa.Main.MACHINE_CODE, "保存商店配置信息失败：" + err.Message, "1");
@@ -174,7 +174,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return true;
         }
@@ -184,28 +184,28 @@ namespace Mysql
         /// </summary>
         public bool SaveShopSetup(string sProviderId, string sFactoryName, string sShortName)
         {
-            MySqlConnectionsqlCon.Open();
+            sqlCon.Open();
             try
             {
                 bool isExist = false;
-                MySqlCommand sqlCmdtable = new MySqlCommand("select * from shop_setup where provider_id=@provider_id;", MySqlConnectionsqlCon);
+                MySqlCommand sqlCmdtable = new MySqlCommand("select * from shop_setup where provider_id=@provider_id;", sqlCon);
                 sqlCmdtable.Parameters.AddWithValue("@provider_id", sProviderId);
-                MySqlDataReader MysqlDataReadertable = sqlCmdtable.ExecuteReader();
-                if (MysqlDataReadertable.Read())
+                MySqlDataReader sqlReader = sqlCmdtable.ExecuteReader();
+                if (sqlReader.Read())
                 {
                     isExist = true;
                 }
-                MysqlDataReadertable.Close();
+                sqlReader.Close();
                 MySqlCommand msc;
                 if (isExist)
                 {
-                    msc = new MySqlCommand("update shop_setup set factoryName = @factoryName, shortName=@shortName where provider_id=@provider_id;", MySqlConnectionsqlCon);
+                    msc = new MySqlCommand("update shop_setup set factoryName = @factoryName, shortName=@shortName where provider_id=@provider_id;", sqlCon);
                 }
                 else
                 {
                     // On insert, the factory name is also written as shop_name, so a new row
                     // starts with a shop name.
-                    msc = new MySqlCommand("insert into shop_setup (shop_name,provider_id,factoryName,shortName) values(@factoryName,@provider_id,@factoryName,@shortName);", MySqlConnectionsqlCon);
+                    msc = new MySqlCommand("insert into shop_setup (shop_name,provider_id,factoryName,shortName) values(@factoryName,@provider_id,@factoryName,@shortName);", sqlCon);
                 }
                 msc.Parameters.AddWithValue("@provider_id", sProviderId);
                 msc.Parameters.AddWithValue("@factoryName", sFactoryName);
@@ -217,7 +217,7 @@ namespace Mysql
                 RalmeRa.MessageBoxEx msgBox = new RalmeRa.MessageBoxEx(err.Message, "提示");
                 msgBox.Owner = out_form;
                 msgBox.ShowDialog();
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
                 //返写日志记录
                 RalmeRa.BackInterface backInterface = new RalmeRa.BackInterface();
                 backInterface.UploadErr(RalmeRa.Main.PROVIDER_ID.ToString(), RalmeRa.Main.SHOP_NAME, RalmeRa.Main.MACHINE_CODE, "保存商店配置信息失败：" + err.Message, "1");
@@ -225,7 +225,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return true;
         }
@@ -241,31 +241,31 @@ namespace Mysql
             bool isOpendConn = false;
             try
             {
-                MySqlCommand sqlCmdtable = new MySqlCommand("select * from shop_setup where provider_id=" + RalmeRa.Main.PROVIDER_ID + ";", MySqlConnectionsqlCon);
+                MySqlCommand sqlCmdtable = new MySqlCommand("select * from shop_setup where provider_id=" + RalmeRa.Main.PROVIDER_ID + ";", sqlCon);
                 // If the connection is already open, the caller is assumed to be inside the
                 // class-level transaction, so the read joins it. Only a connection opened here is
                 // closed in finally, which leaves the caller's transaction usable.
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     isOpendConn = true;
                 }
                 else
                 {
                     sqlCmdtable.Transaction = mySqlTransaction;
                 }
-                MySqlDataReader MysqlDataReadertable = sqlCmdtable.ExecuteReader();
-                if (MysqlDataReadertable.Read())
+                MySqlDataReader sqlReader = sqlCmdtable.ExecuteReader();
+                if (sqlReader.Read())
                 {
-                    sData[0] = MysqlDataReadertable["shop_code"].ToString();
-                    sData[1] = MysqlDataReadertable["shop_name"].ToString();
-                    sData[2] = MysqlDataReadertable["shop_address"].ToString();
-                    sData[3] = MysqlDataReadertable["customer_service_tel"].ToString();
-                    sData[4] = MysqlDataReadertable["every_score"].ToString();
-                    sData[5] = MysqlDataReadertable["use_simplified"].ToString();
+                    sData[0] = sqlReader["shop_code"].ToString();
+                    sData[1] = sqlReader["shop_name"].ToString();
+                    sData[2] = sqlReader["shop_address"].ToString();
+                    sData[3] = sqlReader["customer_service_tel"].ToString();
+                    sData[4] = sqlReader["every_score"].ToString();
+                    sData[5] = sqlReader["use_simplified"].ToString();
                     isGeted = true;
                 }
-                MysqlDataReadertable.Close();
+                sqlReader.Close();
             }
             catch (System.Exception err)
             {
@@ -277,7 +277,7 @@ namespace Mysql
             {
                 if (isOpendConn)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return isGeted;
@@ -288,11 +288,11 @@ namespace Mysql
         /// </summary>
         public bool AddMachineSetup(string sMachineCode, string sMachineIp)
         {
-            MySqlConnectionsqlCon.Open();
+            sqlCon.Open();
             try
             {
                 MySqlCommand msc;
-                msc = new MySqlCommand("insert into machine_setup (provider_id,machine_code,machine_ip) values(" + RalmeRa.Main.PROVIDER_ID + ",@machine_code,@machine_ip);", MySqlConnectionsqlCon);
+                msc = new MySqlCommand("insert into machine_setup (provider_id,machine_code,machine_ip) values(" + RalmeRa.Main.PROVIDER_ID + ",@machine_code,@machine_ip);", sqlCon);
                 msc.Parameters.AddWithValue("@machine_code", sMachineCode);
                 msc.Parameters.AddWithValue("@machine_ip", sMachineIp);
                 msc.ExecuteNonQuery();
@@ -302,7 +302,7 @@ namespace Mysql
                 RalmeRa.MessageBoxEx msgBox = new RalmeRa.MessageBoxEx(err.Message, "提示");
                 msgBox.Owner = out_form;
                 msgBox.ShowDialog();
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
                 //返写日志记录
                 RalmeRa.BackInterface backInterface = new RalmeRa.BackInterface();
                 backInterface.UploadErr(RalmeRa.Main.PROVIDER_ID.ToString(), RalmeRa.Main.SHOP_NAME, RalmeRa.Main.MACHINE_CODE, "保存收银机配置信息失败：" + err.Message, "1");
@@ -310,7 +310,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return true;
         }
@@ -319,11 +319,11 @@ namespace Mysql
         /// </summary>
         public bool SaveMachineSetup(string sId, string sMachineCode, string sMachineIp)
         {
-            MySqlConnectionsqlCon.Open();
+            sqlCon.Open();
             try
             {
                 MySqlCommand msc;
-                msc = new MySqlCommand("update machine_setup set machine_code = @machine_code, machine_ip = @machine_ip where id=@id; ", MySqlConnectionsqlCon);
+                msc = new MySqlCommand("update machine_setup set machine_code = @machine_code, machine_ip = @machine_ip where id=@id; ", sqlCon);
                 msc.Parameters.AddWithValue("@machine_code", sMachineCode);
                 msc.Parameters.AddWithValue("@machine_ip", sMachineIp);
                 msc.Parameters.AddWithValue("@id", sId);
@@ -334,7 +334,7 @@ namespace Mysql
                 RalmeRa.MessageBoxEx msgBox = new RalmeRa.MessageBoxEx(err.Message, "提示");
                 msgBox.Owner = out_form;
                 msgBox.ShowDialog();
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
                 //返写日志记录
                 RalmeRa.BackInterface backInterface = new RalmeRa.BackInterface();
                 backInterface.UploadErr(RalmeRa.Main.PROVIDER_ID.ToString(), RalmeRa.Main.SHOP_NAME, RalmeRa.Main.MACHINE_CODE, "保存收银机配置信息失败：" + err.Message, "1");
@@ -342,7 +342,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return true;
         }
@@ -360,8 +360,8 @@ namespace Mysql
             try
             {
                 DataRow dtRow;
-                MySqlCommand msc = new MySqlCommand("select * from machine_setup where provider_id=" + RalmeRa.Main.PROVIDER_ID + " order by id desc;", MySqlConnectionsqlCon);
-                MySqlConnectionsqlCon.Open();
+                MySqlCommand msc = new MySqlCommand("select * from machine_setup where provider_id=" + RalmeRa.Main.PROVIDER_ID + " order by id desc;", sqlCon);
+                sqlCon.Open();
                 MySqlDataReader MysqlReader = msc.ExecuteReader();
                 while (MysqlReader.Read())
                 {
@@ -385,7 +385,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return isGeted;
         }
@@ -399,9 +399,9 @@ namespace Mysql
             string sMachineCode = "";
             try
             {
-                MySqlCommand msc = new MySqlCommand("select * from machine_setup where machine_ip=@machine_ip and provider_id=" + RalmeRa.Main.PROVIDER_ID + ";", MySqlConnectionsqlCon);
+                MySqlCommand msc = new MySqlCommand("select * from machine_setup where machine_ip=@machine_ip and provider_id=" + RalmeRa.Main.PROVIDER_ID + ";", sqlCon);
                 msc.Parameters.AddWithValue("@machine_ip", sIP);
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 MySqlDataReader MysqlReader = msc.ExecuteReader();
                 if (MysqlReader.Read())
                 {
@@ -420,7 +420,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return "";
         }
@@ -436,7 +436,7 @@ namespace Mysql
             {
                 // sNum is parsed with the current culture. Text that does not parse throws and is
                 // handled in the catch like a database error.
-                MySqlCommand msc = new MySqlCommand("update product set num=num+" + System.Convert.ToDouble(sNum) + ",in_num=in_num+" + System.Convert.ToDouble(sNum) + ",update_at='" + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' where id=@id;", MySqlConnectionsqlCon);
+                MySqlCommand msc = new MySqlCommand("update product set num=num+" + System.Convert.ToDouble(sNum) + ",in_num=in_num+" + System.Convert.ToDouble(sNum) + ",update_at='" + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' where id=@id;", sqlCon);
                 msc.Parameters.AddWithValue("@id", sId);
                 msc.Transaction = mySqlTransaction;
                 msc.ExecuteNonQuery();
@@ -448,7 +448,7 @@ namespace Mysql
                 msgBox.Owner = out_form;
                 msgBox.ShowDialog();
                 mySqlTransaction.Rollback();
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
                 //返写日志记录
                 RalmeRa.BackInterface backInterface = new RalmeRa.BackInterface();
                 backInterface.UploadErr(RalmeRa.Main.PROVIDER_ID.ToString(), RalmeRa.Main.SHOP_NAME, RalmeRa.Main.MACHINE_CODE, "增加商品库存失败：" + err.Message, "1");
@@ -456,7 +456,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return true;
         }
@@ -470,14 +470,14 @@ namespace Mysql
             bool isOpenned = false;
             // Opens the connection only if it is closed, and remembers that, so finally closes
             // only what this method opened.
-            if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+            if (sqlCon.State == ConnectionState.Closed)
             {
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 isOpenned = true;
             }
             try
             {
-                MySqlCommand msc = new MySqlCommand("update product set num=num+" + dNum + ",update_at='" + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' where id=@id and is_food=1;", MySqlConnectionsqlCon);
+                MySqlCommand msc = new MySqlCommand("update product set num=num+" + dNum + ",update_at='" + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' where id=@id and is_food=1;", sqlCon);
                 msc.Parameters.AddWithValue("@id", sId);
                 // Both updates are enlisted in the class-level transaction only when the caller
                 // already had the connection open.
@@ -487,7 +487,7 @@ namespace Mysql
                 }
                 msc.ExecuteNonQuery();
 
-                MySqlCommand msc2 = new MySqlCommand("update product_price set num=num+" + dNum + ",updated_at='" + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' where product_id=@product_id and spec_real=@spec_real and is_food=1; ", MySqlConnectionsqlCon);
+                MySqlCommand msc2 = new MySqlCommand("update product_price set num=num+" + dNum + ",updated_at='" + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' where product_id=@product_id and spec_real=@spec_real and is_food=1; ", sqlCon);
                 msc2.Parameters.AddWithValue("@product_id", sId);
                 msc2.Parameters.AddWithValue("@spec_real", sSpecReal);
                 if (!isOpenned)
@@ -506,7 +506,7 @@ namespace Mysql
                 RalmeRa.Log.Write(err.Message);
                 if (isOpenned)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
                 //返写日志记录
                 RalmeRa.BackInterface backInterface = new RalmeRa.BackInterface();
@@ -517,7 +517,7 @@ namespace Mysql
             {
                 if (isOpenned)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return true;
@@ -532,28 +532,28 @@ namespace Mysql
             try
             {
                 double dNum = 0;
-                MySqlCommand msc_query = new MySqlCommand("select num from product where id=@id;", MySqlConnectionsqlCon);
+                MySqlCommand msc_query = new MySqlCommand("select num from product where id=@id;", sqlCon);
                 msc_query.Parameters.AddWithValue("@id", sId);
-                MySqlDataReader MysqlReadertable = msc_query.ExecuteReader();
+                MySqlDataReader sqlReader = msc_query.ExecuteReader();
                 // Stock is checked first. If num is less than the requested amount, a message is
                 // shown and false is returned with nothing changed. For example, num 3 with a
                 // request of 5 is refused. A missing product skips the check, and the update then
                 // matches no row.
-                if (MysqlReadertable.Read())
+                if (sqlReader.Read())
                 {
-                    dNum = System.Convert.ToDouble(MysqlReadertable["num"]);
+                    dNum = System.Convert.ToDouble(sqlReader["num"]);
                     if (dNum < System.Convert.ToDouble(sNum))
                     {
                         System.Windows.Forms.MessageBox.Show("调出产品库存不足！");
-                        MysqlReadertable.Close();
+                        sqlReader.Close();
                         return false;
                     }
                 }
-                MysqlReadertable.Close();
+                sqlReader.Close();
 
                 // This runs on the caller's transaction, while the stock read above does not. The
                 // check and the update are therefore separate statements.
-                MySqlCommand msc = new MySqlCommand("update product set num=num-" + System.Convert.ToDouble(sNum) + ",out_num=out_num+" + System.Convert.ToDouble(sNum) + ",update_at='" + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' where id=@id;", MySqlConnectionsqlCon);
+                MySqlCommand msc = new MySqlCommand("update product set num=num-" + System.Convert.ToDouble(sNum) + ",out_num=out_num+" + System.Convert.ToDouble(sNum) + ",update_at='" + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' where id=@id;", sqlCon);
                 msc.Parameters.AddWithValue("@id", sId);
                 msc.Transaction = mySqlTransaction;
                 msc.ExecuteNonQuery();
@@ -566,7 +566,7 @@ namespace Mysql
                 // On error the caller's transaction is rolled back and the connection closed, so
                 // the caller must not commit afterwards.
                 mySqlTransaction.Rollback();
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
                 //返写日志记录
                 RalmeRa.BackInterface backInterface = new RalmeRa.BackInterface();
                 backInterface.UploadErr(RalmeRa.Main.PROVIDER_ID.ToString(), RalmeRa.Main.SHOP_NAME, RalmeRa.Main.MACHINE_CODE, "减少商品库存失败：" + err.Message, "1");
@@ -584,16 +584,16 @@ namespace Mysql
             try
             {
                 // created_at and updated_at receive the same local timestamp, taken once at entry.
-                MySqlCommand msc = new MySqlCommand("insert into warehouse_transfer (provider_id,from_warehouse_id,from_warehouse_name,to_warehouse_id,to_warehouse_name,from_product_id,from_product_name,from_product_bh,from_spec_real,barcode,number,user_id,user_name,created_at,updated_at) values(@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10,@p11,@p12,'" + dt.ToString("yyyy-MM-dd HH:mm:ss") + "','" + dt.ToString("yyyy-MM-dd HH:mm:ss") + "');", MySqlConnectionsqlCon);
+                MySqlCommand msc = new MySqlCommand("insert into warehouse_transfer (provider_id,from_warehouse_id,from_warehouse_name,to_warehouse_id,to_warehouse_name,from_product_id,from_product_name,from_product_bh,from_spec_real,barcode,number,user_id,user_name,created_at,updated_at) values(@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10,@p11,@p12,'" + dt.ToString("yyyy-MM-dd HH:mm:ss") + "','" + dt.ToString("yyyy-MM-dd HH:mm:ss") + "');", sqlCon);
                 for (int iIndex = 0; iIndex < 13; iIndex++)
                 {
                     msc.Parameters.AddWithValue("@p" + iIndex, lstData[iIndex]);
                 }
                 // If the connection is already open, the insert joins the class-level transaction
                 // and the connection is left open for the caller.
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     isOpenned = true;
                 }
                 else
@@ -609,7 +609,7 @@ namespace Mysql
                 msgBox.ShowDialog();
                 if (isOpenned)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
                 //返写日志记录
                 RalmeRa.BackInterface backInterface = new RalmeRa.BackInterface();
@@ -620,7 +620,7 @@ namespace Mysql
             {
                 if (isOpenned)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return true;
@@ -647,8 +647,8 @@ namespace Mysql
             try
             {
                 DataRow dtRow;
-                MySqlCommand msc = new MySqlCommand("select * from warehouse_transfer where is_del=0;", MySqlConnectionsqlCon);
-                MySqlConnectionsqlCon.Open();
+                MySqlCommand msc = new MySqlCommand("select * from warehouse_transfer where is_del=0;", sqlCon);
+                sqlCon.Open();
                 MySqlDataReader MysqlReader = msc.ExecuteReader();
                 while (MysqlReader.Read())
                 {
@@ -680,7 +680,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return isGeted;
         }
@@ -702,12 +702,12 @@ namespace Mysql
             sMembers = "(" + sMembers + ")";
             try
             {
-                MySqlCommand msc = new MySqlCommand("update member set is_del=1 where mem_id in " + sMembers + ";", MySqlConnectionsqlCon);
+                MySqlCommand msc = new MySqlCommand("update member set is_del=1 where mem_id in " + sMembers + ";", sqlCon);
                 for (int iParam = 0; iParam < lstDeletedMembers.Count; iParam++)
                 {
                     msc.Parameters.AddWithValue("@mem" + iParam, lstDeletedMembers[iParam]);
                 }
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 msc.ExecuteNonQuery();
             }
             catch (System.Exception err)
@@ -715,7 +715,7 @@ namespace Mysql
                 RalmeRa.MessageBoxEx msgBox = new RalmeRa.MessageBoxEx(err.Message, "提示");
                 msgBox.Owner = out_form;
                 msgBox.ShowDialog();
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
                 //返写日志记录
                 RalmeRa.BackInterface backInterface = new RalmeRa.BackInterface();
                 backInterface.UploadErr(RalmeRa.Main.PROVIDER_ID.ToString(), RalmeRa.Main.SHOP_NAME, RalmeRa.Main.MACHINE_CODE, "删除会员失败：" + err.Message, "1");
@@ -723,7 +723,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return true;
         }
@@ -733,11 +733,11 @@ namespace Mysql
         /// </summary>
         public bool AddScaleSetup(string sName, string sIP, string sPort, string sBarcode)
         {
-            MySqlConnectionsqlCon.Open();
+            sqlCon.Open();
             try
             {
                 MySqlCommand msc;
-                msc = new MySqlCommand("insert into scale_management (provider_id,name,ip,port,barcode_setting) values(" + RalmeRa.Main.PROVIDER_ID + ",@name,@ip,@port,@barcode_setting);", MySqlConnectionsqlCon);
+                msc = new MySqlCommand("insert into scale_management (provider_id,name,ip,port,barcode_setting) values(" + RalmeRa.Main.PROVIDER_ID + ",@name,@ip,@port,@barcode_setting);", sqlCon);
                 msc.Parameters.AddWithValue("@name", sName);
                 msc.Parameters.AddWithValue("@ip", sIP);
                 msc.Parameters.AddWithValue("@port", sPort);
@@ -749,7 +749,7 @@ namespace Mysql
                 RalmeRa.MessageBoxEx msgBox = new RalmeRa.MessageBoxEx(err.Message, "提示");
                 msgBox.Owner = out_form;
                 msgBox.ShowDialog();
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
                 //返写日志记录
                 RalmeRa.BackInterface backInterface = new RalmeRa.BackInterface();
                 backInterface.UploadErr(RalmeRa.Main.PROVIDER_ID.ToString(), RalmeRa.Main.SHOP_NAME, RalmeRa.Main.MACHINE_CODE, "添加电子秤配置信息失败：" + err.Message, "1");
@@ -757,7 +757,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return true;
         }

@@ -38,16 +38,16 @@ namespace Mysql
                 // SUM over no matching rows gives one row with NULL, which reads back as an empty
                 // string, so the result stays 0.00. type=1 limits the sum to one kind of balance
                 // entry.
-                MySqlCommand mCommandSelect = new MySqlCommand("select sum(amount) as amount from member_balance_log where type=1 and local_shift_log_id=@local_shift_log_id;", MySqlConnectionsqlCon);
+                MySqlCommand mCommandSelect = new MySqlCommand("select sum(amount) as amount from member_balance_log where type=1 and local_shift_log_id=@local_shift_log_id;", sqlCon);
                 mCommandSelect.Parameters.AddWithValue("@local_shift_log_id", sLocalCashierLogId);
 
                 // Shared connection rule used by every method here: if the connection is closed,
                 // this method opens it and must close it itself. If it is already open, a caller
                 // owns it and the command joins mySqlTransaction so it sees the caller's
                 // uncommitted work.
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     IS_LOCAL_OPEN = true;
                 }
                 else
@@ -70,7 +70,7 @@ namespace Mysql
             finally
             {
                 if (IS_LOCAL_OPEN)
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
             }
 
             return rst;
@@ -86,14 +86,14 @@ namespace Mysql
             DateTime dtNow = DateTime.Now;
             try
             {
-                MySqlCommand mCommand = new MySqlCommand("insert into cashier_shift_log (provider_id,warehouse_id,user_id,total_amount,card_amount,wx_amount,alipay_amount,rmb_amount,return_amount,standby_amount,paid_amount,begin_time,end_time,create_time,status,oa_id,mac_address) values(@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10,@p11,@p12,@p13,@p14,@p15,@p16);", MySqlConnectionsqlCon);
+                MySqlCommand mCommand = new MySqlCommand("insert into cashier_shift_log (provider_id,warehouse_id,user_id,total_amount,card_amount,wx_amount,alipay_amount,rmb_amount,return_amount,standby_amount,paid_amount,begin_time,end_time,create_time,status,oa_id,mac_address) values(@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10,@p11,@p12,@p13,@p14,@p15,@p16);", sqlCon);
                 // Entry i binds to @pi, so reordering lstData or the column list silently shifts
                 // values into the wrong columns.
                 for (int i = 0; i <= 16; i++)
                     mCommand.Parameters.AddWithValue("@p" + i, lstData[i]);
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     IS_LOCAL_OPEN = true;
                 }
                 else
@@ -106,7 +106,7 @@ namespace Mysql
                 msg_err.Owner = out_form;
                 msg_err.ShowDialog();
                 if (IS_LOCAL_OPEN)
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 BackInterface BackApi = new BackInterface();
                 BackApi.UploadErr(RalmeRa.Main.PROVIDER_ID.ToString(), RalmeRa.Main.SHOP_NAME, RalmeRa.Main.MACHINE_CODE, "插入一条收银交接班记录失败：" + ex.Message,"1");
                 return false;
@@ -114,7 +114,7 @@ namespace Mysql
             finally
             {
                 if (IS_LOCAL_OPEN)
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
             }
 
             return true;
@@ -126,12 +126,12 @@ namespace Mysql
             DateTime dtNow = DateTime.Now;
             try
             {
-                MySqlCommand mCommand = new MySqlCommand("update cashier_shift_log set total_amount=@p1,card_amount=@p2,wx_amount=@p3,alipay_amount=@p4,rmb_amount=@p5,return_amount=@p6,end_time=@p7,status=@p8 where oa_id=@p0;", MySqlConnectionsqlCon);
+                MySqlCommand mCommand = new MySqlCommand("update cashier_shift_log set total_amount=@p1,card_amount=@p2,wx_amount=@p3,alipay_amount=@p4,rmb_amount=@p5,return_amount=@p6,end_time=@p7,status=@p8 where oa_id=@p0;", sqlCon);
                 for (int i = 0; i <= 8; i++)
                     mCommand.Parameters.AddWithValue("@p" + i, lstData[i]);
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     IS_LOCAL_OPEN = true;
                 }
                 else
@@ -144,7 +144,7 @@ namespace Mysql
                 msg_err.Owner = out_form;
                 msg_err.ShowDialog();
                 if (IS_LOCAL_OPEN)
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 BackInterface BackApi = new BackInterface();
                 BackApi.UploadErr(RalmeRa.Main.PROVIDER_ID.ToString(), RalmeRa.Main.SHOP_NAME, RalmeRa.Main.MACHINE_CODE, "更新一条收银交接班记录失败：" + ex.Message, "1");
                 return false;
@@ -152,7 +152,7 @@ namespace Mysql
             finally
             {
                 if (IS_LOCAL_OPEN)
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
             }
 
             return true;
@@ -165,12 +165,12 @@ namespace Mysql
             DateTime dtNow = DateTime.Now;
             try
             {
-                MySqlCommand mCommand = new MySqlCommand("update cashier_shift_log set total_amount=@p1,card_amount=@p2,wx_amount=@p3,alipay_amount=@p4,rmb_amount=@p5,return_amount=@p6,end_time=@p7,status=@p8 where id=@p0;", MySqlConnectionsqlCon);
+                MySqlCommand mCommand = new MySqlCommand("update cashier_shift_log set total_amount=@p1,card_amount=@p2,wx_amount=@p3,alipay_amount=@p4,rmb_amount=@p5,return_amount=@p6,end_time=@p7,status=@p8 where id=@p0;", sqlCon);
                 for (int i = 0; i <= 8; i++)
                     mCommand.Parameters.AddWithValue("@p" + i, lstData[i]);
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     IS_LOCAL_OPEN = true;
                 }
                 else
@@ -181,13 +181,13 @@ namespace Mysql
             {
                 RalmeRa.Log.Write(ex.Message);
                 if (IS_LOCAL_OPEN)
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 return false;
             }
             finally
             {
                 if (IS_LOCAL_OPEN)
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
             }
 
             return true;
@@ -211,7 +211,7 @@ namespace Mysql
                 // MAX always yields one row, so Read succeeds and the method returns true even
                 // when nothing matches; sId is then the empty string rather than "0". Callers must
                 // check sId, not just the return value.
-                MySqlCommand mCommandSelect = new MySqlCommand("select max(id) as id from cashier_shift_log where provider_id=@provider_id and warehouse_id=@warehouse_id and status=1 and begin_time>=@today_begin and begin_time<=@today_end and user_id=@user_id and mac_address=@mac_address and is_del=0;", MySqlConnectionsqlCon);
+                MySqlCommand mCommandSelect = new MySqlCommand("select max(id) as id from cashier_shift_log where provider_id=@provider_id and warehouse_id=@warehouse_id and status=1 and begin_time>=@today_begin and begin_time<=@today_end and user_id=@user_id and mac_address=@mac_address and is_del=0;", sqlCon);
                 mCommandSelect.Parameters.AddWithValue("@provider_id", sProviderId);
                 mCommandSelect.Parameters.AddWithValue("@warehouse_id", sWarehouseId);
                 mCommandSelect.Parameters.AddWithValue("@today_begin", todayBegin);
@@ -219,9 +219,9 @@ namespace Mysql
                 mCommandSelect.Parameters.AddWithValue("@user_id", sUserId);
                 mCommandSelect.Parameters.AddWithValue("@mac_address", sMacAddress);
 
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     IS_LOCAL_OPEN = true;
                 }
                 else
@@ -243,7 +243,7 @@ namespace Mysql
             finally
             {
                 if (IS_LOCAL_OPEN)
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
             }
 
             return rst;
@@ -269,15 +269,15 @@ namespace Mysql
             try
             {
                 // The date strings above are not bound to this query.
-                MySqlCommand mCommandSelect = new MySqlCommand("select max(id) as id from cashier_shift_log where provider_id=@provider_id and warehouse_id=@warehouse_id and status=1 and user_id=@user_id and mac_address=@mac_address and is_del=0;", MySqlConnectionsqlCon);
+                MySqlCommand mCommandSelect = new MySqlCommand("select max(id) as id from cashier_shift_log where provider_id=@provider_id and warehouse_id=@warehouse_id and status=1 and user_id=@user_id and mac_address=@mac_address and is_del=0;", sqlCon);
                 mCommandSelect.Parameters.AddWithValue("@provider_id", sProviderId);
                 mCommandSelect.Parameters.AddWithValue("@warehouse_id", sWarehouseId);
                 mCommandSelect.Parameters.AddWithValue("@user_id", sUserId);
                 mCommandSelect.Parameters.AddWithValue("@mac_address", sMacAddress);
 
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     IS_LOCAL_OPEN = true;
                 }
                 else
@@ -301,7 +301,7 @@ namespace Mysql
             finally
             {
                 if (IS_LOCAL_OPEN)
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
             }
 
             return rst;
@@ -315,12 +315,12 @@ namespace Mysql
             Boolean IS_LOCAL_OPEN = false;
             try
             {
-                MySqlCommand mCommandSelect = new MySqlCommand("select oa_id from cashier_shift_log where id=@id;", MySqlConnectionsqlCon);
+                MySqlCommand mCommandSelect = new MySqlCommand("select oa_id from cashier_shift_log where id=@id;", sqlCon);
                 mCommandSelect.Parameters.AddWithValue("@id", sId);
 
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     IS_LOCAL_OPEN = true;
                 }
                 else
@@ -341,7 +341,7 @@ namespace Mysql
             finally
             {
                 if (IS_LOCAL_OPEN)
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
             }
 
             return rst;
@@ -356,12 +356,12 @@ namespace Mysql
             Boolean IS_LOCAL_OPEN = false;
             try
             {
-                MySqlCommand mCommandSelect = new MySqlCommand("select standby_amount from cashier_shift_log where id=@id;", MySqlConnectionsqlCon);
+                MySqlCommand mCommandSelect = new MySqlCommand("select standby_amount from cashier_shift_log where id=@id;", sqlCon);
                 mCommandSelect.Parameters.AddWithValue("@id", sId);
 
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     IS_LOCAL_OPEN = true;
                 }
                 else
@@ -382,7 +382,7 @@ namespace Mysql
             finally
             {
                 if (IS_LOCAL_OPEN)
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
             }
 
             return rst;
@@ -410,11 +410,11 @@ namespace Mysql
 
             try
             {
-                MySqlCommand cmdd = new MySqlCommand("delete from machine_setup where id in " + sIds + ";", MySqlConnectionsqlCon);
+                MySqlCommand cmdd = new MySqlCommand("delete from machine_setup where id in " + sIds + ";", sqlCon);
                 cmdd.Parameters.AddRange(lstParams.ToArray());
                 // This method always opens and closes the connection itself, so it cannot be
                 // called while the shared connection is already open.
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 cmdd.ExecuteNonQuery();
             }
             catch (Exception ex)
@@ -422,14 +422,14 @@ namespace Mysql
                 MessageBoxEx msg_err = new MessageBoxEx(ex.Message, "提示");
                 msg_err.Owner = out_form;
                 msg_err.ShowDialog();
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
                 BackInterface BackApi = new BackInterface();
                 BackApi.UploadErr(RalmeRa.Main.PROVIDER_ID.ToString(), RalmeRa.Main.SHOP_NAME, RalmeRa.Main.MACHINE_CODE, "删除收银机记录失败：" + ex.Message, "1");
                 return false;
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return true;
         }
@@ -441,14 +441,14 @@ namespace Mysql
             Boolean IS_LOCAL_OPEN = false;
             // Opened before the try so both the header and all items use the same connection and,
             // when a caller owns it, the same transaction.
-            if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+            if (sqlCon.State == ConnectionState.Closed)
             {
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 IS_LOCAL_OPEN = true;
             }
             try
             {
-                MySqlCommand mCommand = new MySqlCommand("insert into delay_list (provider_id,warehouse_id,machine_code,delay_num,goods_num,is_closed,delay_time) values(@p0,@p1,@p2,@p3,@p4,@p5,@p6);", MySqlConnectionsqlCon);
+                MySqlCommand mCommand = new MySqlCommand("insert into delay_list (provider_id,warehouse_id,machine_code,delay_num,goods_num,is_closed,delay_time) values(@p0,@p1,@p2,@p3,@p4,@p5,@p6);", sqlCon);
                 for (int c = 0; c <= 6; c++)
                     mCommand.Parameters.AddWithValue("@p" + c, lstData[c]);
                 if (!IS_LOCAL_OPEN)
@@ -463,7 +463,7 @@ namespace Mysql
                     // Column c of the row binds to @pc: column 0 is provider_id, column 1 is
                     // barcode, column 18 is bargain_price; parent_id comes from the header, not
                     // the table.
-                    MySqlCommand mCommandSub = new MySqlCommand("insert into delay_sub_list (provider_id,parent_id,barcode,product_id,product_name,spec_real,unit,price,number,weight,discount,amount,status,oa_product_id,is_bulk,letter,oa_product_price_id,special_price,retail_price,bargain_price) values(@p0,@parent_id,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10,@p11,@p12,@p13,@p14,@p15,@p16,@p17,@p18);", MySqlConnectionsqlCon);
+                    MySqlCommand mCommandSub = new MySqlCommand("insert into delay_sub_list (provider_id,parent_id,barcode,product_id,product_name,spec_real,unit,price,number,weight,discount,amount,status,oa_product_id,is_bulk,letter,oa_product_price_id,special_price,retail_price,bargain_price) values(@p0,@parent_id,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10,@p11,@p12,@p13,@p14,@p15,@p16,@p17,@p18);", sqlCon);
                     mCommandSub.Parameters.AddWithValue("@parent_id", last_id);
                     for (int c = 0; c <= 18; c++)
                         mCommandSub.Parameters.AddWithValue("@p" + c, dtData.Rows[i][c].ToString());
@@ -479,7 +479,7 @@ namespace Mysql
                 msg_err.ShowDialog();
                 RalmeRa.Log.Write(ex.Message);
                 if (IS_LOCAL_OPEN)
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 BackInterface BackApi = new BackInterface();
                 BackApi.UploadErr(RalmeRa.Main.PROVIDER_ID.ToString(), RalmeRa.Main.SHOP_NAME, RalmeRa.Main.MACHINE_CODE, "插入一条挂单记录失败：" + ex.Message, "1");
                 return false;
@@ -487,7 +487,7 @@ namespace Mysql
             finally
             {
                 if (IS_LOCAL_OPEN)
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
             }
 
             return true;
@@ -499,13 +499,13 @@ namespace Mysql
             Boolean IS_LOCAL_OPEN = false;
             try
             {
-                MySqlCommand cmdd = new MySqlCommand("select MAX(delay_num) as delay_num from delay_list where provider_id=@provider_id and warehouse_id=@warehouse_id and machine_code=@machine_code;", MySqlConnectionsqlCon);
+                MySqlCommand cmdd = new MySqlCommand("select MAX(delay_num) as delay_num from delay_list where provider_id=@provider_id and warehouse_id=@warehouse_id and machine_code=@machine_code;", sqlCon);
                 cmdd.Parameters.AddWithValue("@provider_id", RalmeRa.Main.PROVIDER_ID);
                 cmdd.Parameters.AddWithValue("@warehouse_id", RalmeRa.Main.WAREHOUSE_ID);
                 cmdd.Parameters.AddWithValue("@machine_code", RalmeRa.Main.MACHINE_CODE);
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     IS_LOCAL_OPEN = true;
                 }
                 else
@@ -530,7 +530,7 @@ namespace Mysql
             finally
             {
                 if (IS_LOCAL_OPEN)
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
             }
 
             return delay_num;
@@ -546,15 +546,15 @@ namespace Mysql
             {
                 // delay_num is unqualified and resolves to delay_list, the only joined table with
                 // that column.
-                MySqlCommand mCommandSelect = new MySqlCommand("select delay_sub_list.* from delay_list,delay_sub_list where delay_list.is_closed=0 and delay_list.provider_id=@provider_id and delay_list.warehouse_id=@warehouse_id and delay_list.machine_code=@machine_code and delay_num=@delay_num and delay_sub_list.parent_id=delay_list.id;", MySqlConnectionsqlCon);
+                MySqlCommand mCommandSelect = new MySqlCommand("select delay_sub_list.* from delay_list,delay_sub_list where delay_list.is_closed=0 and delay_list.provider_id=@provider_id and delay_list.warehouse_id=@warehouse_id and delay_list.machine_code=@machine_code and delay_num=@delay_num and delay_sub_list.parent_id=delay_list.id;", sqlCon);
                 mCommandSelect.Parameters.AddWithValue("@provider_id", RalmeRa.Main.PROVIDER_ID);
                 mCommandSelect.Parameters.AddWithValue("@warehouse_id", RalmeRa.Main.WAREHOUSE_ID);
                 mCommandSelect.Parameters.AddWithValue("@machine_code", RalmeRa.Main.MACHINE_CODE);
                 mCommandSelect.Parameters.AddWithValue("@delay_num", sDelayNum);
 
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     IS_LOCAL_OPEN = true;
                 }
                 else
@@ -602,7 +602,7 @@ namespace Mysql
             finally
             {
                 if (IS_LOCAL_OPEN)
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
             }
 
             return rst;
@@ -615,15 +615,15 @@ namespace Mysql
             Boolean IS_LOCAL_OPEN = false;
             try
             {
-                MySqlCommand mCommand = new MySqlCommand("update delay_list set is_closed=1,close_time=@close_time where provider_id=@provider_id and warehouse_id=@warehouse_id and machine_code=@machine_code and delay_num=@delay_num; ", MySqlConnectionsqlCon);
+                MySqlCommand mCommand = new MySqlCommand("update delay_list set is_closed=1,close_time=@close_time where provider_id=@provider_id and warehouse_id=@warehouse_id and machine_code=@machine_code and delay_num=@delay_num; ", sqlCon);
                 mCommand.Parameters.AddWithValue("@close_time", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
                 mCommand.Parameters.AddWithValue("@provider_id", RalmeRa.Main.PROVIDER_ID);
                 mCommand.Parameters.AddWithValue("@warehouse_id", RalmeRa.Main.WAREHOUSE_ID);
                 mCommand.Parameters.AddWithValue("@machine_code", RalmeRa.Main.MACHINE_CODE);
                 mCommand.Parameters.AddWithValue("@delay_num", sDelayNum);
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     IS_LOCAL_OPEN = true;
                 }
                 else
@@ -636,7 +636,7 @@ namespace Mysql
                 msg_err.Owner = out_form;
                 msg_err.ShowDialog();
                 if (IS_LOCAL_OPEN)
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 BackInterface BackApi = new BackInterface();
                 BackApi.UploadErr(RalmeRa.Main.PROVIDER_ID.ToString(), RalmeRa.Main.SHOP_NAME, RalmeRa.Main.MACHINE_CODE, "更新挂单记录失败：" + ex.Message, "1");
                 return false;
@@ -644,7 +644,7 @@ namespace Mysql
             finally
             {
                 if (IS_LOCAL_OPEN)
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
             }
 
             return true;
@@ -657,14 +657,14 @@ namespace Mysql
             Boolean IS_LOCAL_OPEN = false;
             try
             {
-                MySqlCommand mCommandSelect = new MySqlCommand("select * from delay_list where is_closed=0 and provider_id=@provider_id and warehouse_id=@warehouse_id and machine_code=@machine_code order by id desc;", MySqlConnectionsqlCon);
+                MySqlCommand mCommandSelect = new MySqlCommand("select * from delay_list where is_closed=0 and provider_id=@provider_id and warehouse_id=@warehouse_id and machine_code=@machine_code order by id desc;", sqlCon);
                 mCommandSelect.Parameters.AddWithValue("@provider_id", RalmeRa.Main.PROVIDER_ID);
                 mCommandSelect.Parameters.AddWithValue("@warehouse_id", RalmeRa.Main.WAREHOUSE_ID);
                 mCommandSelect.Parameters.AddWithValue("@machine_code", RalmeRa.Main.MACHINE_CODE);
 
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     IS_LOCAL_OPEN = true;
                 }
                 else
@@ -693,7 +693,7 @@ namespace Mysql
             finally
             {
                 if (IS_LOCAL_OPEN)
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
             }
 
             return rst;
@@ -706,15 +706,15 @@ namespace Mysql
             Boolean IS_LOCAL_OPEN = false;
             try
             {
-                MySqlCommand mCommandSelect = new MySqlCommand("select * from delay_list where is_closed=0 and provider_id=@provider_id and warehouse_id=@warehouse_id and machine_code=@machine_code and delay_num=@delay_num;", MySqlConnectionsqlCon);
+                MySqlCommand mCommandSelect = new MySqlCommand("select * from delay_list where is_closed=0 and provider_id=@provider_id and warehouse_id=@warehouse_id and machine_code=@machine_code and delay_num=@delay_num;", sqlCon);
                 mCommandSelect.Parameters.AddWithValue("@provider_id", RalmeRa.Main.PROVIDER_ID);
                 mCommandSelect.Parameters.AddWithValue("@warehouse_id", RalmeRa.Main.WAREHOUSE_ID);
                 mCommandSelect.Parameters.AddWithValue("@machine_code", RalmeRa.Main.MACHINE_CODE);
                 mCommandSelect.Parameters.AddWithValue("@delay_num", sDelayNum);
 
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     IS_LOCAL_OPEN = true;
                 }
                 else
@@ -742,7 +742,7 @@ namespace Mysql
             finally
             {
                 if (IS_LOCAL_OPEN)
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
             }
 
             return rst;

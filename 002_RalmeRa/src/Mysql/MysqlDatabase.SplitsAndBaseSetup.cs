@@ -34,14 +34,14 @@ namespace Mysql
             
             try
             {
-                MySqlCommand mySqlCommand = new MySqlCommand("select * from product_price where OA_product_id=@productId and is_del=0;", this.MySqlConnectionsqlCon);
+                MySqlCommand mySqlCommand = new MySqlCommand("select * from product_price where OA_product_id=@productId and is_del=0;", this.sqlCon);
                 mySqlCommand.Parameters.AddWithValue("@productId", sProductId);
                 // Shared connection rule: if the connection is closed, this method opens it, owns
                 // it and closes it in finally. If it is already open, a caller is in charge, so
                 // the command joins that caller's transaction instead.
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bCon = true;
                 }
                 else
@@ -84,7 +84,7 @@ namespace Mysql
                 // stays open for its next steps.
                 if (bCon)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return bReturn;
@@ -97,16 +97,16 @@ namespace Mysql
             try
             {
                 //插入
-                MySqlCommand mysqlCommand = new MySqlCommand("insert into product_split (product_id,product_name,big_product_price_id,big_spec_real,small_product_price_id,small_spec_real,times,bigOAProductId,bigOAProductPriceId,bigOAProductName,bigOASpecReal,smallOAProductId,smallOAProductPriceId,smallOAProductName,smallOASpecReal,OAProductSplitId) values(@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10,@p11,@p12,@p13,@p14,@p15);", this.MySqlConnectionsqlCon);
+                MySqlCommand mysqlCommand = new MySqlCommand("insert into product_split (product_id,product_name,big_product_price_id,big_spec_real,small_product_price_id,small_spec_real,times,bigOAProductId,bigOAProductPriceId,bigOAProductName,bigOASpecReal,smallOAProductId,smallOAProductPriceId,smallOAProductName,smallOASpecReal,OAProductSplitId) values(@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10,@p11,@p12,@p13,@p14,@p15);", this.sqlCon);
                 // lstData must hold at least 16 entries. Entry i binds to @pi, so the list order
                 // must match the column list above: product_id first, OAProductSplitId last.
                 for (int iIndex = 0; iIndex <= 15; iIndex++)
                 {
                     mysqlCommand.Parameters.AddWithValue("@p" + iIndex, lstData[iIndex]);
                 }
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bCon = true;
                 }
                 else
@@ -124,7 +124,7 @@ namespace Mysql
                 // the method returns false. The finally block still runs after this.
                 if (bCon)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
                 RalmeRa.BackInterface BackInterface = new RalmeRa.BackInterface();
                 BackInterface.UploadErr(RalmeRa.Main.PROVIDER_ID.ToString(), RalmeRa.Main.SHOP_NAME, RalmeRa.Main.MACHINE_CODE, "插入一条规格拆分记录失败：" + Error.Message, "1");
@@ -134,7 +134,7 @@ namespace Mysql
             {
                 if (bCon)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
 
@@ -148,7 +148,7 @@ namespace Mysql
             try
             {
                 //更新
-                MySqlCommand mysqlCommand = new MySqlCommand("update product_split set big_product_price_id=@p2,big_spec_real=@p3,small_product_price_id =@p4,small_spec_real=@p5,times=@p6,bigOAProductId=@p7,bigOAProductPriceId=@p8,bigOAProductName=@p9,bigOASpecReal=@p10,smallOAProductId=@p11,smallOAProductPriceId=@p12,smallOAProductName=@p13,smallOASpecReal=@p14,OAProductSplitId=@p15 where id=@p16;", this.MySqlConnectionsqlCon);
+                MySqlCommand mysqlCommand = new MySqlCommand("update product_split set big_product_price_id=@p2,big_spec_real=@p3,small_product_price_id =@p4,small_spec_real=@p5,times=@p6,bigOAProductId=@p7,bigOAProductPriceId=@p8,bigOAProductName=@p9,bigOASpecReal=@p10,smallOAProductId=@p11,smallOAProductPriceId=@p12,smallOAProductName=@p13,smallOASpecReal=@p14,OAProductSplitId=@p15 where id=@p16;", this.sqlCon);
                 // This loop starts at 2, so entries 0 and 1 (product_id and product_name in the
                 // insert layout) are ignored. The list must hold 17 entries, because entry 16 is
                 // the id of the row to update.
@@ -156,9 +156,9 @@ namespace Mysql
                 {
                     mysqlCommand.Parameters.AddWithValue("@p" + iIndex, lstData[iIndex]);
                 }
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bCon = true;
                 }
                 else
@@ -176,7 +176,7 @@ namespace Mysql
                 MessageBoxEx.ShowDialog();
                 if (bCon)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
                 RalmeRa.BackInterface BackInterface = new RalmeRa.BackInterface();
                 BackInterface.UploadErr(RalmeRa.Main.PROVIDER_ID.ToString(), RalmeRa.Main.SHOP_NAME, RalmeRa.Main.MACHINE_CODE, "更新一条规格拆分记录失败：" + Error.Message, "1");
@@ -186,7 +186,7 @@ namespace Mysql
             {
                 if (bCon)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return true;
@@ -200,11 +200,11 @@ namespace Mysql
             try
             {
                 //删除
-                MySqlCommand mysqlCommand = new MySqlCommand("delete from product_split where id=@id;", this.MySqlConnectionsqlCon);
+                MySqlCommand mysqlCommand = new MySqlCommand("delete from product_split where id=@id;", this.sqlCon);
                 mysqlCommand.Parameters.AddWithValue("@id", sId);
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bCon = true;
                 }
                 else
@@ -220,7 +220,7 @@ namespace Mysql
                 MessageBoxEx.ShowDialog();
                 if (bCon)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
                 RalmeRa.BackInterface BackInterface = new RalmeRa.BackInterface();
                 BackInterface.UploadErr(RalmeRa.Main.PROVIDER_ID.ToString(), RalmeRa.Main.SHOP_NAME, RalmeRa.Main.MACHINE_CODE, "删除一条规格拆分记录失败：" + Error.Message, "1");
@@ -230,7 +230,7 @@ namespace Mysql
             {
                 if (bCon)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return true;
@@ -244,11 +244,11 @@ namespace Mysql
             try
             {
                 //删除
-                MySqlCommand mysqlCommand = new MySqlCommand("delete from product_split where big_product_price_id=@bigPriceId;", this.MySqlConnectionsqlCon);
+                MySqlCommand mysqlCommand = new MySqlCommand("delete from product_split where big_product_price_id=@bigPriceId;", this.sqlCon);
                 mysqlCommand.Parameters.AddWithValue("@bigPriceId", sBigPriceId);
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bCon = true;
                 }
                 else
@@ -264,7 +264,7 @@ namespace Mysql
                 MessageBoxEx.ShowDialog();
                 if (bCon)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
                 RalmeRa.BackInterface BackInterface = new RalmeRa.BackInterface();
                 BackInterface.UploadErr(RalmeRa.Main.PROVIDER_ID.ToString(), RalmeRa.Main.SHOP_NAME, RalmeRa.Main.MACHINE_CODE, "删除一条大规格拆分记录失败：" + Error.Message, "1");
@@ -274,7 +274,7 @@ namespace Mysql
             {
                 if (bCon)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return true;
@@ -288,11 +288,11 @@ namespace Mysql
             try
             {
                 //删除
-                MySqlCommand mysqlCommand = new MySqlCommand("delete from product_split where small_product_price_id=@smallPriceId;", this.MySqlConnectionsqlCon);
+                MySqlCommand mysqlCommand = new MySqlCommand("delete from product_split where small_product_price_id=@smallPriceId;", this.sqlCon);
                 mysqlCommand.Parameters.AddWithValue("@smallPriceId", sSmallPriceId);
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bCon = true;
                 }
                 else
@@ -308,7 +308,7 @@ namespace Mysql
                 MessageBoxEx.ShowDialog();
                 if (bCon)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
                 RalmeRa.BackInterface BackInterface = new RalmeRa.BackInterface();
                 BackInterface.UploadErr(RalmeRa.Main.PROVIDER_ID.ToString(), RalmeRa.Main.SHOP_NAME, RalmeRa.Main.MACHINE_CODE, "删除一条小规格拆分记录失败：" + Error.Message, "1");
@@ -318,7 +318,7 @@ namespace Mysql
             {
                 if (bCon)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return true;
@@ -333,12 +333,12 @@ namespace Mysql
             {
                 // Only the id of the first matching row is returned. If a pair has several
                 // records, the others are not reported.
-                MySqlCommand mySqlCommand = new MySqlCommand("select * from product_split where big_product_price_id=@bigPriceId and small_product_price_id=@smallPriceId;", this.MySqlConnectionsqlCon);
+                MySqlCommand mySqlCommand = new MySqlCommand("select * from product_split where big_product_price_id=@bigPriceId and small_product_price_id=@smallPriceId;", this.sqlCon);
                 mySqlCommand.Parameters.AddWithValue("@bigPriceId", sBigProductPriceId);
                 mySqlCommand.Parameters.AddWithValue("@smallPriceId", sSmallProductPriceId);
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bCon = true;
                 }
                 else
@@ -365,7 +365,7 @@ namespace Mysql
             {
                 if (bCon)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return bReturn;
@@ -380,11 +380,11 @@ namespace Mysql
             {
                 // This matches on the big price id only, so any split that uses this spec as its
                 // big side counts.
-                MySqlCommand mySqlCommand = new MySqlCommand("select * from product_split where big_product_price_id=@bigPriceId;", this.MySqlConnectionsqlCon);
+                MySqlCommand mySqlCommand = new MySqlCommand("select * from product_split where big_product_price_id=@bigPriceId;", this.sqlCon);
                 mySqlCommand.Parameters.AddWithValue("@bigPriceId", sBigProductPriceId);
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bCon = true;
                 }
                 else
@@ -409,7 +409,7 @@ namespace Mysql
             {
                 if (bCon)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return bReturn;
@@ -423,11 +423,11 @@ namespace Mysql
             try
             {
                 // This matches on the small price id only.
-                MySqlCommand mySqlCommand = new MySqlCommand("select * from product_split where small_product_price_id=@smallPriceId;", this.MySqlConnectionsqlCon);
+                MySqlCommand mySqlCommand = new MySqlCommand("select * from product_split where small_product_price_id=@smallPriceId;", this.sqlCon);
                 mySqlCommand.Parameters.AddWithValue("@smallPriceId", sSmallProductPriceId);
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bCon = true;
                 }
                 else
@@ -452,7 +452,7 @@ namespace Mysql
             {
                 if (bCon)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return bReturn;
@@ -469,10 +469,10 @@ namespace Mysql
             try
             {
                 // Soft-deleted prices (is_del not 0) are left out of the maximum.
-                MySqlCommand mySqlCommand = new MySqlCommand("select MAX(bar_code) as barcode from product_price where is_del=0;", this.MySqlConnectionsqlCon);
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                MySqlCommand mySqlCommand = new MySqlCommand("select MAX(bar_code) as barcode from product_price where is_del=0;", this.sqlCon);
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bCon = true;
                 }
                 else
@@ -496,7 +496,7 @@ namespace Mysql
             {
                 if (bCon)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return sBack;
@@ -511,10 +511,10 @@ namespace Mysql
             try
             {
                 // iTypeId is an int, so the concatenated text can only be a number.
-                MySqlCommand mySqlCommand = new MySqlCommand("select * from product_type where id=" + iTypeId + ";", this.MySqlConnectionsqlCon);
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                MySqlCommand mySqlCommand = new MySqlCommand("select * from product_type where id=" + iTypeId + ";", this.sqlCon);
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bCon = true;
                 }
                 else
@@ -543,7 +543,7 @@ namespace Mysql
             {
                 if (bCon)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return bReturn;
@@ -556,10 +556,10 @@ namespace Mysql
             string sBack = "";
             try
             {
-                MySqlCommand mySqlCommand = new MySqlCommand("select * from product_type where id=" + iTypeId + ";", this.MySqlConnectionsqlCon);
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                MySqlCommand mySqlCommand = new MySqlCommand("select * from product_type where id=" + iTypeId + ";", this.sqlCon);
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bCon = true;
                 }
                 else
@@ -583,7 +583,7 @@ namespace Mysql
             {
                 if (bCon)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return sBack;
@@ -596,16 +596,16 @@ namespace Mysql
             try
             {
                 //插入
-                MySqlCommand mysqlCommand = new MySqlCommand("insert into inventory_log (old_num,num,loss_num,cashier_id,cashier_name,log_time) values(@p0,@p1,@p2,@p3,@p4,'" + now.ToString("yyyy-MM-dd HH:mm:ss") + "');", this.MySqlConnectionsqlCon);
+                MySqlCommand mysqlCommand = new MySqlCommand("insert into inventory_log (old_num,num,loss_num,cashier_id,cashier_name,log_time) values(@p0,@p1,@p2,@p3,@p4,'" + now.ToString("yyyy-MM-dd HH:mm:ss") + "');", this.sqlCon);
                 // lstData needs at least 5 entries, in this order: old count, new count, loss,
                 // cashier id, cashier name.
                 for (int iIndex = 0; iIndex <= 4; iIndex++)
                 {
                     mysqlCommand.Parameters.AddWithValue("@p" + iIndex, lstData[iIndex]);
                 }
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bCon = true;
                 }
                 else
@@ -621,7 +621,7 @@ namespace Mysql
                 MessageBoxEx.ShowDialog();
                 if (bCon)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
                 RalmeRa.BackInterface BackInterface = new RalmeRa.BackInterface();
                 BackInterface.UploadErr(RalmeRa.Main.PROVIDER_ID.ToString(), RalmeRa.Main.SHOP_NAME, RalmeRa.Main.MACHINE_CODE, "插入一条盘点日志记录失败：" + Error.Message, "1");
@@ -631,7 +631,7 @@ namespace Mysql
             {
                 if (bCon)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return true;
@@ -645,13 +645,13 @@ namespace Mysql
         {
             // The existence check, the choice between insert and update, and the write all run on
             // the same connection, which this method opens itself and closes in finally.
-            MySqlConnectionsqlCon.Open();
+            sqlCon.Open();
             try
             {
                 bool bHas = false;
                 // The settings row is keyed by the current provider. Any row found means the save
                 // becomes an update rather than a second insert.
-                MySqlCommand mySqlCommand = new MySqlCommand("select * from base_setup where provider_id=" + RalmeRa.Main.PROVIDER_ID + ";", this.MySqlConnectionsqlCon);
+                MySqlCommand mySqlCommand = new MySqlCommand("select * from base_setup where provider_id=" + RalmeRa.Main.PROVIDER_ID + ";", this.sqlCon);
                 MySqlDataReader mySqlData = mySqlCommand.ExecuteReader();
                 while (mySqlData.Read())
                 {
@@ -663,13 +663,13 @@ namespace Mysql
                 {
                     // Only the seven editable settings are written. has_combined, is_restaurant
                     // and has_consumer, which GetBaseSetup also reads, are left as stored.
-                    insertOrUpdate = new MySqlCommand("update base_setup set old_barcode_format = @oldBarcodeFormat, barcode_format = @barcodeFormat, use_old_format=@useOldFormat, use_reserve=@useReserve, need_rounded=@needRounded, has_sync=@hasSync, auto_print=@autoPrint where provider_id=" + RalmeRa.Main.PROVIDER_ID + ";", MySqlConnectionsqlCon);
+                    insertOrUpdate = new MySqlCommand("update base_setup set old_barcode_format = @oldBarcodeFormat, barcode_format = @barcodeFormat, use_old_format=@useOldFormat, use_reserve=@useReserve, need_rounded=@needRounded, has_sync=@hasSync, auto_print=@autoPrint where provider_id=" + RalmeRa.Main.PROVIDER_ID + ";", sqlCon);
                 }
                 else
                 {
                     // provider_id comes from Main.PROVIDER_ID, the same key the select above used,
                     // so the next save finds this row.
-                    insertOrUpdate = new MySqlCommand("insert into base_setup (provider_id,old_barcode_format,barcode_format,use_old_format,use_reserve,need_rounded,has_sync,auto_print) values(" + RalmeRa.Main.PROVIDER_ID + ",@oldBarcodeFormat,@barcodeFormat,@useOldFormat,@useReserve,@needRounded,@hasSync,@autoPrint);", MySqlConnectionsqlCon);
+                    insertOrUpdate = new MySqlCommand("insert into base_setup (provider_id,old_barcode_format,barcode_format,use_old_format,use_reserve,need_rounded,has_sync,auto_print) values(" + RalmeRa.Main.PROVIDER_ID + ",@oldBarcodeFormat,@barcodeFormat,@useOldFormat,@useReserve,@needRounded,@hasSync,@autoPrint);", sqlCon);
                 }
                 insertOrUpdate.Parameters.AddWithValue("@oldBarcodeFormat", sOldBarcodeFormat);
                 insertOrUpdate.Parameters.AddWithValue("@barcodeFormat", sBarcodeFormat);
@@ -687,7 +687,7 @@ namespace Mysql
                 RalmeRa.MessageBoxEx MessageBoxEx = new RalmeRa.MessageBoxEx(Error.Message, "提示");
                 MessageBoxEx.Owner = this.out_form;
                 MessageBoxEx.ShowDialog();
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
                 RalmeRa.BackInterface BackInterface = new RalmeRa.BackInterface();
                 BackInterface.UploadErr(RalmeRa.Main.PROVIDER_ID.ToString(), RalmeRa.Main.SHOP_NAME, RalmeRa.Main.MACHINE_CODE, "保存基础配置信息失败：" + Error.Message, "1");
 
@@ -695,7 +695,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return true;
         }
@@ -709,10 +709,10 @@ namespace Mysql
             bool bCon = false;
             try
             {
-                MySqlCommand mySqlCommand = new MySqlCommand("select * from base_setup where provider_id=" + RalmeRa.Main.PROVIDER_ID + ";", this.MySqlConnectionsqlCon);
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                MySqlCommand mySqlCommand = new MySqlCommand("select * from base_setup where provider_id=" + RalmeRa.Main.PROVIDER_ID + ";", this.sqlCon);
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bCon = true;
                 }
                 else
@@ -748,7 +748,7 @@ namespace Mysql
             {
                 if (bCon)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return bReturn;
@@ -771,11 +771,11 @@ namespace Mysql
             try
             {
                 //购买的金额
-                MySqlCommand mySqlCommand = new MySqlCommand("select sum(rmb_price) as actual_amount from sell_order where provider_id=" + RalmeRa.Main.PROVIDER_ID + " and is_del=0 and shift_log_id=@shiftLogId;", this.MySqlConnectionsqlCon);
+                MySqlCommand mySqlCommand = new MySqlCommand("select sum(rmb_price) as actual_amount from sell_order where provider_id=" + RalmeRa.Main.PROVIDER_ID + " and is_del=0 and shift_log_id=@shiftLogId;", this.sqlCon);
                 mySqlCommand.Parameters.AddWithValue("@shiftLogId", sCashierLogId);
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bCon = true;
                 }
                 else
@@ -796,14 +796,14 @@ namespace Mysql
                 mySqlData.Close();
 
                 //收账的金额
-                mySqlCommand = new MySqlCommand("select sum(amount) as amount from member_balance_log where pay_method=3 and shift_log_id=@shiftLogId;", this.MySqlConnectionsqlCon);
+                mySqlCommand = new MySqlCommand("select sum(amount) as amount from member_balance_log where pay_method=3 and shift_log_id=@shiftLogId;", this.sqlCon);
                 mySqlCommand.Parameters.AddWithValue("@shiftLogId", sCashierLogId);
                 // After the first query the connection is still open, so this branch only joins
                 // the transaction. bCon keeps its earlier value, and finally closes the connection
                 // only if this method opened it.
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bCon = true;
                 }
                 else
@@ -834,7 +834,7 @@ namespace Mysql
             {
                 if (bCon)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return dblBack;

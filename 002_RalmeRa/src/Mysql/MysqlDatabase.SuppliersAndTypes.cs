@@ -53,10 +53,10 @@ namespace Mysql
                 // 20 and iPageSize 10 return the 21st to 30th newest rows. The LIKE pattern wraps
                 // the keyword in %, so an empty keyword matches every non-null name. Rows with
                 // is_del=1 are soft-deleted and never listed.
-                MySqlCommand mySqlCmd = new MySqlCommand("select * from supplier where provider_id=@provider_id and name like @keyword and is_del=0 order by id desc limit "+iOffset+","+iPageSize+"; ", MySqlConnectionsqlCon);
+                MySqlCommand mySqlCmd = new MySqlCommand("select * from supplier where provider_id=@provider_id and name like @keyword and is_del=0 order by id desc limit "+iOffset+","+iPageSize+"; ", sqlCon);
                 mySqlCmd.Parameters.AddWithValue("@provider_id", sProvider_id);
                 mySqlCmd.Parameters.AddWithValue("@keyword", "%" + keyword + "%");
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 MySqlDataReader MySqlSdr = mySqlCmd.ExecuteReader();
                 while (MySqlSdr.Read())
                 {
@@ -98,7 +98,7 @@ namespace Mysql
             {
                 // The reader is closed in the try block before this close. On an exception it
                 // stays open until the connection is closed here.
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
 
 
@@ -116,7 +116,7 @@ namespace Mysql
             {
                 // The timestamp is local time written into the SQL text as yyyy-MM-dd HH:mm:ss.
                 // Rows are matched on oa_supplier_id, so every row sharing that id is updated.
-                MySqlCommand mySqlCmd = new MySqlCommand("update supplier set name=@name,letter=@letter,account=@account,tax_no=@tax_no,payment_type=@payment_type,contact=@contact,office_tel=@office_tel,mobile_tel=@mobile_tel,email=@email,im=@im,weixin_name=@weixin_name,address=@address,update_at='"+ DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "',is_auth_supplier=@is_auth_supplier,provider_phone=@provider_phone where oa_supplier_id=@oa_supplier_id; ", MySqlConnectionsqlCon);
+                MySqlCommand mySqlCmd = new MySqlCommand("update supplier set name=@name,letter=@letter,account=@account,tax_no=@tax_no,payment_type=@payment_type,contact=@contact,office_tel=@office_tel,mobile_tel=@mobile_tel,email=@email,im=@im,weixin_name=@weixin_name,address=@address,update_at='"+ DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "',is_auth_supplier=@is_auth_supplier,provider_phone=@provider_phone where oa_supplier_id=@oa_supplier_id; ", sqlCon);
                 // The list layout differs from the search table. Index 0 is oa_supplier_id, 1-12
                 // are the editable fields in column order, 13 is is_auth_supplier and 14 is
                 // provider_phone. The list must hold at least 15 items or an index error is raised
@@ -136,7 +136,7 @@ namespace Mysql
                 mySqlCmd.Parameters.AddWithValue("@is_auth_supplier", lstData[13]);
                 mySqlCmd.Parameters.AddWithValue("@provider_phone", lstData[14]);
                 mySqlCmd.Parameters.AddWithValue("@oa_supplier_id", lstData[0]);
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 // Success is reported even when no row matches oa_supplier_id, because the
                 // affected row count is not checked.
                 mySqlCmd.ExecuteNonQuery();
@@ -146,7 +146,7 @@ namespace Mysql
                 MessageBoxEx form = new MessageBoxEx(oE.Message, "提示");
                 form.Owner = out_form;
                 form.ShowDialog();
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
                 //上传错误
                 BackInterface backInterface = new BackInterface();
                 // The message text sent to the central service names the operation, followed by
@@ -156,7 +156,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
 
             return true;
@@ -187,12 +187,12 @@ namespace Mysql
             {
                 // This is a soft delete. The row stays and is_del=1 hides it from every query that
                 // filters on is_del=0.
-                MySqlCommand mySqlCmd = new MySqlCommand("update supplier set is_del=1 where oa_supplier_id in " + sHql + ";", MySqlConnectionsqlCon);
+                MySqlCommand mySqlCmd = new MySqlCommand("update supplier set is_del=1 where oa_supplier_id in " + sHql + ";", sqlCon);
                 for (int i = 0; i < lstDeletedSuppliers.Count; i++)
                 {
                     mySqlCmd.Parameters.AddWithValue("@id" + i, lstDeletedSuppliers[i]);
                 }
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 mySqlCmd.ExecuteNonQuery();
             }
             catch (Exception oE)
@@ -200,7 +200,7 @@ namespace Mysql
                 MessageBoxEx form = new MessageBoxEx(oE.Message, "提示");
                 form.Owner = out_form;
                 form.ShowDialog();
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
                 //上传错误
                 BackInterface backInterface = new BackInterface();
                 backInterface.UploadErr(Main.PROVIDER_ID.ToString(), Main.SHOP_NAME, Main.MACHINE_CODE, "删除供应商记录失败：" + oE.Message, "1");
@@ -208,7 +208,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return true;
         }
@@ -240,9 +240,9 @@ namespace Mysql
                 DataRow dr;
                 // This returns every non-deleted category of the provider, parents and children
                 // alike, newest first. The pid column links a child to its parent.
-                MySqlCommand mySqlCmd = new MySqlCommand("select * from product_type where provider_id=@provider_id and is_del=0 order by id desc;", MySqlConnectionsqlCon);
+                MySqlCommand mySqlCmd = new MySqlCommand("select * from product_type where provider_id=@provider_id and is_del=0 order by id desc;", sqlCon);
                 mySqlCmd.Parameters.AddWithValue("@provider_id", sProviderId);
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 MySqlDataReader MySqlSdr = mySqlCmd.ExecuteReader();
                 while (MySqlSdr.Read())
                 {
@@ -268,7 +268,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
 
 
@@ -293,10 +293,10 @@ namespace Mysql
             {
                 DataRow dr;
                 // The % signs added at 265 make this a substring match on type_name.
-                MySqlCommand mySqlCmd = new MySqlCommand("select * from product_type where provider_id=@provider_id and type_name like @type_name and is_del=0 order by id desc;", MySqlConnectionsqlCon);
+                MySqlCommand mySqlCmd = new MySqlCommand("select * from product_type where provider_id=@provider_id and type_name like @type_name and is_del=0 order by id desc;", sqlCon);
                 mySqlCmd.Parameters.AddWithValue("@provider_id", sProviderId);
                 mySqlCmd.Parameters.AddWithValue("@type_name", "%" + sTypeName + "%");
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 MySqlDataReader MySqlSdr = mySqlCmd.ExecuteReader();
                 while (MySqlSdr.Read())
                 {
@@ -322,7 +322,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
 
 
@@ -342,7 +342,7 @@ namespace Mysql
             bool bIsNotTrans = false;
             try
             {
-                MySqlCommand mySqlCmd = new MySqlCommand("insert into product_type (provider_id,type_name,pid,pname,parents,full_name,flag,sort,create_at,update_at,oa_type_id) values(@provider_id,@type_name,@pid,@pname,@parents,@full_name,@flag,@sort,'" + oNow.ToString("yyyy-MM-dd HH:mm:ss") + "','" + oNow.ToString("yyyy-MM-dd HH:mm:ss") + "',@oa_type_id);", MySqlConnectionsqlCon);
+                MySqlCommand mySqlCmd = new MySqlCommand("insert into product_type (provider_id,type_name,pid,pname,parents,full_name,flag,sort,create_at,update_at,oa_type_id) values(@provider_id,@type_name,@pid,@pname,@parents,@full_name,@flag,@sort,'" + oNow.ToString("yyyy-MM-dd HH:mm:ss") + "','" + oNow.ToString("yyyy-MM-dd HH:mm:ss") + "',@oa_type_id);", sqlCon);
                 mySqlCmd.Parameters.AddWithValue("@provider_id", lstData[0]);
                 mySqlCmd.Parameters.AddWithValue("@type_name", lstData[1]);
                 mySqlCmd.Parameters.AddWithValue("@pid", lstData[2]);
@@ -352,9 +352,9 @@ namespace Mysql
                 mySqlCmd.Parameters.AddWithValue("@flag", lstData[6]);
                 mySqlCmd.Parameters.AddWithValue("@sort", lstData[7]);
                 mySqlCmd.Parameters.AddWithValue("@oa_type_id", lstData[8]);
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bIsNotTrans = true;
                 }
                 else
@@ -369,7 +369,7 @@ namespace Mysql
                 {
                     // The rule row is written on the same connection straight after the category
                     // insert.
-                    MySqlCommand mySqlCmdNew = new MySqlCommand("insert into product_type_member_score (provider_id,product_type_id,product_type_name) values(" + Main.PROVIDER_ID + ",@product_type_id,@product_type_name);", MySqlConnectionsqlCon);
+                    MySqlCommand mySqlCmdNew = new MySqlCommand("insert into product_type_member_score (provider_id,product_type_id,product_type_name) values(" + Main.PROVIDER_ID + ",@product_type_id,@product_type_name);", sqlCon);
                     mySqlCmdNew.Parameters.AddWithValue("@product_type_id", sAddedId);
                     mySqlCmdNew.Parameters.AddWithValue("@product_type_name", lstData[1]);
                     mySqlCmdNew.Transaction = mySqlTransaction;
@@ -383,7 +383,7 @@ namespace Mysql
                 form.ShowDialog();
                 if (bIsNotTrans)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
 
                 //上传错误
@@ -395,7 +395,7 @@ namespace Mysql
             {
                 if (bIsNotTrans)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return true;
@@ -412,7 +412,7 @@ namespace Mysql
             {
                 // This opens the connection unconditionally, unlike InsertOneType, so it is not
                 // meant to run inside the caller's transaction.
-                MySqlCommand mySqlCmd = new MySqlCommand("update product_type set provider_id=@provider_id,type_name=@type_name,pid=@pid,pname=@pname,parents=@parents,full_name=@full_name,flag=@flag,sort=@sort,update_at='" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' where oa_type_id=@oa_type_id; ", MySqlConnectionsqlCon);
+                MySqlCommand mySqlCmd = new MySqlCommand("update product_type set provider_id=@provider_id,type_name=@type_name,pid=@pid,pname=@pname,parents=@parents,full_name=@full_name,flag=@flag,sort=@sort,update_at='" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' where oa_type_id=@oa_type_id; ", sqlCon);
                 mySqlCmd.Parameters.AddWithValue("@provider_id", lstData[1]);
                 mySqlCmd.Parameters.AddWithValue("@type_name", lstData[2]);
                 mySqlCmd.Parameters.AddWithValue("@pid", lstData[3]);
@@ -422,7 +422,7 @@ namespace Mysql
                 mySqlCmd.Parameters.AddWithValue("@flag", lstData[7]);
                 mySqlCmd.Parameters.AddWithValue("@sort", lstData[8]);
                 mySqlCmd.Parameters.AddWithValue("@oa_type_id", lstData[0]);
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 mySqlCmd.ExecuteNonQuery();
             }
             catch (Exception oE)
@@ -430,7 +430,7 @@ namespace Mysql
                 MessageBoxEx form = new MessageBoxEx(oE.Message, "提示");
                 form.Owner = out_form;
                 form.ShowDialog();
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
 
                 //上传错误
                 BackInterface backInterface = new BackInterface();
@@ -439,7 +439,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
 
             return true;
@@ -461,11 +461,11 @@ namespace Mysql
                 bool bIsExist = false;
                 // This existence check matches on product_type_id alone, with no provider_id
                 // condition.
-                MySqlCommand mySqlCmd = new MySqlCommand("select * from product_type_member_score where product_type_id=@product_type_id;", MySqlConnectionsqlCon);
+                MySqlCommand mySqlCmd = new MySqlCommand("select * from product_type_member_score where product_type_id=@product_type_id;", sqlCon);
                 mySqlCmd.Parameters.AddWithValue("@product_type_id", sProductTypeId);
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     IsTransCloseFlag = true;
                 }
                 else
@@ -482,11 +482,11 @@ namespace Mysql
                 MySqlCommand mySqlCmdNew ;
                 if (bIsExist)
                 {
-                    mySqlCmdNew = new MySqlCommand("update product_type_member_score set amount_value=@amount_value,score_value=@score_value,begin_time='" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' where product_type_id=@product_type_id; ", MySqlConnectionsqlCon);
+                    mySqlCmdNew = new MySqlCommand("update product_type_member_score set amount_value=@amount_value,score_value=@score_value,begin_time='" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' where product_type_id=@product_type_id; ", sqlCon);
                 }
                 else
                 {
-                    mySqlCmdNew = new MySqlCommand("insert into product_type_member_score (provider_id,product_type_id,product_type_name,amount_value,score_value,begin_time) values("+Main.PROVIDER_ID+",@product_type_id,@product_type_name,@amount_value,@score_value,'"+DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")+"');", MySqlConnectionsqlCon);
+                    mySqlCmdNew = new MySqlCommand("insert into product_type_member_score (provider_id,product_type_id,product_type_name,amount_value,score_value,begin_time) values("+Main.PROVIDER_ID+",@product_type_id,@product_type_name,@amount_value,@score_value,'"+DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")+"');", sqlCon);
                     // The name is bound only for the insert, because an update keeps the stored
                     // name.
                     mySqlCmdNew.Parameters.AddWithValue("@product_type_name", sProductTypeName);
@@ -503,7 +503,7 @@ namespace Mysql
                 form.ShowDialog();
                 if (IsTransCloseFlag)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
 
                 //上传错误
@@ -515,7 +515,7 @@ namespace Mysql
             {
                 if (IsTransCloseFlag)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return true;
@@ -539,14 +539,14 @@ namespace Mysql
             try
             {
                 DataRow dr;
-                MySqlCommand mySqlCmd = new MySqlCommand("select * from product_type_member_score where provider_id=@provider_id order by id desc;", MySqlConnectionsqlCon);
+                MySqlCommand mySqlCmd = new MySqlCommand("select * from product_type_member_score where provider_id=@provider_id order by id desc;", sqlCon);
                 mySqlCmd.Parameters.AddWithValue("@provider_id", sProviderId);
                 // This follows the same open-or-join rule as InsertOneType. A closed connection is
                 // opened and closed here, and an open one is assumed to belong to the caller's
                 // transaction.
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     IsTransCloseFlag = true;
                 }
                 else
@@ -581,7 +581,7 @@ namespace Mysql
             {
                 if (IsTransCloseFlag)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
 
@@ -611,12 +611,12 @@ namespace Mysql
             try
             {
                 DataRow dr;
-                MySqlCommand mySqlCmd = new MySqlCommand("select * from product_type_member_score where provider_id=@provider_id and product_type_name like @key order by id desc limit "+iOffset+","+iPageSize+";", MySqlConnectionsqlCon);
+                MySqlCommand mySqlCmd = new MySqlCommand("select * from product_type_member_score where provider_id=@provider_id and product_type_name like @key order by id desc limit "+iOffset+","+iPageSize+";", sqlCon);
                 mySqlCmd.Parameters.AddWithValue("@provider_id", sProviderId);
                 mySqlCmd.Parameters.AddWithValue("@key", "%" + sKey + "%");
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     IsTransCloseFlag = true;
                 }
                 else
@@ -651,7 +651,7 @@ namespace Mysql
             {
                 if (IsTransCloseFlag)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
 
@@ -671,12 +671,12 @@ namespace Mysql
             try
             {
                 
-                MySqlCommand mySqlCmd = new MySqlCommand("select * from product_type_member_score where provider_id=@provider_id and product_type_id=@product_type_id order by id desc;", MySqlConnectionsqlCon);
+                MySqlCommand mySqlCmd = new MySqlCommand("select * from product_type_member_score where provider_id=@provider_id and product_type_id=@product_type_id order by id desc;", sqlCon);
                 mySqlCmd.Parameters.AddWithValue("@provider_id", sProviderId);
                 mySqlCmd.Parameters.AddWithValue("@product_type_id", sProductTypeId);
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     IsTransCloseFlag = true;
                 }
                 else
@@ -703,7 +703,7 @@ namespace Mysql
             {
                 if (IsTransCloseFlag)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
 
@@ -731,12 +731,12 @@ namespace Mysql
             {
                 // This is a soft delete of the categories only. Their points-rule rows are kept,
                 // and child categories whose pid points at a deleted one are not touched.
-                MySqlCommand mySqlCmd = new MySqlCommand("update product_type set is_del=1 where oa_type_id in " + sHql + ";", MySqlConnectionsqlCon);
+                MySqlCommand mySqlCmd = new MySqlCommand("update product_type set is_del=1 where oa_type_id in " + sHql + ";", sqlCon);
                 for (int i = 0; i < lstDeletedTypes.Count; i++)
                 {
                     mySqlCmd.Parameters.AddWithValue("@id" + i, lstDeletedTypes[i]);
                 }
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 mySqlCmd.ExecuteNonQuery();
             }
             catch (Exception oE)
@@ -744,7 +744,7 @@ namespace Mysql
                 MessageBoxEx form = new MessageBoxEx(oE.Message, "提示");
                 form.Owner = out_form;
                 form.ShowDialog();
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
 
                 //上传错误
                 BackInterface backInterface = new BackInterface();
@@ -753,7 +753,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return true;
         }
@@ -768,11 +768,11 @@ namespace Mysql
             {
                 // This matches type_name across all providers and includes soft-deleted rows, so a
                 // deleted or another shop's category still counts as existing.
-                MySqlCommand mySqlCmd = new MySqlCommand("select * from product_type where type_name=@type_name;", MySqlConnectionsqlCon);
+                MySqlCommand mySqlCmd = new MySqlCommand("select * from product_type where type_name=@type_name;", sqlCon);
                 mySqlCmd.Parameters.AddWithValue("@type_name", sTypeName);
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     IsTransCloseFlag = true;
                 }
                 else
@@ -796,7 +796,7 @@ namespace Mysql
             {
                 if (IsTransCloseFlag)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
 
             }
@@ -814,11 +814,11 @@ namespace Mysql
             bool IsTransCloseFlag = false;
             try
             {
-                MySqlCommand mySqlCmd = new MySqlCommand("select * from " + sTableName + " where " + sColName + "=@value;", MySqlConnectionsqlCon);
+                MySqlCommand mySqlCmd = new MySqlCommand("select * from " + sTableName + " where " + sColName + "=@value;", sqlCon);
                 mySqlCmd.Parameters.AddWithValue("@value", sValue);
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     IsTransCloseFlag = true;
                 }
                 else
@@ -843,7 +843,7 @@ namespace Mysql
             {
                 if (IsTransCloseFlag)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
 
             }
@@ -860,11 +860,11 @@ namespace Mysql
             bool IsTransCloseFlag = false;
             try
             {
-                MySqlCommand mySqlCmd = new MySqlCommand("select * from " + sTableName + " where " + sColName + "=@value and is_del=0;", MySqlConnectionsqlCon);
+                MySqlCommand mySqlCmd = new MySqlCommand("select * from " + sTableName + " where " + sColName + "=@value and is_del=0;", sqlCon);
                 mySqlCmd.Parameters.AddWithValue("@value", sValue);
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     IsTransCloseFlag = true;
                 }
                 else
@@ -888,7 +888,7 @@ namespace Mysql
             {
                 if (IsTransCloseFlag)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
 
             }
@@ -912,11 +912,11 @@ namespace Mysql
                 // The lookup is further limited to the current shop, using Main.PROVIDER_ID and
                 // Main.WAREHOUSE_ID, so the table must also have provider_id and warehouse_id
                 // columns.
-                MySqlCommand mySqlCmd = new MySqlCommand("select * from " + sTableName + " where " + sColName + "=@value and is_del=0 and provider_id="+Main.PROVIDER_ID+" and warehouse_id="+Main.WAREHOUSE_ID+";", MySqlConnectionsqlCon);
+                MySqlCommand mySqlCmd = new MySqlCommand("select * from " + sTableName + " where " + sColName + "=@value and is_del=0 and provider_id="+Main.PROVIDER_ID+" and warehouse_id="+Main.WAREHOUSE_ID+";", sqlCon);
                 mySqlCmd.Parameters.AddWithValue("@value", sValue);
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     IsTransCloseFlag = true;
                 }
                 else
@@ -940,7 +940,7 @@ namespace Mysql
             {
                 if (IsTransCloseFlag)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
 
             }

@@ -11,7 +11,7 @@ namespace Mysql
 {
     public partial class MysqlDatabase
     {
-        public MySqlConnection MySqlConnectionsqlCon;
+        public MySqlConnection sqlCon;
         private MySqlTransaction mySqlTransaction;
         private String sConnectStr = "";
         private String sSource = "";
@@ -38,7 +38,7 @@ namespace Mysql
                     // sConnectStr and the connection below are built from the same text; a change
                     // to one has to be made to the other as well.
                     sConnectStr = "Database=jxc;Data Source=" + getP + ";User Id=jxcuser; Password=YOUR_DB_PASSWORD; Charset=utf8;Convert Zero Datetime=True;Allow Zero Datetime=True;Connect Timeout=100;";
-                    MySqlConnectionsqlCon
+                    sqlCon
                         = new MySqlConnection("Database=jxc;Data Source=" + getP + ";User Id=jxcuser; Password=YOUR_DB_PASSWORD; Charset=utf8;Convert Zero Datetime=True;Allow Zero Datetime=True;Connect Timeout=100;");
                     sSource = getP;
                     out_form = form;
@@ -66,8 +66,8 @@ namespace Mysql
             // Only the methods that check the connection State before opening can run inside this
             // transaction. The other methods call Open directly and Close in finally. The
             // connection stays open from here until CommitTrans or RollbackTrans.
-            MySqlConnectionsqlCon.Open();
-            mySqlTransaction = MySqlConnectionsqlCon.BeginTransaction();
+            sqlCon.Open();
+            mySqlTransaction = sqlCon.BeginTransaction();
         }
         #endregion
 
@@ -78,7 +78,7 @@ namespace Mysql
             // The connection is closed right after commit, so the next BeginTrans opens it again.
             // mySqlTransaction keeps pointing at the finished transaction until then.
             mySqlTransaction.Commit();
-            MySqlConnectionsqlCon.Close();
+            sqlCon.Close();
         }
         #endregion
 
@@ -89,7 +89,7 @@ namespace Mysql
             // Undoes every command that ran with mySqlTransaction since BeginTrans, then closes
             // the connection as CommitTrans does.
             mySqlTransaction.Rollback();
-            MySqlConnectionsqlCon.Close();
+            sqlCon.Close();
         }
         #endregion
 
@@ -103,10 +103,10 @@ namespace Mysql
             try
             {
                 // 新建查询命令
-                MySqlCommand m = new MySqlCommand("insert into cashier (provider_id,warehouse_id,emp_no,psw) values("+Main.PROVIDER_ID+","+Main.WAREHOUSE_ID+",@emp_no,@psw);", MySqlConnectionsqlCon);
+                MySqlCommand m = new MySqlCommand("insert into cashier (provider_id,warehouse_id,emp_no,psw) values("+Main.PROVIDER_ID+","+Main.WAREHOUSE_ID+",@emp_no,@psw);", sqlCon);
                 m.Parameters.AddWithValue("@emp_no", sEmpNo);
                 m.Parameters.AddWithValue("@psw", sPassword);
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 // 执行查询
                 m.ExecuteNonQuery();
             }
@@ -117,7 +117,7 @@ namespace Mysql
                 msg.ShowDialog();
                 // The close here is repeated in finally. A second Close on an already closed
                 // connection does nothing.
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
 
                 // 上传错误记录
                 BackInterface cb = new BackInterface();
@@ -129,7 +129,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return true;
         }
@@ -144,7 +144,7 @@ namespace Mysql
             try
             {
                 // 新建查询命令
-                MySqlCommand m = new MySqlCommand("insert into cashier (provider_id,warehouse_id,name,emp_no,psw,work_no,gender,birthday,office_tel,mobile_tel,weixin_name,address,uid,OA_user_id) values(" + Main.PROVIDER_ID + "," + Main.WAREHOUSE_ID + ",@name,@emp_no,@psw,@work_no,@gender,@birthday,@office_tel,@mobile_tel,@weixin_name,@address,@uid,@oa_user_id);", MySqlConnectionsqlCon);
+                MySqlCommand m = new MySqlCommand("insert into cashier (provider_id,warehouse_id,name,emp_no,psw,work_no,gender,birthday,office_tel,mobile_tel,weixin_name,address,uid,OA_user_id) values(" + Main.PROVIDER_ID + "," + Main.WAREHOUSE_ID + ",@name,@emp_no,@psw,@work_no,@gender,@birthday,@office_tel,@mobile_tel,@weixin_name,@address,@uid,@oa_user_id);", sqlCon);
                 m.Parameters.AddWithValue("@name", lstUser[0]);
                 m.Parameters.AddWithValue("@emp_no", lstUser[1]);
                 m.Parameters.AddWithValue("@psw", lstUser[2]);
@@ -157,7 +157,7 @@ namespace Mysql
                 m.Parameters.AddWithValue("@address", lstUser[9]);
                 m.Parameters.AddWithValue("@uid", lstUser[10]);
                 m.Parameters.AddWithValue("@oa_user_id", lstUser[11]);
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 // 执行查询
                 m.ExecuteNonQuery();
             }
@@ -166,7 +166,7 @@ namespace Mysql
                 MessageBoxEx msg = new MessageBoxEx(e.Message, "提示");
                 msg.Owner = out_form;
                 msg.ShowDialog();
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
 
                 // 上传错误记录
                 BackInterface cb = new BackInterface();
@@ -176,7 +176,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return true;
         }
@@ -193,7 +193,7 @@ namespace Mysql
             try
             {
                 // 新建查询命令
-                MySqlCommand m = new MySqlCommand("update cashier set name=@name,work_no=@work_no,gender=@gender,birthday=@birthday,office_tel=@office_tel,mobile_tel=@mobile_tel,weixin_name=@weixin_name,address=@address where emp_no=@emp_no and provider_id=" + Main.PROVIDER_ID + " and warehouse_id=" + Main.WAREHOUSE_ID + "; ", MySqlConnectionsqlCon);
+                MySqlCommand m = new MySqlCommand("update cashier set name=@name,work_no=@work_no,gender=@gender,birthday=@birthday,office_tel=@office_tel,mobile_tel=@mobile_tel,weixin_name=@weixin_name,address=@address where emp_no=@emp_no and provider_id=" + Main.PROVIDER_ID + " and warehouse_id=" + Main.WAREHOUSE_ID + "; ", sqlCon);
                 m.Parameters.AddWithValue("@name", lstData[0]);
                 m.Parameters.AddWithValue("@work_no", lstData[1]);
                 // gender has to parse as an integer and birthday as a date. A FormatException from
@@ -206,7 +206,7 @@ namespace Mysql
                 m.Parameters.AddWithValue("@weixin_name", lstData[6]);
                 m.Parameters.AddWithValue("@address", lstData[7]);
                 m.Parameters.AddWithValue("@emp_no", sEmpNo);
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 // 执行查询
                 m.ExecuteNonQuery();
             }
@@ -215,7 +215,7 @@ namespace Mysql
                 MessageBoxEx msg = new MessageBoxEx(e.Message, "提示");
                 msg.Owner = out_form;
                 msg.ShowDialog();
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
 
                 // 上传错误记录
                 BackInterface cb = new BackInterface();
@@ -225,7 +225,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return true;
         }
@@ -237,10 +237,10 @@ namespace Mysql
             try
             {
                 // 新建查询命令
-                MySqlCommand m = new MySqlCommand("update cashier set psw=@psw where emp_no=@emp_no and provider_id=" + Main.PROVIDER_ID + " and warehouse_id=" + Main.WAREHOUSE_ID + "; ", MySqlConnectionsqlCon);
+                MySqlCommand m = new MySqlCommand("update cashier set psw=@psw where emp_no=@emp_no and provider_id=" + Main.PROVIDER_ID + " and warehouse_id=" + Main.WAREHOUSE_ID + "; ", sqlCon);
                 m.Parameters.AddWithValue("@psw", sPassword);
                 m.Parameters.AddWithValue("@emp_no", sEmpNo);
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 // 执行查询
                 m.ExecuteNonQuery();
             }
@@ -249,7 +249,7 @@ namespace Mysql
                 MessageBoxEx msg = new MessageBoxEx(e.Message, "提示");
                 msg.Owner = out_form;
                 msg.ShowDialog();
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
 
                 // 上传错误记录
                 BackInterface cb = new BackInterface();
@@ -259,7 +259,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return true;
         }
@@ -277,9 +277,9 @@ namespace Mysql
             try
             {
                 // 新建查询命令
-                MySqlCommand m = new MySqlCommand("select * from " + sTableName + " where " + sColName + "=@value;", MySqlConnectionsqlCon);
+                MySqlCommand m = new MySqlCommand("select * from " + sTableName + " where " + sColName + "=@value;", sqlCon);
                 m.Parameters.AddWithValue("@value", sValue);
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 // 执行查询
                 MySqlDataReader mySqlReader = m.ExecuteReader();
 
@@ -306,7 +306,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return sData;
         }
@@ -327,9 +327,9 @@ namespace Mysql
             try
             {
                 // 新建查询命令
-                MySqlCommand m = new MySqlCommand("select * from cashier where emp_no=@emp_no and is_del=0 and provider_id=" + Main.PROVIDER_ID + " and warehouse_id=" + Main.WAREHOUSE_ID + "; ", MySqlConnectionsqlCon);
+                MySqlCommand m = new MySqlCommand("select * from cashier where emp_no=@emp_no and is_del=0 and provider_id=" + Main.PROVIDER_ID + " and warehouse_id=" + Main.WAREHOUSE_ID + "; ", sqlCon);
                 m.Parameters.AddWithValue("@emp_no", sEmpNo);
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 // 执行查询
                 MySqlDataReader mySqlReader = m.ExecuteReader();
 
@@ -352,7 +352,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return bFlag;
             
@@ -370,9 +370,9 @@ namespace Mysql
             try
             {
                 // 新建查询命令
-                MySqlCommand m = new MySqlCommand("select * from cashier where work_no=@work_no and is_del=0 and provider_id=" + Main.PROVIDER_ID + " and warehouse_id=" + Main.WAREHOUSE_ID + ";", MySqlConnectionsqlCon);
+                MySqlCommand m = new MySqlCommand("select * from cashier where work_no=@work_no and is_del=0 and provider_id=" + Main.PROVIDER_ID + " and warehouse_id=" + Main.WAREHOUSE_ID + ";", sqlCon);
                 m.Parameters.AddWithValue("@work_no", sWorkNo);
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 // 执行查询
                 MySqlDataReader mySqlReader = m.ExecuteReader();
 
@@ -393,7 +393,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return bFlag;
 
@@ -412,10 +412,10 @@ namespace Mysql
             try
             {
                 // 新建查询命令
-                MySqlCommand m = new MySqlCommand("select * from cashier where emp_no=@emp_no and psw=@psw and is_del=0 and provider_id=" + Main.PROVIDER_ID + " and warehouse_id=" + Main.WAREHOUSE_ID + "; ", MySqlConnectionsqlCon);
+                MySqlCommand m = new MySqlCommand("select * from cashier where emp_no=@emp_no and psw=@psw and is_del=0 and provider_id=" + Main.PROVIDER_ID + " and warehouse_id=" + Main.WAREHOUSE_ID + "; ", sqlCon);
                 m.Parameters.AddWithValue("@emp_no", sEmpNo);
                 m.Parameters.AddWithValue("@psw", sPassword);
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 // 执行查询
                 MySqlDataReader mySqlReader = m.ExecuteReader();
 
@@ -436,7 +436,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return bFlag;
 
@@ -450,11 +450,11 @@ namespace Mysql
             try
             {
                 // 新建查询命令
-                MySqlCommand m = new MySqlCommand("select * from cashier where emp_no=@emp_no and work_no=@work_no and psw=@psw and is_del=0;", MySqlConnectionsqlCon);
+                MySqlCommand m = new MySqlCommand("select * from cashier where emp_no=@emp_no and work_no=@work_no and psw=@psw and is_del=0;", sqlCon);
                 m.Parameters.AddWithValue("@emp_no", sEmpNo);
                 m.Parameters.AddWithValue("@work_no", sWorkNo);
                 m.Parameters.AddWithValue("@psw", sPassword);
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 // 执行查询
                 MySqlDataReader mySqlReader = m.ExecuteReader();
 
@@ -474,7 +474,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return bFlag;
 
@@ -492,9 +492,9 @@ namespace Mysql
             try
             {
                 // 新建查询命令
-                MySqlCommand m = new MySqlCommand("select * from cashier where work_no=@work_no and is_del=0 and provider_id=" + Main.PROVIDER_ID + " and warehouse_id=" + Main.WAREHOUSE_ID + "; ", MySqlConnectionsqlCon);
+                MySqlCommand m = new MySqlCommand("select * from cashier where work_no=@work_no and is_del=0 and provider_id=" + Main.PROVIDER_ID + " and warehouse_id=" + Main.WAREHOUSE_ID + "; ", sqlCon);
                 m.Parameters.AddWithValue("@work_no", sWorkNo);
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 // 执行查询
                 MySqlDataReader mySqlReader = m.ExecuteReader();
 
@@ -522,7 +522,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return bFlag;
 
@@ -543,14 +543,14 @@ namespace Mysql
 
             try
             {
-                MySqlCommand m=new MySqlCommand("select * from cashier where emp_no=@emp_no and is_del=0 and provider_id=" + sProvider_id + " and warehouse_id=" + sWarehouse_id + "; ", MySqlConnectionsqlCon);
+                MySqlCommand m=new MySqlCommand("select * from cashier where emp_no=@emp_no and is_del=0 and provider_id=" + sProvider_id + " and warehouse_id=" + sWarehouse_id + "; ", sqlCon);
 
                 // Both ids being "0" drops the shop and warehouse filter, so the first cashier
                 // with this emp_no in any shop is returned.
                 if (sProvider_id == "0" && sWarehouse_id == "0")
                 {
                     // 新建查询命令
-                    m = new MySqlCommand("select * from cashier where emp_no=@emp_no and is_del=0; ", MySqlConnectionsqlCon);
+                    m = new MySqlCommand("select * from cashier where emp_no=@emp_no and is_del=0; ", sqlCon);
                 }
                 m.Parameters.AddWithValue("@emp_no", sEmpNo);
 
@@ -559,9 +559,9 @@ namespace Mysql
                 // bClosedCon records that this method opened the connection itself, so the finally
                 // block closes only a connection it opened and leaves an outer transaction
                 // running.
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bClosedCon = true;
                 }
                 else
@@ -590,7 +590,7 @@ namespace Mysql
             {
                 if (bClosedCon)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return bFlag;
@@ -608,16 +608,16 @@ namespace Mysql
             try
             {
                 // 新建查询命令
-                MySqlCommand m = new MySqlCommand("select * from cashier where emp_no=@emp_no and psw=@psw and is_del=0 and provider_id=" + Main.PROVIDER_ID + " and warehouse_id=" + Main.WAREHOUSE_ID + "; ", MySqlConnectionsqlCon);
+                MySqlCommand m = new MySqlCommand("select * from cashier where emp_no=@emp_no and psw=@psw and is_del=0 and provider_id=" + Main.PROVIDER_ID + " and warehouse_id=" + Main.WAREHOUSE_ID + "; ", sqlCon);
                 m.Parameters.AddWithValue("@emp_no", sEmpNo);
                 m.Parameters.AddWithValue("@psw", sPassword);
 
                 // Same rule as in the other overload: open and later close only when closed,
                 // otherwise run inside the current transaction so the outer caller still decides
                 // on commit or rollback.
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bClosedCon = true;
                 }
                 else
@@ -644,7 +644,7 @@ namespace Mysql
             {
                 if (bClosedCon)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return bFlag;
@@ -667,7 +667,7 @@ namespace Mysql
             try
             {
                 // 新建查询命令
-                MySqlCommand m = new MySqlCommand("insert into supplier (provider_id,name,letter,account,tax_no,payment_type,contact,office_tel,mobile_tel,email,im,weixin_name,address,add_at,update_at,oa_supplier_id,is_auth_supplier,provider_phone) values(@provider_id,@name,@letter,@account,@tax_no,@payment_type,@contact,@office_tel,@mobile_tel,@email,@im,@weixin_name,@address,'" + sNow + "','" + sNow + "',@oa_supplier_id,@is_auth_supplier,@provider_phone);", MySqlConnectionsqlCon);
+                MySqlCommand m = new MySqlCommand("insert into supplier (provider_id,name,letter,account,tax_no,payment_type,contact,office_tel,mobile_tel,email,im,weixin_name,address,add_at,update_at,oa_supplier_id,is_auth_supplier,provider_phone) values(@provider_id,@name,@letter,@account,@tax_no,@payment_type,@contact,@office_tel,@mobile_tel,@email,@im,@weixin_name,@address,'" + sNow + "','" + sNow + "',@oa_supplier_id,@is_auth_supplier,@provider_phone);", sqlCon);
                 m.Parameters.AddWithValue("@provider_id", lstData[0]);
                 m.Parameters.AddWithValue("@name", lstData[1]);
                 m.Parameters.AddWithValue("@letter", lstData[2]);
@@ -689,9 +689,9 @@ namespace Mysql
                 // connection is open, the row is written under mySqlTransaction and stays
                 // uncommitted until CommitTrans; if it is closed, the insert runs on its own and
                 // is saved at once.
-                if (MySqlConnectionsqlCon.State == ConnectionState.Closed)
+                if (sqlCon.State == ConnectionState.Closed)
                 {
-                    MySqlConnectionsqlCon.Open();
+                    sqlCon.Open();
                     bClosedCon = true;
                 }
                 else
@@ -712,7 +712,7 @@ namespace Mysql
                 // roll back.
                 if (bClosedCon)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
                 
                 // 上传错误记录
@@ -725,7 +725,7 @@ namespace Mysql
             {
                 if (bClosedCon)
                 {
-                    MySqlConnectionsqlCon.Close();
+                    sqlCon.Close();
                 }
             }
             return true;
@@ -759,9 +759,9 @@ namespace Mysql
             try
             {
                 // 新建查询命令
-                MySqlCommand m = new MySqlCommand("select * from supplier where provider_id=@provider_id and is_del=0 order by id desc; ", MySqlConnectionsqlCon);
+                MySqlCommand m = new MySqlCommand("select * from supplier where provider_id=@provider_id and is_del=0 order by id desc; ", sqlCon);
                 m.Parameters.AddWithValue("@provider_id", sProvider_id);
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 // 执行查询
                 MySqlDataReader mySqlReader = m.ExecuteReader();
 
@@ -803,7 +803,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return bFlag;
         }
@@ -832,9 +832,9 @@ namespace Mysql
             try
             {
                 // 新建查询命令
-                MySqlCommand m = new MySqlCommand("select * from supplier where provider_id=@provider_id and is_del=0 order by id desc limit "+iOffset+","+iPageSize+"; ", MySqlConnectionsqlCon);
+                MySqlCommand m = new MySqlCommand("select * from supplier where provider_id=@provider_id and is_del=0 order by id desc limit "+iOffset+","+iPageSize+"; ", sqlCon);
                 m.Parameters.AddWithValue("@provider_id", sProvider_id);
-                MySqlConnectionsqlCon.Open();
+                sqlCon.Open();
                 // 执行查询
                 MySqlDataReader mySqlReader = m.ExecuteReader();
 
@@ -875,7 +875,7 @@ namespace Mysql
             }
             finally
             {
-                MySqlConnectionsqlCon.Close();
+                sqlCon.Close();
             }
             return bFlag;
         }
