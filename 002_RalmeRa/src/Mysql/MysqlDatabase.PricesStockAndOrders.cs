@@ -243,7 +243,7 @@ namespace Mysql
 
                 strCmd.ExecuteNonQuery();
                 // The id of the new inventory row is handed back through lProductPriceId.
-                lProductPriceId = (long)strCmd.LastInsertedId;
+                lProductPriceId = strCmd.LastInsertedId;
 
                 // After the receipt row is written, the stock of the matching product and spec
                 // goes up by add_num. lstData[8] must parse as a number, or the catch returns

@@ -236,9 +236,9 @@ namespace Mysql
         /// </summary>
         public bool GetShopSetup(out string[] sData)
         {
-            bool isGeted = false;
+            bool isFound = false;
             sData = new string[6];
-            bool isOpendConn = false;
+            bool isOpenedConn = false;
             try
             {
                 MySqlCommand sqlCmdtable = new MySqlCommand("select * from shop_setup where provider_id=" + RalmeRa.Main.PROVIDER_ID + ";", sqlCon);
@@ -248,7 +248,7 @@ namespace Mysql
                 if (sqlCon.State == ConnectionState.Closed)
                 {
                     sqlCon.Open();
-                    isOpendConn = true;
+                    isOpenedConn = true;
                 }
                 else
                 {
@@ -263,7 +263,7 @@ namespace Mysql
                     sData[3] = sqlReader["customer_service_tel"].ToString();
                     sData[4] = sqlReader["every_score"].ToString();
                     sData[5] = sqlReader["use_simplified"].ToString();
-                    isGeted = true;
+                    isFound = true;
                 }
                 sqlReader.Close();
             }
@@ -275,12 +275,12 @@ namespace Mysql
             }
             finally
             {
-                if (isOpendConn)
+                if (isOpenedConn)
                 {
                     sqlCon.Close();
                 }
             }
-            return isGeted;
+            return isFound;
         }
         /// <summary>
         /// Adds a register entry under the running provider. Nothing here prevents the same code or
@@ -352,7 +352,7 @@ namespace Mysql
         /// </summary>
         public bool GetMachineSetup(out DataTable dtData)
         {
-            bool isGeted = false;
+            bool isFound = false;
             dtData = new DataTable();
             dtData.Columns.Add("id");
             dtData.Columns.Add("machine_code");
@@ -374,7 +374,7 @@ namespace Mysql
                 MysqlReader.Close();
                 if (dtData.Rows.Count > 0)
                 {
-                    isGeted = true;
+                    isFound = true;
                 }
             }
             catch (System.Exception err)
@@ -387,7 +387,7 @@ namespace Mysql
             {
                 sqlCon.Close();
             }
-            return isGeted;
+            return isFound;
         }
         /// <summary>
         /// Returns the machine code registered for this IP under the running provider. It returns
@@ -467,13 +467,13 @@ namespace Mysql
         /// </summary>
         public bool AddProductNumFood(string sFrom, string sId, string sSpecReal, double dNum)
         {
-            bool isOpenned = false;
+            bool isOpened = false;
             // Opens the connection only if it is closed, and remembers that, so finally closes
             // only what this method opened.
             if (sqlCon.State == ConnectionState.Closed)
             {
                 sqlCon.Open();
-                isOpenned = true;
+                isOpened = true;
             }
             try
             {
@@ -481,7 +481,7 @@ namespace Mysql
                 msc.Parameters.AddWithValue("@id", sId);
                 // Both updates are enlisted in the class-level transaction only when the caller
                 // already had the connection open.
-                if (!isOpenned)
+                if (!isOpened)
                 {
                     msc.Transaction = mySqlTransaction;
                 }
@@ -490,7 +490,7 @@ namespace Mysql
                 MySqlCommand msc2 = new MySqlCommand("update product_price set num=num+" + dNum + ",updated_at='" + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' where product_id=@product_id and spec_real=@spec_real and is_food=1; ", sqlCon);
                 msc2.Parameters.AddWithValue("@product_id", sId);
                 msc2.Parameters.AddWithValue("@spec_real", sSpecReal);
-                if (!isOpenned)
+                if (!isOpened)
                 {
                     msc2.Transaction = mySqlTransaction;
                 }
@@ -504,7 +504,7 @@ namespace Mysql
                 // Unlike its neighbours, this method also writes the error to the local log before
                 // reporting it upstream.
                 RalmeRa.Log.Write(err.Message);
-                if (isOpenned)
+                if (isOpened)
                 {
                     sqlCon.Close();
                 }
@@ -515,7 +515,7 @@ namespace Mysql
             }
             finally
             {
-                if (isOpenned)
+                if (isOpened)
                 {
                     sqlCon.Close();
                 }
@@ -580,7 +580,7 @@ namespace Mysql
         public bool AddWarehouseTransfer(System.Collections.Generic.List<string> lstData)
         {
             System.DateTime dt = System.DateTime.Now;
-            bool isOpenned = false;
+            bool isOpened = false;
             try
             {
                 // created_at and updated_at receive the same local timestamp, taken once at entry.
@@ -594,7 +594,7 @@ namespace Mysql
                 if (sqlCon.State == ConnectionState.Closed)
                 {
                     sqlCon.Open();
-                    isOpenned = true;
+                    isOpened = true;
                 }
                 else
                 {
@@ -607,7 +607,7 @@ namespace Mysql
                 RalmeRa.MessageBoxEx msgBox = new RalmeRa.MessageBoxEx(err.Message, "提示");
                 msgBox.Owner = out_form;
                 msgBox.ShowDialog();
-                if (isOpenned)
+                if (isOpened)
                 {
                     sqlCon.Close();
                 }
@@ -618,7 +618,7 @@ namespace Mysql
             }
             finally
             {
-                if (isOpenned)
+                if (isOpened)
                 {
                     sqlCon.Close();
                 }
@@ -631,7 +631,7 @@ namespace Mysql
         /// </summary>
         public bool GetAllWarehouseTransfer(out DataTable dtData)
         {
-            bool isGeted = false;
+            bool isFound = false;
             dtData = new DataTable();
             dtData.Columns.Add("id");
             dtData.Columns.Add("from_warehouse_name");
@@ -669,7 +669,7 @@ namespace Mysql
                 MysqlReader.Close();
                 if (dtData.Rows.Count > 0)
                 {
-                    isGeted = true;
+                    isFound = true;
                 }
             }
             catch (System.Exception err)
@@ -682,7 +682,7 @@ namespace Mysql
             {
                 sqlCon.Close();
             }
-            return isGeted;
+            return isFound;
         }
         public bool DeleteMembers(System.Collections.Generic.List<string> lstDeletedMembers)
         {

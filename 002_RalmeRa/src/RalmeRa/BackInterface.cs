@@ -821,14 +821,14 @@ namespace RalmeRa
                 pc.Add("items", js.Serialize(lstItem));
                 byte[] responseArray = MyWebClient.UploadValues(httpUrl, "POST", pc);
                 string returnData = Encoding.UTF8.GetString(responseArray);
-                SimpleReturn inserRes = js.Deserialize<SimpleReturn>(returnData);
-                if (inserRes.Code == 0)
+                SimpleReturn insertRes = js.Deserialize<SimpleReturn>(returnData);
+                if (insertRes.Code == 0)
                 {
                     return true;
                 }
                 else
                 {
-                    MessageBox.Show(inserRes.Message);
+                    MessageBox.Show(insertRes.Message);
                 }
             }
             catch (Exception err)
@@ -1135,14 +1135,14 @@ namespace RalmeRa
                 pc.Add("items", js.Serialize(lstItem));
                 byte[] responseArray = MyWebClient.UploadValues(httpUrl, "POST", pc);
                 string returnData = Encoding.UTF8.GetString(responseArray);
-                SimpleReturn inserRes = js.Deserialize<SimpleReturn>(returnData);
-                if (inserRes.Code == 0)
+                SimpleReturn insertRes = js.Deserialize<SimpleReturn>(returnData);
+                if (insertRes.Code == 0)
                 {
                     return true;
                 }
                 else
                 {
-                    MessageBox.Show(inserRes.Message);
+                    MessageBox.Show(insertRes.Message);
                 }
             }
             catch (Exception err)
@@ -1278,14 +1278,14 @@ namespace RalmeRa
                 pc.Add("shiftLogId", Main.CASHIER_LOG_ID.ToString());
                 byte[] responseArray = MyWebClient.UploadValues(httpUrl, "POST", pc);
                 string returnData = Encoding.UTF8.GetString(responseArray);
-                SimpleReturn depostRes = js.Deserialize<SimpleReturn>(returnData);
-                if (depostRes.Code == 0)
+                SimpleReturn depositRes = js.Deserialize<SimpleReturn>(returnData);
+                if (depositRes.Code == 0)
                 {
                     return true;
                 }
                 else
                 {
-                    MessageBox.Show(depostRes.Message);
+                    MessageBox.Show(depositRes.Message);
                 }
             }
             catch (Exception err)
@@ -1760,14 +1760,14 @@ namespace RalmeRa
                 pc.Add("items", js.Serialize(lstItem));
                 byte[] responseArray = MyWebClient.UploadValues(httpUrl, "POST", pc);
                 string returnData = Encoding.UTF8.GetString(responseArray);
-                SimpleReturn inserRes = js.Deserialize<SimpleReturn>(returnData);
-                if (inserRes.Code == 0)
+                SimpleReturn insertRes = js.Deserialize<SimpleReturn>(returnData);
+                if (insertRes.Code == 0)
                 {
                     return true;
                 }
                 else
                 {
-                    MessageBox.Show(inserRes.Message);
+                    MessageBox.Show(insertRes.Message);
                 }
             }
             catch (Exception err)
@@ -2847,14 +2847,14 @@ namespace RalmeRa
                 pc.Add("isSupplier", sIsSupplier);
                 byte[] responseArray = MyWebClient.UploadValues(httpUrl, "POST", pc);
                 string returnData = Encoding.UTF8.GetString(responseArray);
-                SimpleReturn inserRes = js.Deserialize<SimpleReturn>(returnData);
-                if (inserRes.Code == 0)
+                SimpleReturn insertRes = js.Deserialize<SimpleReturn>(returnData);
+                if (insertRes.Code == 0)
                 {
                     return true;
                 }
                 else
                 {
-                    MessageBox.Show(inserRes.Message);
+                    MessageBox.Show(insertRes.Message);
                 }
             }
             catch (Exception err)
@@ -2895,8 +2895,8 @@ namespace RalmeRa
                 byte[] returnData = MyWebClient.UploadData(httpUrl, "post", senddata);
                 //返回内容
                 string returnItem = Encoding.UTF8.GetString(returnData);
-                SimpleReturn inserRes = js.Deserialize<SimpleReturn>(returnItem);
-                srReturn = inserRes;
+                SimpleReturn insertRes = js.Deserialize<SimpleReturn>(returnItem);
+                srReturn = insertRes;
             }
             catch (Exception err)
             {
@@ -2935,14 +2935,14 @@ namespace RalmeRa
                 pc.Add("items", js.Serialize(lstItem));
                 byte[] responseArray = MyWebClient.UploadValues(httpUrl, "POST", pc);
                 string returnData = Encoding.UTF8.GetString(responseArray);
-                SimpleReturn inserRes = js.Deserialize<SimpleReturn>(returnData);
-                if (inserRes.Code == 0)
+                SimpleReturn insertRes = js.Deserialize<SimpleReturn>(returnData);
+                if (insertRes.Code == 0)
                 {
                     return true;
                 }
                 else
                 {
-                    MessageBox.Show(inserRes.Message);
+                    MessageBox.Show(insertRes.Message);
                 }
             }
             catch (Exception err)

@@ -64,7 +64,7 @@ namespace RalmeRa
                         string absolutePath = url.AbsolutePath;
                         int last = absolutePath.LastIndexOf('/');
                         string sOperate = absolutePath.Substring(last + 1);
-                        string sOper_Subclas = absolutePath;
+                        string sOperSubclass = absolutePath;
 
                         string deviceID = "";
                         string postStr = "";
@@ -100,7 +100,7 @@ namespace RalmeRa
                         {
 
                             back_interface.AddLog(deviceID, iccid, userHostAddress,
-                                sOper_Subclas,
+                                sOperSubclass,
                                 M_Flow,
                                 ID,
                                 time,
@@ -119,7 +119,7 @@ namespace RalmeRa
                         sqllog.Add("");
                         sqllog.Add(iccid);
                         sqllog.Add(userHostAddress);
-                        sqllog.Add(sOper_Subclas);
+                        sqllog.Add(sOperSubclass);
                         sqllog.Add("");
                         sqllog.Add("");
                         database.AddConsumerMachineLog(sqllog);
@@ -158,7 +158,7 @@ namespace RalmeRa
                         response.ContentType = "application/json;charset=GB2312";//设置返回的消息类型
                         response.AddHeader("Content-type", "application/json");
 
-                        response.ContentLength64 = (long)System.Text.Encoding.GetEncoding("GB2312").GetByteCount(rett);//设置文件长度
+                        response.ContentLength64 = System.Text.Encoding.GetEncoding("GB2312").GetByteCount(rett);//设置文件长度
                         response.AddHeader("Content-Length", System.Text.Encoding.GetEncoding("GB2312").GetByteCount(rett).ToString());
                         response.ContentEncoding = System.Text.Encoding.GetEncoding("GB2312");
 

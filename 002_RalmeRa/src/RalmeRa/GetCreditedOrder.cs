@@ -30,9 +30,9 @@ namespace RalmeRa {
                     this.dataGridView_order.Rows[i].Cells[2].Value = credits[i][3].ToString();
                 }
                 if (credits.Count > 0) {
-                    string akey = credits[0][1].ToString();
+                    string sCreditNum = credits[0][1].ToString();
                     //显示挂账号第一个挂账单据详情
-                    ShowSubOrder(akey);
+                    ShowSubOrder(sCreditNum);
                 }
                 if (credits.Count > 0) {
                     return true;

@@ -77,8 +77,8 @@ namespace RalmeRa
 
         private void Do_login(bool bAuto = false)
         {
-            string work_no = textBox_workno.Text.ToString();
-            string passwd = textBox_psw.Text.ToString();
+            string work_no = textBox_workno.Text;
+            string passwd = textBox_psw.Text;
 
             int cashier_id = 0;
             string employee_name = "";
@@ -357,8 +357,8 @@ namespace RalmeRa
                     StreamWriter sw = new StreamWriter(aFile);
                     sw.WriteLine(EMP_NO);
                     sw.Close();
-                    string work_no = textBox_workno.Text.ToString();
-                    string passwd = textBox_psw.Text.ToString();
+                    string work_no = textBox_workno.Text;
+                    string passwd = textBox_psw.Text;
 
                     if (!File.Exists("passport.dat"))
                     {

@@ -978,7 +978,7 @@ namespace RalmeRa
             }
         }
 
-        // Aviod the arrow key to complete a rapid selection.
+        // Avoid the arrow key to complete a rapid selection.
         private void DataGridView_goods_KeyDown(object sender, KeyEventArgs e)
         {
             // Up, Down and Return are marked handled so the grid's own row movement does not run.

@@ -53,13 +53,13 @@ namespace RalmeRa
 
             }
 
-            string sMenber = "0";
+            string sMember = "0";
             string s_cardLevel = "";
             if (S_CARD != "")
             {
                 //查询会员等级
-                bool bMenber = mysql.GetOneMember(PROVIDER_ID.ToString(), S_CARD, out sMenber, out s_cardLevel);
-                if (!bMenber)
+                bool bMember = mysql.GetOneMember(PROVIDER_ID.ToString(), S_CARD, out sMember, out s_cardLevel);
+                if (!bMember)
                 {
                     mysql.RollbackTrans();
                     Log.Write("下单", "会员" + S_CARD + "不存在！");
@@ -77,7 +77,7 @@ namespace RalmeRa
             lstOrder.Add(dAmount.ToString());
             lstOrder.Add(DISCOUNT.ToString());
             lstOrder.Add(ACTUAL_MONEY.ToString());
-            lstOrder.Add(sMenber);//会员ID
+            lstOrder.Add(sMember);//会员ID
             lstOrder.Add(s_cardLevel);//会员等级
             lstOrder.Add(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
             lstOrder.Add("1");
@@ -310,9 +310,9 @@ namespace RalmeRa
             bool bNoteFoods = bi.GetOrderByQRCode(sId, out go, out sRet);
             if (!bNoteFoods)
             {
-                MessageBoxEx asd = new MessageBoxEx("取单错误：" + sRet + "！", "提示");
-                asd.Owner = this;
-                asd.ShowDialog();
+                MessageBoxEx msgBox = new MessageBoxEx("取单错误：" + sRet + "！", "提示");
+                msgBox.Owner = this;
+                msgBox.ShowDialog();
                 return false;
             }
             // The flag is set before any row is added, so the basket is marked as a pickup order
@@ -545,18 +545,18 @@ namespace RalmeRa
             bool bPrintTitle = printer.PrintTitle(sShopName + " 收银小票");
             if (!bPrintTitle)
             {
-                MessageBoxEx asd = new MessageBoxEx("打印失败！", "提示");
-                asd.Owner = this;
-                asd.ShowDialog();
+                MessageBoxEx msgBox = new MessageBoxEx("打印失败！", "提示");
+                msgBox.Owner = this;
+                msgBox.ShowDialog();
                 printer.close();
                 return false;
             }
             bool bPrint = printer.PrintLine("收银员：" + WORK_NO);
             if (!bPrint)
             {
-                MessageBoxEx asd = new MessageBoxEx("打印失败！", "提示");
-                asd.Owner = this;
-                asd.ShowDialog();
+                MessageBoxEx msgBox = new MessageBoxEx("打印失败！", "提示");
+                msgBox.Owner = this;
+                msgBox.ShowDialog();
                 printer.close();
                 return false;
             }
@@ -564,9 +564,9 @@ namespace RalmeRa
             bPrint = printer.PrintLine("订单编号：" + sOrderSn);
             if (!bPrint)
             {
-                MessageBoxEx asd = new MessageBoxEx("打印失败！", "提示");
-                asd.Owner = this;
-                asd.ShowDialog();
+                MessageBoxEx msgBox = new MessageBoxEx("打印失败！", "提示");
+                msgBox.Owner = this;
+                msgBox.ShowDialog();
                 printer.close();
                 return false;
             }
@@ -575,9 +575,9 @@ namespace RalmeRa
                 bPrint = printer.PrintLine("会员号：" + S_CARD);
                 if (!bPrint)
                 {
-                    MessageBoxEx asd = new MessageBoxEx("打印失败！", "提示");
-                    asd.Owner = this;
-                    asd.ShowDialog();
+                    MessageBoxEx msgBox = new MessageBoxEx("打印失败！", "提示");
+                    msgBox.Owner = this;
+                    msgBox.ShowDialog();
                     printer.close();
                     return false;
                 }
@@ -587,9 +587,9 @@ namespace RalmeRa
             bool bLine = printer.PrintLine("--------------------------------");
             if (!bLine)
             {
-                MessageBoxEx asd = new MessageBoxEx("打印失败！", "提示");
-                asd.Owner = this;
-                asd.ShowDialog();
+                MessageBoxEx msgBox = new MessageBoxEx("打印失败！", "提示");
+                msgBox.Owner = this;
+                msgBox.ShowDialog();
                 printer.close();
                 return false;
             }
@@ -597,9 +597,9 @@ namespace RalmeRa
             bool bPrintTitle1 = printer.PrintLine(sTitle);
             if (!bPrintTitle1)
             {
-                MessageBoxEx asd = new MessageBoxEx("打印失败！", "提示");
-                asd.Owner = this;
-                asd.ShowDialog();
+                MessageBoxEx msgBox = new MessageBoxEx("打印失败！", "提示");
+                msgBox.Owner = this;
+                msgBox.ShowDialog();
                 printer.close();
                 return false;
             }
@@ -608,9 +608,9 @@ namespace RalmeRa
             bool bPrintTitle2 = printer.PrintLine(sTitle);
             if (!bPrintTitle2)
             {
-                MessageBoxEx asd = new MessageBoxEx("打印失败！", "提示");
-                asd.Owner = this;
-                asd.ShowDialog();
+                MessageBoxEx msgBox = new MessageBoxEx("打印失败！", "提示");
+                msgBox.Owner = this;
+                msgBox.ShowDialog();
                 printer.close();
                 return false;
             }
@@ -627,9 +627,9 @@ namespace RalmeRa
                 bool bPrint1 = printer.PrintLine(sText);
                 if (!bPrint1)
                 {
-                    MessageBoxEx asd = new MessageBoxEx("打印失败！", "提示");
-                    asd.Owner = this;
-                    asd.ShowDialog();
+                    MessageBoxEx msgBox = new MessageBoxEx("打印失败！", "提示");
+                    msgBox.Owner = this;
+                    msgBox.ShowDialog();
                     printer.close();
                     return false;
                 }
@@ -637,9 +637,9 @@ namespace RalmeRa
                 bPrint1 = printer.PrintLine(sText);
                 if (!bPrint1)
                 {
-                    MessageBoxEx asd = new MessageBoxEx("打印失败！", "提示");
-                    asd.Owner = this;
-                    asd.ShowDialog();
+                    MessageBoxEx msgBox = new MessageBoxEx("打印失败！", "提示");
+                    msgBox.Owner = this;
+                    msgBox.ShowDialog();
                     printer.close();
                     return false;
                 }
@@ -649,9 +649,9 @@ namespace RalmeRa
                     bPrint1 = printer.PrintLine(sText);
                     if (!bPrint1)
                     {
-                        MessageBoxEx asd = new MessageBoxEx("打印失败！", "提示");
-                        asd.Owner = this;
-                        asd.ShowDialog();
+                        MessageBoxEx msgBox = new MessageBoxEx("打印失败！", "提示");
+                        msgBox.Owner = this;
+                        msgBox.ShowDialog();
                         printer.close();
                         return false;
                     }
@@ -661,9 +661,9 @@ namespace RalmeRa
             bLine = printer.PrintLine("--------------------------------");
             if (!bLine)
             {
-                MessageBoxEx asd = new MessageBoxEx("打印失败！", "提示");
-                asd.Owner = this;
-                asd.ShowDialog();
+                MessageBoxEx msgBox = new MessageBoxEx("打印失败！", "提示");
+                msgBox.Owner = this;
+                msgBox.ShowDialog();
                 printer.close();
                 return false;
             }
@@ -671,18 +671,18 @@ namespace RalmeRa
             bool bPay = printer.PrintLine("总件数：" + dNum.ToString());
             if (!bPay)
             {
-                MessageBoxEx asd = new MessageBoxEx("打印失败！", "提示");
-                asd.Owner = this;
-                asd.ShowDialog();
+                MessageBoxEx msgBox = new MessageBoxEx("打印失败！", "提示");
+                msgBox.Owner = this;
+                msgBox.ShowDialog();
                 printer.close();
                 return false;
             }
             bool bPay1 = printer.PrintLine("总金额：" + ACTUAL_MONEY.ToString("#0.00") + "元");
             if (!bPay1)
             {
-                MessageBoxEx asd = new MessageBoxEx("打印失败！", "提示");
-                asd.Owner = this;
-                asd.ShowDialog();
+                MessageBoxEx msgBox = new MessageBoxEx("打印失败！", "提示");
+                msgBox.Owner = this;
+                msgBox.ShowDialog();
                 printer.close();
                 return false;
             }
@@ -752,18 +752,18 @@ namespace RalmeRa
             bool bPayType = printer.PrintLine(sMoneyType);
             if (!bPayType)
             {
-                MessageBoxEx asd = new MessageBoxEx("打印失败！", "提示");
-                asd.Owner = this;
-                asd.ShowDialog();
+                MessageBoxEx msgBox = new MessageBoxEx("打印失败！", "提示");
+                msgBox.Owner = this;
+                msgBox.ShowDialog();
                 printer.close();
                 return false;
             }
             bool bEnd = printer.PrintEnd();
             if (!bEnd)
             {
-                MessageBoxEx asd = new MessageBoxEx("打印失败！", "提示");
-                asd.Owner = this;
-                asd.ShowDialog();
+                MessageBoxEx msgBox = new MessageBoxEx("打印失败！", "提示");
+                msgBox.Owner = this;
+                msgBox.ShowDialog();
                 printer.close();
                 return false;
             }
@@ -796,9 +796,9 @@ namespace RalmeRa
                     bool bCashBox = printer.OpenCashBox();
                     if (!bCashBox)
                     {
-                        MessageBoxEx asd = new MessageBoxEx("打开钱箱失败！", "提示");
-                        asd.Owner = this;
-                        asd.ShowDialog();
+                        MessageBoxEx msgBox = new MessageBoxEx("打开钱箱失败！", "提示");
+                        msgBox.Owner = this;
+                        msgBox.ShowDialog();
                     }
                 }
                 printer.close();
@@ -819,9 +819,9 @@ namespace RalmeRa
             bool bPrintDelayNum = printer.PrintLine("挂单号：" + sDelayNum + "\n\n\n\n");
             if (!bPrintDelayNum)
             {
-                MessageBoxEx asd = new MessageBoxEx("打印挂单号失败！", "提示");
-                asd.Owner = this;
-                asd.ShowDialog();
+                MessageBoxEx msgBox = new MessageBoxEx("打印挂单号失败！", "提示");
+                msgBox.Owner = this;
+                msgBox.ShowDialog();
                 printer.close();
                 return false;
             }
@@ -845,9 +845,9 @@ namespace RalmeRa
         {
             if (dataGridView_goods.Rows.Count <= 0)
             {
-                MessageBoxEx asd = new MessageBoxEx("没有商品！", "提示");
-                asd.Owner = this;
-                asd.ShowDialog();
+                MessageBoxEx msgBox = new MessageBoxEx("没有商品！", "提示");
+                msgBox.Owner = this;
+                msgBox.ShowDialog();
                 return false;
             }
             // Passing an existing number parks the basket again under that number; an empty string
@@ -960,9 +960,9 @@ namespace RalmeRa
             bool bDelay = mysql.InsertOneDelayOrder(lstOrder, dtDetail);
             if (bDelay)
             {
-                MessageBoxEx asd = new MessageBoxEx("挂单成功！挂单号是" + sDelayNum + "。", "提示");
-                asd.Owner = this;
-                asd.ShowDialog();
+                MessageBoxEx msgBox = new MessageBoxEx("挂单成功！挂单号是" + sDelayNum + "。", "提示");
+                msgBox.Owner = this;
+                msgBox.ShowDialog();
                 // The slip is printed after the success dialog, and the basket is cleared even if
                 // printing fails.
                 PrintDelayNum(sDelayNum);
@@ -971,9 +971,9 @@ namespace RalmeRa
             }
             else
             {
-                MessageBoxEx asd = new MessageBoxEx("挂单失败！", "提示");
-                asd.Owner = this;
-                asd.ShowDialog();
+                MessageBoxEx msgBox = new MessageBoxEx("挂单失败！", "提示");
+                msgBox.Owner = this;
+                msgBox.ShowDialog();
                 return false;
             }
         }

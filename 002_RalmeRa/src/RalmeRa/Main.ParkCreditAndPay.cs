@@ -179,9 +179,9 @@ namespace RalmeRa
             string sMaxCreditOrder = mysql.GetMaxCreditNum();
             // The stored highest number is parsed as a double and incremented: "1005" gives
             // "1006". A non-numeric value throws here.
-            double iMaxCreditMum = double.Parse(sMaxCreditOrder);
-            iMaxCreditMum++;
-            return iMaxCreditMum.ToString();
+            double dMaxCreditNum = double.Parse(sMaxCreditOrder);
+            dMaxCreditNum++;
+            return dMaxCreditNum.ToString();
         }
 
         private bool CreditOrder()

@@ -191,10 +191,10 @@ namespace RalmeRa
                         string dKiloNum = "0";
                         // The line amount is the bargain price when present, otherwise the unit
                         // price chosen above. Quantity starts at 1, so amount equals price.
-                        string dRealMent = sTempStr;
+                        string sRealAmount = sTempStr;
                         if (sBargainPrice != "")
                         {
-                            dRealMent = sBargainPrice;
+                            sRealAmount = sBargainPrice;
                         }
                         int rowIndex = dataGridView_goods.Rows.Count;
                         dataGridView_goods.Rows.Add();
@@ -209,7 +209,7 @@ namespace RalmeRa
                         dataGridView_goods.Rows[rowIndex].Cells[8].Value = "1";
                         dataGridView_goods.Rows[rowIndex].Cells[9].Value = dKiloNum;
                         dataGridView_goods.Rows[rowIndex].Cells[10].Value = "100";
-                        dataGridView_goods.Rows[rowIndex].Cells[11].Value = dRealMent;
+                        dataGridView_goods.Rows[rowIndex].Cells[11].Value = sRealAmount;
                         dataGridView_goods.Rows[rowIndex].Cells[12].Value = "未付";
                         dataGridView_goods.Rows[rowIndex].Cells[13].Value = foodData.FoodId;
                         dataGridView_goods.Rows[rowIndex].Cells[14].Value = "否";
@@ -228,7 +228,7 @@ namespace RalmeRa
                         richTextBox_info.AppendText(foodData.barCode);
                         richTextBox_info.AppendText("\n");
                         richTextBox_info.AppendText(foodData.FoodName);
-                        richTextBox_amount.Text = dRealMent;
+                        richTextBox_amount.Text = sRealAmount;
                         return true;
                     }
                 }
@@ -443,24 +443,24 @@ namespace RalmeRa
             {
                 sTempStr = sSpecialPrice;
             }
-            double dBtime = 0;
-            dBtime = Convert.ToDouble(rowData[16]);
+            double dBargainPrice = 0;
+            dBargainPrice = Convert.ToDouble(rowData[16]);
             // The bargain price applies only while now lies inside [start, end], inclusive
             // at both ends. Formatting now to whole seconds drops fractions, so a start
             // equal to the current second still counts. A bargain of 0 means none was set.
-            if (dBtime > 0)
+            if (dBargainPrice > 0)
             {
                 string startTime = rowData[17];
                 string endTime = rowData[18];
                 if (DateTime.Compare(Convert.ToDateTime(startTime), Convert.ToDateTime(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"))) <= 0)
                     if (DateTime.Compare(Convert.ToDateTime(endTime), Convert.ToDateTime(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"))) >= 0)
-                        sBargainPrice = dBtime.ToString("#0.00");
+                        sBargainPrice = dBargainPrice.ToString("#0.00");
             }
             string dKiloNum = "0";
-            string dRealMent = sTempStr;
+            string sRealAmount = sTempStr;
             if (sBargainPrice != "")
             {
-                dRealMent = sBargainPrice;
+                sRealAmount = sBargainPrice;
             }
 
             if (rowData[9] == "1" || hasCheckBarCode)
@@ -480,20 +480,20 @@ namespace RalmeRa
                 bool bIsFit = false;
                 if (sKey.Length == FORMAT.Length)
                 {
-                    // Parsing a scale label overwrites dRealMent with the amount printed
+                    // Parsing a scale label overwrites sRealAmount with the amount printed
                     // on the label. For weighed goods this replaces both the bargain and
                     // the unit-price amount.
-                    bIsFit = Tools.AnalysisBarcode(sKey, FORMAT, out sProduct, out sSpec, out dRealMent, out dKiloNum, out sWeight, out sMoney3, out sBank);
+                    bIsFit = Tools.AnalysisBarcode(sKey, FORMAT, out sProduct, out sSpec, out sRealAmount, out dKiloNum, out sWeight, out sMoney3, out sBank);
                 }
                 if (bIsFit == true)
                 {
                     // The weight is read in grams and stored in kg to three places. For
                     // example, 1250 becomes 1.250.
                     dKiloNum = (Convert.ToDouble(dKiloNum) / 1000.0).ToString("#0.000");
-                    dRealMent = Convert.ToDouble(dRealMent).ToString("#0.00");
+                    sRealAmount = Convert.ToDouble(sRealAmount).ToString("#0.00");
                     double dTPrice = Convert.ToDouble(sPrice);
                     double dTRetailPrice = Convert.ToDouble(sSpecialPrice);
-                    double dTTempStr = Convert.ToDouble(dRealMent);
+                    double dTTempStr = Convert.ToDouble(sRealAmount);
                     if (S_CARD != "")
                     {
                         if (dTPrice > 0 && dTRetailPrice != dTPrice)
@@ -502,7 +502,7 @@ namespace RalmeRa
                             // over retail price. For example, label 20.00 with retail
                             // 10.00 and member 9.00 gives 18.00.
                             dTTempStr = dTTempStr / dTPrice * dTRetailPrice;
-                            dRealMent = dTTempStr.ToString("#0.00");
+                            sRealAmount = dTTempStr.ToString("#0.00");
                         }
                     }
                 }
@@ -529,7 +529,7 @@ namespace RalmeRa
             dataGridView_goods.Rows[rowIndex].Cells[8].Value = "1";										//数量
             dataGridView_goods.Rows[rowIndex].Cells[9].Value = dKiloNum;								//公斤数
             dataGridView_goods.Rows[rowIndex].Cells[10].Value = "100";									//折扣
-            dataGridView_goods.Rows[rowIndex].Cells[11].Value = dRealMent;								//金额
+            dataGridView_goods.Rows[rowIndex].Cells[11].Value = sRealAmount;								//金额
             dataGridView_goods.Rows[rowIndex].Cells[12].Value = "未付";	//付款状态
             dataGridView_goods.Rows[rowIndex].Cells[13].Value = rowData[8];                                      //商品库ID
             // Column 14 "是" makes AddOrder count this line as one item regardless of its
@@ -555,7 +555,7 @@ namespace RalmeRa
             richTextBox_info.AppendText(rowData[3]);
             richTextBox_info.AppendText("\n");
             richTextBox_info.AppendText(rowData[1]);
-            richTextBox_amount.Text = dRealMent;
+            richTextBox_amount.Text = sRealAmount;
             return true;
         }
         #endregion

@@ -15,7 +15,7 @@ namespace RalmeRa
         /// </summary>
         private bool Do_sure()
         {
-            string strMoney = textBoxEx_money.Text.ToString().Trim();
+            string strMoney = textBoxEx_money.Text.Trim();
             double dMoney = 0;
             if (strMoney == "" || !double.TryParse(strMoney, out dMoney))
             {

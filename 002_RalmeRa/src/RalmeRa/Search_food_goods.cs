@@ -25,8 +25,8 @@ namespace RalmeRa
         /// </summary>
         private bool Do_sure()
         {
-            string strBarcod = textBoxEx_goods.Text.ToString().Trim();
-            if (strBarcod == "")
+            string strBarcode = textBoxEx_goods.Text.Trim();
+            if (strBarcode == "")
             {
                 MessageBoxEx jmsg = new MessageBoxEx("条码编号不能为空！", "提示");
                 jmsg.Owner = this;
@@ -35,7 +35,7 @@ namespace RalmeRa
             }
 
             Main main_owner = (Main)Owner;
-            main_owner.SKey = strBarcod;
+            main_owner.SKey = strBarcode;
             main_owner.SMoney = "";
 
             return true;

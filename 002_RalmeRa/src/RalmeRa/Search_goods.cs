@@ -15,7 +15,7 @@ namespace RalmeRa
         /// </summary>
         private bool Do_sure()
         {
-            string strKey = textBoxEx_goods.Text.ToString().Trim();
+            string strKey = textBoxEx_goods.Text.Trim();
             if (strKey == "")
             {
                 MessageBoxEx jmsg = new MessageBoxEx("条码或拼音码或商品名称不能为空！", "提示");

@@ -65,29 +65,29 @@ namespace RalmeRa
             string card = textBox_card.Text.Trim();
             if (card != "")
             {
-                GetMember memebers = null;                
+                GetMember members = null;                
                 BackInterface backinterface = new BackInterface();
-                SimpleReturn ret =  backinterface.MemberSearchAll(card, out memebers);
+                SimpleReturn ret =  backinterface.MemberSearchAll(card, out members);
 
                 if (ret.Code == 0)
                 {
-                    if (memebers.Data.List.Count >= 1)
+                    if (members.Data.List.Count >= 1)
                     {
                         // A fresh list keeps earlier results from accumulating.
                         SEARCHED_MEM_DATA = new List<List<string>>();
 
-                        for (int i = 0; i < memebers.Data.List.Count; i++)
+                        for (int i = 0; i < members.Data.List.Count; i++)
                         {
                             // Column order is card, name, sfz, phone, score, balance, createAt.
                             // Callers read indexes 0, 1, 4 and 5.
                             List<string> list = new List<string>();
-                            list.Add(memebers.Data.List[i].card);
-                            list.Add(memebers.Data.List[i].name);
-                            list.Add(memebers.Data.List[i].sfz);
-                            list.Add(memebers.Data.List[i].phone);
-                            list.Add(memebers.Data.List[i].score.ToString());
-                            list.Add(memebers.Data.List[i].balance.ToString());
-                            list.Add(memebers.Data.List[i].createAt.ToString());
+                            list.Add(members.Data.List[i].card);
+                            list.Add(members.Data.List[i].name);
+                            list.Add(members.Data.List[i].sfz);
+                            list.Add(members.Data.List[i].phone);
+                            list.Add(members.Data.List[i].score.ToString());
+                            list.Add(members.Data.List[i].balance.ToString());
+                            list.Add(members.Data.List[i].createAt.ToString());
                             SEARCHED_MEM_DATA.Add(list);
                         }
 

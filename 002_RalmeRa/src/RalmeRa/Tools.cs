@@ -239,8 +239,8 @@ namespace RalmeRa
             long iAsc = 0;
             byte[] bChar = Encoding.Default.GetBytes(sChar);
             if (bChar.Length == 1) return sChar;
-            int i1 = (short)(bChar[0]);
-            int i2 = (short)(bChar[1]);
+            int i1 = bChar[0];
+            int i2 = bChar[1];
             // The first two bytes form one number with the first byte high, so 0xB0 and 0xA1 give
             // 0xB0A1.
             iAsc = (i1 * 256) + i2;
