@@ -20,20 +20,20 @@ namespace Mysql
             try
             {
 
-                MySqlCommand MySqlCommandsqlCommand = new MySqlCommand(sSQL, sqlCon);
-                MySqlCommandsqlCommand.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
-                MySqlCommandsqlCommand.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
-                MySqlCommandsqlCommand.Parameters.AddWithValue("@user_id", Main.USER_ID);
+                MySqlCommand mySqlCommand = new MySqlCommand(sSQL, sqlCon);
+                mySqlCommand.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
+                mySqlCommand.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
+                mySqlCommand.Parameters.AddWithValue("@user_id", Main.USER_ID);
                 // lstData needs at least seven items, in order: device id, password, ICCID, host,
                 // address, request, reply. Fewer throws, and the catch reports it as false.
-                MySqlCommandsqlCommand.Parameters.AddWithValue("@device_id", lstData[0]);
-                MySqlCommandsqlCommand.Parameters.AddWithValue("@password", lstData[1]);
-                MySqlCommandsqlCommand.Parameters.AddWithValue("@iccid", lstData[2]);
-                MySqlCommandsqlCommand.Parameters.AddWithValue("@host", lstData[3]);
-                MySqlCommandsqlCommand.Parameters.AddWithValue("@addr", lstData[4]);
-                MySqlCommandsqlCommand.Parameters.AddWithValue("@content", lstData[5]);
-                MySqlCommandsqlCommand.Parameters.AddWithValue("@ret_content", lstData[6]);
-                MySqlCommandsqlCommand.Parameters.AddWithValue("@log_time", exectime);
+                mySqlCommand.Parameters.AddWithValue("@device_id", lstData[0]);
+                mySqlCommand.Parameters.AddWithValue("@password", lstData[1]);
+                mySqlCommand.Parameters.AddWithValue("@iccid", lstData[2]);
+                mySqlCommand.Parameters.AddWithValue("@host", lstData[3]);
+                mySqlCommand.Parameters.AddWithValue("@addr", lstData[4]);
+                mySqlCommand.Parameters.AddWithValue("@content", lstData[5]);
+                mySqlCommand.Parameters.AddWithValue("@ret_content", lstData[6]);
+                mySqlCommand.Parameters.AddWithValue("@log_time", exectime);
                 if (sqlCon.State == System.Data.ConnectionState.Closed)
                 {
                     sqlCon.Open();
@@ -44,10 +44,10 @@ namespace Mysql
                     // An already-open connection is taken to belong to an open transaction; the
                     // command must enlist in it or the provider rejects execution on that
                     // connection.
-                    MySqlCommandsqlCommand.Transaction = mySqlTransaction;
+                    mySqlCommand.Transaction = mySqlTransaction;
                 }
            
-                MySqlCommandsqlCommand.ExecuteNonQuery();
+                mySqlCommand.ExecuteNonQuery();
 
             }
             catch (Exception ex)

@@ -25,15 +25,15 @@ namespace Mysql
             {
                 // Delay numbers are scoped to provider, warehouse and machine code, so the same
                 // number on another till is never deleted.
-                MySqlCommand mySqlCommandsql = new MySqlCommand("delete from delay_list where provider_id=@provider_id" +
+                MySqlCommand mySqlCommand = new MySqlCommand("delete from delay_list where provider_id=@provider_id" +
                                                                 " and warehouse_id=@warehouse_id" +
                                                                 " and machine_code=@machine_code" +
                                                                 " and delay_num=@delay_num" +
                                                                 "; ", sqlCon);
-                mySqlCommandsql.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
-                mySqlCommandsql.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
-                mySqlCommandsql.Parameters.AddWithValue("@machine_code", Main.MACHINE_CODE);
-                mySqlCommandsql.Parameters.AddWithValue("@delay_num", sDelayNum);
+                mySqlCommand.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
+                mySqlCommand.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
+                mySqlCommand.Parameters.AddWithValue("@machine_code", Main.MACHINE_CODE);
+                mySqlCommand.Parameters.AddWithValue("@delay_num", sDelayNum);
                 // A closed connection means no outer work is running, so this call opens and owns
                 // it. An open one is assumed to belong to a caller's shared mySqlTransaction,
                 // which the command must join.
@@ -44,11 +44,11 @@ namespace Mysql
                 }
                 else
                 {
-                    mySqlCommandsql.Transaction = mySqlTransaction;
+                    mySqlCommand.Transaction = mySqlTransaction;
                 }
                 // Deleting a number that matches no row is not an error, and the method still
                 // returns true.
-                mySqlCommandsql.ExecuteNonQuery();
+                mySqlCommand.ExecuteNonQuery();
             }
             catch (Exception ex)
             {
@@ -89,14 +89,14 @@ namespace Mysql
             Boolean bIsOpenTransaction = false;
             try
             {
-                MySqlCommand mySqlCommandsql = new MySqlCommand("select * from delay_list where provider_id=@provider_id" +
+                MySqlCommand mySqlCommand = new MySqlCommand("select * from delay_list where provider_id=@provider_id" +
                                                                 " and warehouse_id=@warehouse_id" +
                                                                 " and machine_code=@machine_code" +
                                                                 " and delay_num=@delay_num;", sqlCon);
-                mySqlCommandsql.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
-                mySqlCommandsql.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
-                mySqlCommandsql.Parameters.AddWithValue("@machine_code", Main.MACHINE_CODE);
-                mySqlCommandsql.Parameters.AddWithValue("@delay_num", sDelayNum);
+                mySqlCommand.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
+                mySqlCommand.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
+                mySqlCommand.Parameters.AddWithValue("@machine_code", Main.MACHINE_CODE);
+                mySqlCommand.Parameters.AddWithValue("@delay_num", sDelayNum);
                 if (sqlCon.State == ConnectionState.Closed)
                 {
                     sqlCon.Open();
@@ -104,16 +104,16 @@ namespace Mysql
                 }
                 else
                 {
-                    mySqlCommandsql.Transaction = mySqlTransaction;
+                    mySqlCommand.Transaction = mySqlTransaction;
                 }
 
-                MySqlDataReader mySqlDataReaderSql = mySqlCommandsql.ExecuteReader();
+                MySqlDataReader mySqlDataReader = mySqlCommand.ExecuteReader();
                 // Only the existence of a row matters here; no column is read.
-                if (mySqlDataReaderSql.Read())
+                if (mySqlDataReader.Read())
                 {
                     bRet = true;
                 }
-                mySqlDataReaderSql.Close();
+                mySqlDataReader.Close();
             }
             catch (Exception ex)
             {
@@ -145,11 +145,11 @@ namespace Mysql
             {
                 // Unlike the delay list, credit numbers are scoped to provider and warehouse only,
                 // not to the machine.
-                MySqlCommand mySqlCommandsql = new MySqlCommand("select MAX(credit_num) as credit_num from sell_order where provider_id=@provider_id" +
+                MySqlCommand mySqlCommand = new MySqlCommand("select MAX(credit_num) as credit_num from sell_order where provider_id=@provider_id" +
                                                                 " and warehouse_id=@warehouse_id" +
                                                                 ";", sqlCon);
-                mySqlCommandsql.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
-                mySqlCommandsql.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
+                mySqlCommand.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
+                mySqlCommand.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
                 if (sqlCon.State == ConnectionState.Closed)
                 {
                     sqlCon.Open();
@@ -157,21 +157,21 @@ namespace Mysql
                 }
                 else
                 {
-                    mySqlCommandsql.Transaction = mySqlTransaction;
+                    mySqlCommand.Transaction = mySqlTransaction;
                 }
-                MySqlDataReader mySqlDataReaderSql = mySqlCommandsql.ExecuteReader();
-                if (mySqlDataReaderSql.Read())
+                MySqlDataReader mySqlDataReader = mySqlCommand.ExecuteReader();
+                if (mySqlDataReader.Read())
                 {
                     // MAX over no rows yields NULL, and NULL turns into "" here. It is mapped to
                     // "0" so callers can always parse a number. The value is returned as text, so
                     // any numeric increment is left to the caller.
-                    sRet = mySqlDataReaderSql["credit_num"].ToString();
+                    sRet = mySqlDataReader["credit_num"].ToString();
                     if (sRet == "")
                     {
                         sRet = "0";
                     }
                 }
-                mySqlDataReaderSql.Close();
+                mySqlDataReader.Close();
             }
             catch (Exception ex)
             {
@@ -203,7 +203,7 @@ namespace Mysql
             {
                 // Every sell_order row carrying this credit number is settled at once: status and
                 // money_status both become 1, and money_type takes the chosen pay type.
-                MySqlCommand mySqlCommandsql = new MySqlCommand("update sell_order set money_type=@money_type" +
+                MySqlCommand mySqlCommand = new MySqlCommand("update sell_order set money_type=@money_type" +
                                                                 ", status=1" +
                                                                 ", money_status=1" +
                                                                 ", reverse_time=@reverse_time" +
@@ -211,13 +211,13 @@ namespace Mysql
                                                                 " and warehouse_id=@warehouse_id" +
                                                                 " and credit_num=@credit_num" +
                                                                 "; ", sqlCon);
-                mySqlCommandsql.Parameters.AddWithValue("@money_type", sPayType);
+                mySqlCommand.Parameters.AddWithValue("@money_type", sPayType);
                 // The reversal time is the local clock, formatted as text in the same layout the
                 // other timestamps use.
-                mySqlCommandsql.Parameters.AddWithValue("@reverse_time", System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
-                mySqlCommandsql.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
-                mySqlCommandsql.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
-                mySqlCommandsql.Parameters.AddWithValue("@credit_num", sCreditNum);
+                mySqlCommand.Parameters.AddWithValue("@reverse_time", System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
+                mySqlCommand.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
+                mySqlCommand.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
+                mySqlCommand.Parameters.AddWithValue("@credit_num", sCreditNum);
                 if (sqlCon.State == ConnectionState.Closed)
                 {
                     sqlCon.Open();
@@ -225,9 +225,9 @@ namespace Mysql
                 }
                 else
                 {
-                    mySqlCommandsql.Transaction = mySqlTransaction;
+                    mySqlCommand.Transaction = mySqlTransaction;
                 }
-                mySqlCommandsql.ExecuteNonQuery();
+                mySqlCommand.ExecuteNonQuery();
             }
             catch (Exception ex)
             {
@@ -270,12 +270,12 @@ namespace Mysql
                 // money_type=0 together with is_credit=1 selects credit orders that have not been
                 // settled yet. UpdateCreditOrder sets money_type, which drops an order out of this
                 // result.
-                MySqlCommand mySqlCommandsql = new MySqlCommand("select * from sell_order where money_type=0" +
+                MySqlCommand mySqlCommand = new MySqlCommand("select * from sell_order where money_type=0" +
                                                                 " and provider_id=@provider_id" +
                                                                 " and warehouse_id=@warehouse_id" +
                                                                 " and is_credit=1;", sqlCon);
-                mySqlCommandsql.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
-                mySqlCommandsql.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
+                mySqlCommand.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
+                mySqlCommand.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
                 if (sqlCon.State == ConnectionState.Closed)
                 {
                     sqlCon.Open();
@@ -283,22 +283,22 @@ namespace Mysql
                 }
                 else
                 {
-                    mySqlCommandsql.Transaction = mySqlTransaction;
+                    mySqlCommand.Transaction = mySqlTransaction;
                 }
-                MySqlDataReader mySqlDataReaderSql = mySqlCommandsql.ExecuteReader();
-                while (mySqlDataReaderSql.Read())
+                MySqlDataReader mySqlDataReader = mySqlCommand.ExecuteReader();
+                while (mySqlDataReader.Read())
                 {
                     // Each row is laid out as [0]=id, [1]=credit_num, [2]=sub_order_count,
                     // [3]=reverse_time. SearchCreditedOrder uses the same layout, and readers
                     // index it by position.
                     List<string> lstOrder = new List<string>();
-                    lstOrder.Add(mySqlDataReaderSql["id"].ToString());
-                    lstOrder.Add(mySqlDataReaderSql["credit_num"].ToString());
-                    lstOrder.Add(mySqlDataReaderSql["sub_order_count"].ToString());
-                    lstOrder.Add(mySqlDataReaderSql["reverse_time"].ToString());
+                    lstOrder.Add(mySqlDataReader["id"].ToString());
+                    lstOrder.Add(mySqlDataReader["credit_num"].ToString());
+                    lstOrder.Add(mySqlDataReader["sub_order_count"].ToString());
+                    lstOrder.Add(mySqlDataReader["reverse_time"].ToString());
                     lstOrders.Add(lstOrder);
                 }
-                mySqlDataReaderSql.Close();
+                mySqlDataReader.Close();
 
                 // An empty result returns false, exactly like a query error.
                 if (lstOrders.Count > 0)
@@ -337,15 +337,15 @@ namespace Mysql
             try
             {
                 // This is the same filter as GetAllCreditedOrder, narrowed to one credit number.
-                MySqlCommand mySqlCommandsql = new MySqlCommand("select * from sell_order where money_type=0" +
+                MySqlCommand mySqlCommand = new MySqlCommand("select * from sell_order where money_type=0" +
                                                                 " and provider_id=@provider_id" +
                                                                 " and warehouse_id=@warehouse_id" +
                                                                 " and is_credit=1" +
                                                                 " and credit_num=@credit_num" +
                                                                 ";", sqlCon);
-                mySqlCommandsql.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
-                mySqlCommandsql.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
-                mySqlCommandsql.Parameters.AddWithValue("@credit_num", sCreditNum);
+                mySqlCommand.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
+                mySqlCommand.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
+                mySqlCommand.Parameters.AddWithValue("@credit_num", sCreditNum);
                 if (sqlCon.State == ConnectionState.Closed)
                 {
                     sqlCon.Open();
@@ -353,20 +353,20 @@ namespace Mysql
                 }
                 else
                 {
-                    mySqlCommandsql.Transaction = mySqlTransaction;
+                    mySqlCommand.Transaction = mySqlTransaction;
                 }
 
-                MySqlDataReader mySqlDataReaderSql = mySqlCommandsql.ExecuteReader();
-                while (mySqlDataReaderSql.Read())
+                MySqlDataReader mySqlDataReader = mySqlCommand.ExecuteReader();
+                while (mySqlDataReader.Read())
                 {
                     List<string> lstOrder = new List<string>();
-                    lstOrder.Add(mySqlDataReaderSql["id"].ToString());
-                    lstOrder.Add(mySqlDataReaderSql["credit_num"].ToString());
-                    lstOrder.Add(mySqlDataReaderSql["sub_order_count"].ToString());
-                    lstOrder.Add(mySqlDataReaderSql["reverse_time"].ToString());
+                    lstOrder.Add(mySqlDataReader["id"].ToString());
+                    lstOrder.Add(mySqlDataReader["credit_num"].ToString());
+                    lstOrder.Add(mySqlDataReader["sub_order_count"].ToString());
+                    lstOrder.Add(mySqlDataReader["reverse_time"].ToString());
                     lstOrders.Add(lstOrder);
                 }
-                mySqlDataReaderSql.Close();
+                mySqlDataReader.Close();
 
                 if (lstOrders.Count > 0)
                 {
@@ -405,16 +405,16 @@ namespace Mysql
             {
                 // This joins unsettled orders to their items. Only sell_sub_order columns are
                 // returned, so "id" below is the item id, not the order id.
-                MySqlCommand mySqlCommandsql = new MySqlCommand("select sell_sub_order.* " +
+                MySqlCommand mySqlCommand = new MySqlCommand("select sell_sub_order.* " +
                                                                 "from sell_order,sell_sub_order " +
                                                                 "where sell_order.money_type=0" +
                                                                 " and sell_order.provider_id=@provider_id" +
                                                                 " and sell_order.warehouse_id=@warehouse_id" +
                                                                 " and credit_num=@credit_num" +
                                                                 " and sell_sub_order.sell_order_id=sell_order.id;", sqlCon);
-                mySqlCommandsql.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
-                mySqlCommandsql.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
-                mySqlCommandsql.Parameters.AddWithValue("@credit_num", sCreditNum);
+                mySqlCommand.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
+                mySqlCommand.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
+                mySqlCommand.Parameters.AddWithValue("@credit_num", sCreditNum);
                 if (sqlCon.State == ConnectionState.Closed)
                 {
                     sqlCon.Open();
@@ -422,33 +422,33 @@ namespace Mysql
                 }
                 else
                 {
-                    mySqlCommandsql.Transaction = mySqlTransaction;
+                    mySqlCommand.Transaction = mySqlTransaction;
                 }
 
-                MySqlDataReader mySqlDataReaderSql = mySqlCommandsql.ExecuteReader();
-                while (mySqlDataReaderSql.Read())
+                MySqlDataReader mySqlDataReader = mySqlCommand.ExecuteReader();
+                while (mySqlDataReader.Read())
                 {
                     // Item row layout by index: 0 id, 1 sell_order_id, 2 barcode, 3 product_id, 4
                     // product_name, 5 spec_real, 6 sell_unit, 7 sell_price, 8 sell_num, 9 weight,
                     // 10 discount, 11 sell_amount, 12 sub_status, 13 product_price_id.
                     List<string> lstGood = new List<string>();
-                    lstGood.Add(mySqlDataReaderSql["id"].ToString());
-                    lstGood.Add(mySqlDataReaderSql["sell_order_id"].ToString());
-                    lstGood.Add(mySqlDataReaderSql["barcode"].ToString());
-                    lstGood.Add(mySqlDataReaderSql["product_id"].ToString());
-                    lstGood.Add(mySqlDataReaderSql["product_name"].ToString());
-                    lstGood.Add(mySqlDataReaderSql["spec_real"].ToString());
-                    lstGood.Add(mySqlDataReaderSql["sell_unit"].ToString());
-                    lstGood.Add(mySqlDataReaderSql["sell_price"].ToString());
-                    lstGood.Add(mySqlDataReaderSql["sell_num"].ToString());
-                    lstGood.Add(mySqlDataReaderSql["weight"].ToString());
-                    lstGood.Add(mySqlDataReaderSql["discount"].ToString());
-                    lstGood.Add(mySqlDataReaderSql["sell_amount"].ToString());
-                    lstGood.Add(mySqlDataReaderSql["sub_status"].ToString());
-                    lstGood.Add(mySqlDataReaderSql["product_price_id"].ToString());
+                    lstGood.Add(mySqlDataReader["id"].ToString());
+                    lstGood.Add(mySqlDataReader["sell_order_id"].ToString());
+                    lstGood.Add(mySqlDataReader["barcode"].ToString());
+                    lstGood.Add(mySqlDataReader["product_id"].ToString());
+                    lstGood.Add(mySqlDataReader["product_name"].ToString());
+                    lstGood.Add(mySqlDataReader["spec_real"].ToString());
+                    lstGood.Add(mySqlDataReader["sell_unit"].ToString());
+                    lstGood.Add(mySqlDataReader["sell_price"].ToString());
+                    lstGood.Add(mySqlDataReader["sell_num"].ToString());
+                    lstGood.Add(mySqlDataReader["weight"].ToString());
+                    lstGood.Add(mySqlDataReader["discount"].ToString());
+                    lstGood.Add(mySqlDataReader["sell_amount"].ToString());
+                    lstGood.Add(mySqlDataReader["sub_status"].ToString());
+                    lstGood.Add(mySqlDataReader["product_price_id"].ToString());
                     lstGoods.Add(lstGood);
                 }
-                mySqlDataReaderSql.Close();
+                mySqlDataReader.Close();
 
                 if (lstGoods.Count > 0)
                 {
@@ -526,12 +526,12 @@ namespace Mysql
             Boolean bIsOpenTransaction = false;
             try
             {
-                MySqlCommand mySqlCommandsql = new MySqlCommand("select * from shortcuts" +
+                MySqlCommand mySqlCommand = new MySqlCommand("select * from shortcuts" +
                                                                 " where provider_id=@provider_id" +
                                                                 " and warehouse_id=@warehouse_id" +
                                                                 ";", sqlCon);
-                mySqlCommandsql.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
-                mySqlCommandsql.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
+                mySqlCommand.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
+                mySqlCommand.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
                 if (sqlCon.State == ConnectionState.Closed)
                 {
                     sqlCon.Open();
@@ -539,35 +539,35 @@ namespace Mysql
                 }
                 else
                 {
-                    mySqlCommandsql.Transaction = mySqlTransaction;
+                    mySqlCommand.Transaction = mySqlTransaction;
                 }
-                MySqlDataReader mySqlDataReaderSql = mySqlCommandsql.ExecuteReader();
+                MySqlDataReader mySqlDataReader = mySqlCommand.ExecuteReader();
                 // Only the first row is read, because at most one settings row per provider and
                 // warehouse is expected.
-                if (mySqlDataReaderSql.Read())
+                if (mySqlDataReader.Read())
                 {
-                    sData[0] = mySqlDataReaderSql["pay_order"].ToString();
-                    sData[1] = mySqlDataReaderSql["open_box"].ToString();
-                    sData[2] = mySqlDataReaderSql["clear_all"].ToString();
-                    sData[3] = mySqlDataReaderSql["delete_goods"].ToString();
-                    sData[4] = mySqlDataReaderSql["history_order"].ToString();
-                    sData[5] = mySqlDataReaderSql["delay_order"].ToString();
-                    sData[6] = mySqlDataReaderSql["get_delayed_order"].ToString();
-                    sData[7] = mySqlDataReaderSql["modify_num"].ToString();
-                    sData[8] = mySqlDataReaderSql["pay_order_bank"].ToString();
-                    sData[9] = mySqlDataReaderSql["no_barcode_pay"].ToString();
-                    sData[10] = mySqlDataReaderSql["search_member"].ToString();
-                    sData[11] = mySqlDataReaderSql["rmb_pay"].ToString();
-                    sData[12] = mySqlDataReaderSql["wx_pay"].ToString();
-                    sData[13] = mySqlDataReaderSql["alipay"].ToString();
-                    sData[14] = mySqlDataReaderSql["print_history"].ToString();
-                    sData[15] = mySqlDataReaderSql["modify_amount"].ToString();
-                    sData[16] = mySqlDataReaderSql["is_auto_print"].ToString();
-                    sData[17] = mySqlDataReaderSql["search_goods"].ToString();
-                    sData[18] = mySqlDataReaderSql["switch_restaurant"].ToString();
+                    sData[0] = mySqlDataReader["pay_order"].ToString();
+                    sData[1] = mySqlDataReader["open_box"].ToString();
+                    sData[2] = mySqlDataReader["clear_all"].ToString();
+                    sData[3] = mySqlDataReader["delete_goods"].ToString();
+                    sData[4] = mySqlDataReader["history_order"].ToString();
+                    sData[5] = mySqlDataReader["delay_order"].ToString();
+                    sData[6] = mySqlDataReader["get_delayed_order"].ToString();
+                    sData[7] = mySqlDataReader["modify_num"].ToString();
+                    sData[8] = mySqlDataReader["pay_order_bank"].ToString();
+                    sData[9] = mySqlDataReader["no_barcode_pay"].ToString();
+                    sData[10] = mySqlDataReader["search_member"].ToString();
+                    sData[11] = mySqlDataReader["rmb_pay"].ToString();
+                    sData[12] = mySqlDataReader["wx_pay"].ToString();
+                    sData[13] = mySqlDataReader["alipay"].ToString();
+                    sData[14] = mySqlDataReader["print_history"].ToString();
+                    sData[15] = mySqlDataReader["modify_amount"].ToString();
+                    sData[16] = mySqlDataReader["is_auto_print"].ToString();
+                    sData[17] = mySqlDataReader["search_goods"].ToString();
+                    sData[18] = mySqlDataReader["switch_restaurant"].ToString();
                     bRet = true;
                 }
-                mySqlDataReaderSql.Close();
+                mySqlDataReader.Close();
             }
             catch (Exception ex)
             {
@@ -603,23 +603,23 @@ namespace Mysql
 
                 // The existence check decides between update and insert. The check and the write
                 // are separate statements, not one atomic step.
-                MySqlCommand mySqlCommandsqlCheck = new MySqlCommand("select * from shortcuts" +
+                MySqlCommand mySqlCommandCheck = new MySqlCommand("select * from shortcuts" +
                                                                      " where provider_id=@provider_id" +
                                                                      " and warehouse_id=@warehouse_id" +
                                                                      ";", sqlCon);
-                mySqlCommandsqlCheck.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
-                mySqlCommandsqlCheck.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
-                MySqlDataReader mySqlDataReaderSql = mySqlCommandsqlCheck.ExecuteReader();
-                if (mySqlDataReaderSql.Read())
+                mySqlCommandCheck.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
+                mySqlCommandCheck.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
+                MySqlDataReader mySqlDataReader = mySqlCommandCheck.ExecuteReader();
+                if (mySqlDataReader.Read())
                 {
                     bIsExist = true;
                 }
-                mySqlDataReaderSql.Close();
+                mySqlDataReader.Close();
 
-                MySqlCommand mySqlCommandsqlCheckOrInsert;
+                MySqlCommand mySqlCommandCheckOrInsert;
                 if (bIsExist)
                 {
-                    mySqlCommandsqlCheckOrInsert
+                    mySqlCommandCheckOrInsert
                                                     = new MySqlCommand("update shortcuts set" +
                                                                        " pay_order = @p0" +
                                                                        ", open_box=@p1" +
@@ -646,7 +646,7 @@ namespace Mysql
                 }
                 else
                 {
-                    mySqlCommandsqlCheckOrInsert = new MySqlCommand("insert into shortcuts (provider_id,warehouse_id,pay_order,open_box,clear_all,delete_goods,history_order,delay_order,get_delayed_order,modify_num,pay_order_bank,no_barcode_pay,search_member,rmb_pay,wx_pay,alipay,print_history,modify_amount,is_auto_print,search_goods,switch_restaurant) values("
+                    mySqlCommandCheckOrInsert = new MySqlCommand("insert into shortcuts (provider_id,warehouse_id,pay_order,open_box,clear_all,delete_goods,history_order,delay_order,get_delayed_order,modify_num,pay_order_bank,no_barcode_pay,search_member,rmb_pay,wx_pay,alipay,print_history,modify_amount,is_auto_print,search_goods,switch_restaurant) values("
                                                                     + "@provider_id,"
                                                                     + "@warehouse_id,"
                                                                     + "@p0,"
@@ -669,15 +669,15 @@ namespace Mysql
                                                                     + "@p17,"
                                                                     + "@p18);", sqlCon);
                 }
-                mySqlCommandsqlCheckOrInsert.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
-                mySqlCommandsqlCheckOrInsert.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
+                mySqlCommandCheckOrInsert.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
+                mySqlCommandCheckOrInsert.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
                 // lstInData must hold at least 19 entries in GetShortCuts order. A shorter array
                 // throws inside the try and returns false.
                 for (int i = 0; i < 19; i++)
                 {
-                    mySqlCommandsqlCheckOrInsert.Parameters.AddWithValue("@p" + i, lstInData[i]);
+                    mySqlCommandCheckOrInsert.Parameters.AddWithValue("@p" + i, lstInData[i]);
                 }
-                mySqlCommandsqlCheckOrInsert.ExecuteNonQuery();
+                mySqlCommandCheckOrInsert.ExecuteNonQuery();
             }
             catch (Exception ex)
             {
@@ -716,18 +716,18 @@ namespace Mysql
             Boolean bIsOpenTransaction = false;
             try
             {
-                MySqlCommand mySqlCommandsql = new MySqlCommand("SELECT SUM(amount) as money, COUNT(*) as ct FROM consumer_log" +
+                MySqlCommand mySqlCommand = new MySqlCommand("SELECT SUM(amount) as money, COUNT(*) as ct FROM consumer_log" +
                                                                 " WHERE provider_id = @provider_id" +
                                                                 " AND warehouse_id = @warehouse_id" +
                                                                 " AND device_id = @device_id" +
                                                                 " AND consume_time >= @today_start" +
                                                                 " AND consume_time <= @today_end" +
                                                                 ";", sqlCon);
-                mySqlCommandsql.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
-                mySqlCommandsql.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
-                mySqlCommandsql.Parameters.AddWithValue("@device_id", sDeviceId);
-                mySqlCommandsql.Parameters.AddWithValue("@today_start", sTodayStart);
-                mySqlCommandsql.Parameters.AddWithValue("@today_end", sTodayEnd);
+                mySqlCommand.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
+                mySqlCommand.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
+                mySqlCommand.Parameters.AddWithValue("@device_id", sDeviceId);
+                mySqlCommand.Parameters.AddWithValue("@today_start", sTodayStart);
+                mySqlCommand.Parameters.AddWithValue("@today_end", sTodayEnd);
                 if (sqlCon.State == ConnectionState.Closed)
                 {
                     sqlCon.Open();
@@ -735,25 +735,25 @@ namespace Mysql
                 }
                 else
                 {
-                    mySqlCommandsql.Transaction = mySqlTransaction;
+                    mySqlCommand.Transaction = mySqlTransaction;
                 }
-                MySqlDataReader mySqlDataReaderSql = mySqlCommandsql.ExecuteReader();
+                MySqlDataReader mySqlDataReader = mySqlCommand.ExecuteReader();
                 // An aggregate query always yields one row, so the method returns true whenever
                 // the query runs, even with no records.
-                if (mySqlDataReaderSql.Read())
+                if (mySqlDataReader.Read())
                 {
-                    sCountMoney = mySqlDataReaderSql["money"].ToString();
+                    sCountMoney = mySqlDataReader["money"].ToString();
                     // SUM over no rows is NULL, so "0.00" is shown instead of an empty amount. An
                     // example result is "日总金额12.50元，日总次数3".
                     if (sCountMoney == "")
                     {
                         sCountMoney = "0.00";
                     }
-                    sCountSize = mySqlDataReaderSql["ct"].ToString();
+                    sCountSize = mySqlDataReader["ct"].ToString();
                     sData = "日总金额" + sCountMoney + "元，日总次数" + sCountSize;
                     bRet = true;
                 }
-                mySqlDataReaderSql.Close();
+                mySqlDataReader.Close();
             }
             catch (Exception ex)
             {
@@ -789,14 +789,14 @@ namespace Mysql
             String sPayCode = "";
             try
             {
-                MySqlCommand mySqlCommandsqlSum = new MySqlCommand("SELECT COUNT(*) as ct FROM consumer_log" +
+                MySqlCommand mySqlCommandSum = new MySqlCommand("SELECT COUNT(*) as ct FROM consumer_log" +
                                                                     " WHERE provider_id = @provider_id" +
                                                                     " AND warehouse_id = @warehouse_id" +
                                                                     " AND device_id = @device_id" +
                                                                     ";", sqlCon);
-                mySqlCommandsqlSum.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
-                mySqlCommandsqlSum.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
-                mySqlCommandsqlSum.Parameters.AddWithValue("@device_id", sDeviceId);
+                mySqlCommandSum.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
+                mySqlCommandSum.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
+                mySqlCommandSum.Parameters.AddWithValue("@device_id", sDeviceId);
                 if (sqlCon.State == ConnectionState.Closed)
                 {
                     sqlCon.Open();
@@ -804,15 +804,15 @@ namespace Mysql
                 }
                 else
                 {
-                    mySqlCommandsqlSum.Transaction = mySqlTransaction;
+                    mySqlCommandSum.Transaction = mySqlTransaction;
                 }
-                MySqlDataReader mySqlDataReaderSqlSum = mySqlCommandsqlSum.ExecuteReader();
-                if (mySqlDataReaderSqlSum.Read())
+                MySqlDataReader mySqlDataReaderSum = mySqlCommandSum.ExecuteReader();
+                if (mySqlDataReaderSum.Read())
                 {
-                    sCount = mySqlDataReaderSqlSum["ct"].ToString();
+                    sCount = mySqlDataReaderSum["ct"].ToString();
                     iCount = Convert.ToInt32(sCount);
                 }
-                mySqlDataReaderSqlSum.Close();
+                mySqlDataReaderSum.Close();
 
                 // iNumber counts from 1 at the newest record. Asking beyond the total clamps to
                 // the oldest one. For example, with 5 records and iNumber 8, it becomes 5, then
@@ -829,25 +829,25 @@ namespace Mysql
                 iNumber--;
                 if (iNumber >= 0)
                 {
-                    MySqlCommand mySqlCommandsql = new MySqlCommand("SELECT * FROM consumer_log" +
+                    MySqlCommand mySqlCommand = new MySqlCommand("SELECT * FROM consumer_log" +
                                                                     " WHERE provider_id = @provider_id" +
                                                                     " AND warehouse_id = @warehouse_id" +
                                                                     " AND device_id = @device_id" +
                                                                     " order by id DESC limit " + iNumber + ",1;", sqlCon);
-                    mySqlCommandsql.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
-                    mySqlCommandsql.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
-                    mySqlCommandsql.Parameters.AddWithValue("@device_id", sDeviceId);
-                    MySqlDataReader mySqlDataReaderSql = mySqlCommandsql.ExecuteReader();
-                    if (mySqlDataReaderSql.Read())
+                    mySqlCommand.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
+                    mySqlCommand.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
+                    mySqlCommand.Parameters.AddWithValue("@device_id", sDeviceId);
+                    MySqlDataReader mySqlDataReader = mySqlCommand.ExecuteReader();
+                    if (mySqlDataReader.Read())
                     {
-                        sData[0] = mySqlDataReaderSql["consume_time"].ToString();
-                        sData[1] = mySqlDataReaderSql["name"].ToString();
-                        sData[2] = mySqlDataReaderSql["amount"].ToString();
-                        sData[3] = mySqlDataReaderSql["card"].ToString();
-                        sPayCode = mySqlDataReaderSql["pay_code"].ToString();
+                        sData[0] = mySqlDataReader["consume_time"].ToString();
+                        sData[1] = mySqlDataReader["name"].ToString();
+                        sData[2] = mySqlDataReader["amount"].ToString();
+                        sData[3] = mySqlDataReader["card"].ToString();
+                        sPayCode = mySqlDataReader["pay_code"].ToString();
                         bRet = true;
                     }
-                    mySqlDataReaderSql.Close();
+                    mySqlDataReader.Close();
                 }
 
                 // When no row was read, sData[3] is null rather than "", so no card lookup
@@ -890,13 +890,13 @@ namespace Mysql
             Boolean bIsOpenTransaction = false;
             try
             {
-                MySqlCommand mySqlCommandsql = new MySqlCommand("SELECT * FROM consumer_log" +
+                MySqlCommand mySqlCommand = new MySqlCommand("SELECT * FROM consumer_log" +
                                                                 " WHERE provider_id = @provider_id" +
                                                                 " AND warehouse_id = @warehouse_id" +
                                                                 " AND local_order_id = @local_order_id;", sqlCon);
-                mySqlCommandsql.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
-                mySqlCommandsql.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
-                mySqlCommandsql.Parameters.AddWithValue("@local_order_id", sOrderId);
+                mySqlCommand.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
+                mySqlCommand.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
+                mySqlCommand.Parameters.AddWithValue("@local_order_id", sOrderId);
                 if (sqlCon.State == ConnectionState.Closed)
                 {
                     sqlCon.Open();
@@ -904,20 +904,20 @@ namespace Mysql
                 }
                 else
                 {
-                    mySqlCommandsql.Transaction = mySqlTransaction;
+                    mySqlCommand.Transaction = mySqlTransaction;
                 }
-                MySqlDataReader mySqlDataReaderSql = mySqlCommandsql.ExecuteReader();
+                MySqlDataReader mySqlDataReader = mySqlCommand.ExecuteReader();
                 // Only the first matching record for the order id is used.
-                if (mySqlDataReaderSql.Read())
+                if (mySqlDataReader.Read())
                 {
-                    sData[0] = mySqlDataReaderSql["name"].ToString();
-                    sData[1] = mySqlDataReaderSql["amount"].ToString();
-                    sData[2] = mySqlDataReaderSql["consume_time"].ToString();
-                    sData[3] = mySqlDataReaderSql["card"].ToString();
-                    sPayCode = mySqlDataReaderSql["pay_code"].ToString();
+                    sData[0] = mySqlDataReader["name"].ToString();
+                    sData[1] = mySqlDataReader["amount"].ToString();
+                    sData[2] = mySqlDataReader["consume_time"].ToString();
+                    sData[3] = mySqlDataReader["card"].ToString();
+                    sPayCode = mySqlDataReader["pay_code"].ToString();
                     bRet = true;
                 }
-                mySqlDataReaderSql.Close();
+                mySqlDataReader.Close();
 
                 // Card and pay code fill each other in, so a balance can be looked up from
                 // whichever one the log stored.
@@ -977,7 +977,7 @@ namespace Mysql
             Boolean bIsOpenTransaction = false;
             try
             {
-                MySqlCommand mySqlCommandsql = new MySqlCommand("insert into consumer_log (provider_id,warehouse_id,user_id,device_id,local_order_id,order_id,order_seq,name,card,pay_code,amount,consume_time,log_time) values("
+                MySqlCommand mySqlCommand = new MySqlCommand("insert into consumer_log (provider_id,warehouse_id,user_id,device_id,local_order_id,order_id,order_seq,name,card,pay_code,amount,consume_time,log_time) values("
                                                                 + "@provider_id,"
                                                                 + "@warehouse_id,"
                                                                 + "@user_id,"
@@ -991,22 +991,22 @@ namespace Mysql
                                                                 + "@amount,"
                                                                 + "@consume_time,"
                                                                 + "@log_time);", sqlCon);
-                mySqlCommandsql.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
-                mySqlCommandsql.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
-                mySqlCommandsql.Parameters.AddWithValue("@user_id", Main.USER_ID);
+                mySqlCommand.Parameters.AddWithValue("@provider_id", Main.PROVIDER_ID);
+                mySqlCommand.Parameters.AddWithValue("@warehouse_id", Main.WAREHOUSE_ID);
+                mySqlCommand.Parameters.AddWithValue("@user_id", Main.USER_ID);
                 // lstData needs at least 9 entries in this order: device, local order, order, seq,
                 // name, card, pay code, amount, consume time. A shorter list fails and returns
                 // false.
-                mySqlCommandsql.Parameters.AddWithValue("@device_id", lstData[0]);
-                mySqlCommandsql.Parameters.AddWithValue("@local_order_id", lstData[1]);
-                mySqlCommandsql.Parameters.AddWithValue("@order_id", lstData[2]);
-                mySqlCommandsql.Parameters.AddWithValue("@order_seq", lstData[3]);
-                mySqlCommandsql.Parameters.AddWithValue("@name", lstData[4]);
-                mySqlCommandsql.Parameters.AddWithValue("@card", lstData[5]);
-                mySqlCommandsql.Parameters.AddWithValue("@pay_code", lstData[6]);
-                mySqlCommandsql.Parameters.AddWithValue("@amount", lstData[7]);
-                mySqlCommandsql.Parameters.AddWithValue("@consume_time", lstData[8]);
-                mySqlCommandsql.Parameters.AddWithValue("@log_time", sNowTime);
+                mySqlCommand.Parameters.AddWithValue("@device_id", lstData[0]);
+                mySqlCommand.Parameters.AddWithValue("@local_order_id", lstData[1]);
+                mySqlCommand.Parameters.AddWithValue("@order_id", lstData[2]);
+                mySqlCommand.Parameters.AddWithValue("@order_seq", lstData[3]);
+                mySqlCommand.Parameters.AddWithValue("@name", lstData[4]);
+                mySqlCommand.Parameters.AddWithValue("@card", lstData[5]);
+                mySqlCommand.Parameters.AddWithValue("@pay_code", lstData[6]);
+                mySqlCommand.Parameters.AddWithValue("@amount", lstData[7]);
+                mySqlCommand.Parameters.AddWithValue("@consume_time", lstData[8]);
+                mySqlCommand.Parameters.AddWithValue("@log_time", sNowTime);
                 if (sqlCon.State == ConnectionState.Closed)
                 {
                     sqlCon.Open();
@@ -1014,9 +1014,9 @@ namespace Mysql
                 }
                 else
                 {
-                    mySqlCommandsql.Transaction = mySqlTransaction;
+                    mySqlCommand.Transaction = mySqlTransaction;
                 }
-                mySqlCommandsql.ExecuteNonQuery();
+                mySqlCommand.ExecuteNonQuery();
             }
             catch (Exception ex)
             {

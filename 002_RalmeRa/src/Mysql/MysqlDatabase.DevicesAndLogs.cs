@@ -27,14 +27,14 @@ namespace Mysql
             sqlCon.Open();//链接数据库
             try
             {
-                MySqlCommand MySQLCon = new MySqlCommand("update scale_management set name=@name,ip=@ip,port=@port,barcode_setting=@barcode,status=@status where id=@id;", sqlCon);//条件语句
-                MySQLCon.Parameters.AddWithValue("@name", sName);
-                MySQLCon.Parameters.AddWithValue("@ip", sIP);
-                MySQLCon.Parameters.AddWithValue("@port", sPort);
-                MySQLCon.Parameters.AddWithValue("@barcode", sBarcode);
-                MySQLCon.Parameters.AddWithValue("@status", sStatus);
-                MySQLCon.Parameters.AddWithValue("@id", sId);
-                MySQLCon.ExecuteNonQuery();
+                MySqlCommand mySqlCommand = new MySqlCommand("update scale_management set name=@name,ip=@ip,port=@port,barcode_setting=@barcode,status=@status where id=@id;", sqlCon);//条件语句
+                mySqlCommand.Parameters.AddWithValue("@name", sName);
+                mySqlCommand.Parameters.AddWithValue("@ip", sIP);
+                mySqlCommand.Parameters.AddWithValue("@port", sPort);
+                mySqlCommand.Parameters.AddWithValue("@barcode", sBarcode);
+                mySqlCommand.Parameters.AddWithValue("@status", sStatus);
+                mySqlCommand.Parameters.AddWithValue("@id", sId);
+                mySqlCommand.ExecuteNonQuery();
             }
             catch (Exception ex)
             {
@@ -88,9 +88,9 @@ namespace Mysql
             try
             {
                 // Newest scales come first because of the descending id order.
-                MySqlCommand MySQLCon = new MySqlCommand("select * from scale_management where is_del=0 and provider_id=" + RalmeRa.Main.PROVIDER_ID + " order by id desc;", sqlCon);//条件语句
+                MySqlCommand mySqlCommand = new MySqlCommand("select * from scale_management where is_del=0 and provider_id=" + RalmeRa.Main.PROVIDER_ID + " order by id desc;", sqlCon);//条件语句
                 sqlCon.Open();//链接数据库
-                MySqlDataReader msd = MySQLCon.ExecuteReader();//这个类SqlDataReader的一个实例
+                MySqlDataReader msd = mySqlCommand.ExecuteReader();//这个类SqlDataReader的一个实例
                 while (msd.Read())
                 {
                     DataRow row = dtData.NewRow();
@@ -147,14 +147,14 @@ namespace Mysql
             sIds = "(" + sIds + ")";
             try
             {
-                MySqlCommand MySQLCon = new MySqlCommand("update scale_management set is_del=1 where id in " + sIds + ";", sqlCon);//条件语句
+                MySqlCommand mySqlCommand = new MySqlCommand("update scale_management set is_del=1 where id in " + sIds + ";", sqlCon);//条件语句
                 // The parameter names must match the placeholders built above, index for index.
                 for (int i = 0; i < lstDeletedScales.Count; i++)
                 {
-                    MySQLCon.Parameters.AddWithValue("@id" + i, lstDeletedScales[i]);
+                    mySqlCommand.Parameters.AddWithValue("@id" + i, lstDeletedScales[i]);
                 }
                 sqlCon.Open();//链接数据库
-                MySQLCon.ExecuteNonQuery();
+                mySqlCommand.ExecuteNonQuery();
             }
             catch (Exception ex)
             {
@@ -193,8 +193,8 @@ namespace Mysql
             try
             {
                 bool bHaveRec = false;
-                MySqlCommand MySQLCon = new MySqlCommand("select * from bill_setup where provider_id=" + RalmeRa.Main.PROVIDER_ID + ";", sqlCon);//条件语句
-                MySqlDataReader msd = MySQLCon.ExecuteReader();//这个类SqlDataReader的一个实例
+                MySqlCommand mySqlCommand = new MySqlCommand("select * from bill_setup where provider_id=" + RalmeRa.Main.PROVIDER_ID + ";", sqlCon);//条件语句
+                MySqlDataReader msd = mySqlCommand.ExecuteReader();//这个类SqlDataReader的一个实例
                 // Any row at all counts as existing; the loop only drains the reader. The reader
                 // must be closed before the next command, because a connection allows one open
                 // reader.
@@ -203,17 +203,17 @@ namespace Mysql
                     bHaveRec = true;
                 }
                 msd.Close();//1.关闭读取   2.关闭数据库
-                MySqlCommand MySQLCon1;
+                MySqlCommand mySqlCommand1;
                 if (bHaveRec)
                 {
-                    MySQLCon1 = new MySqlCommand("update bill_setup set logo=@logo where provider_id=" + RalmeRa.Main.PROVIDER_ID + ";", sqlCon);
+                    mySqlCommand1 = new MySqlCommand("update bill_setup set logo=@logo where provider_id=" + RalmeRa.Main.PROVIDER_ID + ";", sqlCon);
                 }
                 else
                 {
-                    MySQLCon1 = new MySqlCommand("insert into bill_setup (provider_id,logo) values(" + RalmeRa.Main.PROVIDER_ID + ",@logo);", sqlCon);
+                    mySqlCommand1 = new MySqlCommand("insert into bill_setup (provider_id,logo) values(" + RalmeRa.Main.PROVIDER_ID + ",@logo);", sqlCon);
                 }
-                MySQLCon1.Parameters.AddWithValue("@logo", sLogo);
-                MySQLCon1.ExecuteNonQuery();
+                mySqlCommand1.Parameters.AddWithValue("@logo", sLogo);
+                mySqlCommand1.ExecuteNonQuery();
             }
             catch (Exception ex)
             {
@@ -252,9 +252,9 @@ namespace Mysql
             sData = "";
             try
             {
-                MySqlCommand MySQLCon = new MySqlCommand("select * from bill_setup where provider_id=" + RalmeRa.Main.PROVIDER_ID + ";", sqlCon);//条件语句
+                MySqlCommand mySqlCommand = new MySqlCommand("select * from bill_setup where provider_id=" + RalmeRa.Main.PROVIDER_ID + ";", sqlCon);//条件语句
                 sqlCon.Open();//链接数据库
-                MySqlDataReader msd = MySQLCon.ExecuteReader();//这个类SqlDataReader的一个实例
+                MySqlDataReader msd = mySqlCommand.ExecuteReader();//这个类SqlDataReader的一个实例
                 if (msd.Read())
                 {
                     sData = msd["logo"].ToString();
@@ -293,15 +293,15 @@ namespace Mysql
             try
             {
                 bool bHaveRec = false;
-                MySqlCommand MySQLCon = new MySqlCommand("select * from barcode_bh where provider_id=" + RalmeRa.Main.PROVIDER_ID + ";", sqlCon);//条件语句
+                MySqlCommand mySqlCommand = new MySqlCommand("select * from barcode_bh where provider_id=" + RalmeRa.Main.PROVIDER_ID + ";", sqlCon);//条件语句
                 // Both the lookup and the write must join the caller's transaction. MySQL
                 // Connector/NET rejects a command on a connection that has an open transaction
                 // unless the command's Transaction property is set.
                 if (!bUnionQuery)
                 {
-                    MySQLCon.Transaction = mySqlTransaction; 
+                    mySqlCommand.Transaction = mySqlTransaction; 
                 }
-                MySqlDataReader msd = MySQLCon.ExecuteReader();//这个类SqlDataReader的一个实例
+                MySqlDataReader msd = mySqlCommand.ExecuteReader();//这个类SqlDataReader的一个实例
                 while (msd.Read())
                 {
                     bHaveRec = true;
@@ -309,23 +309,23 @@ namespace Mysql
                 // The reader must be closed before the update or insert runs on the same
                 // connection.
                 msd.Close();//1.关闭读取   2.关闭数据库
-                MySqlCommand MySQLCon1;
+                MySqlCommand mySqlCommand1;
                 if (bHaveRec)
                 {
-                    MySQLCon1 = new MySqlCommand("update barcode_bh set last_num=@num where provider_id=" + RalmeRa.Main.PROVIDER_ID + ";", sqlCon);
+                    mySqlCommand1 = new MySqlCommand("update barcode_bh set last_num=@num where provider_id=" + RalmeRa.Main.PROVIDER_ID + ";", sqlCon);
                 }
                 else
                 {
-                    MySQLCon1 = new MySqlCommand("insert into barcode_bh (provider_id,last_num) values(" + RalmeRa.Main.PROVIDER_ID + ",@num);", sqlCon);
+                    mySqlCommand1 = new MySqlCommand("insert into barcode_bh (provider_id,last_num) values(" + RalmeRa.Main.PROVIDER_ID + ",@num);", sqlCon);
                 }
-                MySQLCon1.Parameters.AddWithValue("@num", sNum);
+                mySqlCommand1.Parameters.AddWithValue("@num", sNum);
                 // This is the same enlistment as for the lookup. Without it, the update or insert
                 // would fail inside a batch.
                 if (!bUnionQuery)
                 {
-                    MySQLCon1.Transaction = mySqlTransaction;
+                    mySqlCommand1.Transaction = mySqlTransaction;
                 }
-                MySQLCon1.ExecuteNonQuery();
+                mySqlCommand1.ExecuteNonQuery();
             }
             catch (Exception ex)
             {
@@ -376,7 +376,7 @@ namespace Mysql
             bool bUnionQuery = false;
             try
             {
-                MySqlCommand MySQLCon = new MySqlCommand("select * from barcode_bh where provider_id=" + RalmeRa.Main.PROVIDER_ID + " limit 1;", sqlCon);//条件语句
+                MySqlCommand mySqlCommand = new MySqlCommand("select * from barcode_bh where provider_id=" + RalmeRa.Main.PROVIDER_ID + " limit 1;", sqlCon);//条件语句
                 //判断是第一次操作还是手动执行多条操作
                 if (sqlCon.State == ConnectionState.Closed)
                 {//第一次操作
@@ -385,9 +385,9 @@ namespace Mysql
                 }
                 else
                 {
-                    MySQLCon.Transaction = mySqlTransaction;
+                    mySqlCommand.Transaction = mySqlTransaction;
                 }
-                MySqlDataReader msd = MySQLCon.ExecuteReader();//这个类SqlDataReader的一个实例
+                MySqlDataReader msd = mySqlCommand.ExecuteReader();//这个类SqlDataReader的一个实例
                 if (msd.Read())
                 {
                     sNum = msd["last_num"].ToString();
@@ -425,15 +425,15 @@ namespace Mysql
             {
                 // created_at is the local clock of this machine, formatted as "yyyy-MM-dd
                 // HH:mm:ss", so it is 19 characters with no time zone.
-                MySqlCommand MySQLCon = new MySqlCommand("insert into warehouse (provider_id,warehouse_id,warehouse_name,warehouse_desc,created_at,is_default) values("
+                MySqlCommand mySqlCommand = new MySqlCommand("insert into warehouse (provider_id,warehouse_id,warehouse_name,warehouse_desc,created_at,is_default) values("
                                                 + "@providerId,@warehouseId,@warehouseName,@warehouseDesc,'" + dCurDateTime.ToString("yyyy-MM-dd HH:mm:ss") + "',@isDefault);", sqlCon);//条件语句
-                MySQLCon.Parameters.AddWithValue("@providerId", lstData[0]);
-                MySQLCon.Parameters.AddWithValue("@warehouseId", lstData[1]);
-                MySQLCon.Parameters.AddWithValue("@warehouseName", lstData[2]);
-                MySQLCon.Parameters.AddWithValue("@warehouseDesc", lstData[3]);
-                MySQLCon.Parameters.AddWithValue("@isDefault", lstData[4]);
+                mySqlCommand.Parameters.AddWithValue("@providerId", lstData[0]);
+                mySqlCommand.Parameters.AddWithValue("@warehouseId", lstData[1]);
+                mySqlCommand.Parameters.AddWithValue("@warehouseName", lstData[2]);
+                mySqlCommand.Parameters.AddWithValue("@warehouseDesc", lstData[3]);
+                mySqlCommand.Parameters.AddWithValue("@isDefault", lstData[4]);
                 sqlCon.Open();//链接数据库
-                MySQLCon.ExecuteNonQuery();
+                mySqlCommand.ExecuteNonQuery();
             }
             catch (Exception ex)
             {
@@ -473,7 +473,7 @@ namespace Mysql
             {
                 // The query is not filtered by provider, so the maximum is taken across every row
                 // in product.
-                MySqlCommand MySQLCon = new MySqlCommand("select MAX(plu) as plu from product;", sqlCon);//条件语句
+                MySqlCommand mySqlCommand = new MySqlCommand("select MAX(plu) as plu from product;", sqlCon);//条件语句
                 //判断是第一次操作还是手动执行多条操作
                 if (sqlCon.State == ConnectionState.Closed)
                 {//第一次操作
@@ -482,9 +482,9 @@ namespace Mysql
                 }
                 else
                 {
-                    MySQLCon.Transaction = mySqlTransaction;
+                    mySqlCommand.Transaction = mySqlTransaction;
                 }
-                MySqlDataReader msd = MySQLCon.ExecuteReader();//这个类SqlDataReader的一个实例
+                MySqlDataReader msd = mySqlCommand.ExecuteReader();//这个类SqlDataReader的一个实例
                 if (msd.Read())
                 {
                     sPlu = msd["plu"].ToString();
@@ -518,8 +518,8 @@ namespace Mysql
             string sProductId = "";
             try
             {
-                MySqlCommand MySQLCon = new MySqlCommand("select product_id from product where plu=@plu;", sqlCon);//条件语句
-                MySQLCon.Parameters.AddWithValue("@plu", sPlu);
+                MySqlCommand mySqlCommand = new MySqlCommand("select product_id from product where plu=@plu;", sqlCon);//条件语句
+                mySqlCommand.Parameters.AddWithValue("@plu", sPlu);
                 //判断是第一次操作还是手动执行多条操作
                 if (sqlCon.State == ConnectionState.Closed)
                 {//第一次操作
@@ -528,9 +528,9 @@ namespace Mysql
                 }
                 else
                 {
-                    MySQLCon.Transaction = mySqlTransaction;
+                    mySqlCommand.Transaction = mySqlTransaction;
                 }
-                MySqlDataReader msd = MySQLCon.ExecuteReader();//这个类SqlDataReader的一个实例
+                MySqlDataReader msd = mySqlCommand.ExecuteReader();//这个类SqlDataReader的一个实例
                 if (msd.Read())
                 {
                     sProductId = msd["product_id"].ToString();
@@ -568,34 +568,34 @@ namespace Mysql
                 bool bHaveRec = false;
                 // The lookup is not filtered by provider; goods_id alone decides whether the row
                 // exists.
-                MySqlCommand MySQLCon = new MySqlCommand("select * from product_bulk where goods_id=@goodsId; ", sqlCon);//条件语句
-                MySQLCon.Parameters.AddWithValue("@goodsId", sGoodsId);
-                MySqlDataReader msd = MySQLCon.ExecuteReader();//这个类SqlDataReader的一个实例
+                MySqlCommand mySqlCommand = new MySqlCommand("select * from product_bulk where goods_id=@goodsId; ", sqlCon);//条件语句
+                mySqlCommand.Parameters.AddWithValue("@goodsId", sGoodsId);
+                MySqlDataReader msd = mySqlCommand.ExecuteReader();//这个类SqlDataReader的一个实例
                 while (msd.Read())
                 {
                     bHaveRec = true;
                 }
-                // The reader must be closed before MySQLCon1 runs on the same connection.
+                // The reader must be closed before mySqlCommand1 runs on the same connection.
                 msd.Close();//1.关闭读取   2.关闭数据库
-                MySqlCommand MySQLCon1;
+                MySqlCommand mySqlCommand1;
                 if (bHaveRec)
                 {
-                    MySQLCon1 = new MySqlCommand("update product_bulk set goods_name=@goodsName,spec_real=@specReal, from_date=@fromDate, to_date=@toDate, modify_at='"
+                    mySqlCommand1 = new MySqlCommand("update product_bulk set goods_name=@goodsName,spec_real=@specReal, from_date=@fromDate, to_date=@toDate, modify_at='"
                         + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") +"' where goods_id=@goodsId;", sqlCon);
                 }
                 else
                 {
-                    MySQLCon1 = new MySqlCommand("insert into product_bulk (goods_id,goods_name,spec_real,from_date,to_date,modify_at) values("
+                    mySqlCommand1 = new MySqlCommand("insert into product_bulk (goods_id,goods_name,spec_real,from_date,to_date,modify_at) values("
                         + "@goodsId,@goodsName,@specReal,@fromDate,@toDate,'"+ DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") +"');", sqlCon);
                 }
                 // Both statement texts use the same five placeholders, so one set of parameters
                 // serves the update and the insert.
-                MySQLCon1.Parameters.AddWithValue("@goodsId", sGoodsId);
-                MySQLCon1.Parameters.AddWithValue("@goodsName", sGoodsName);
-                MySQLCon1.Parameters.AddWithValue("@specReal", sSpecReal);
-                MySQLCon1.Parameters.AddWithValue("@fromDate", sFromDate);
-                MySQLCon1.Parameters.AddWithValue("@toDate", sToDate);
-                MySQLCon1.ExecuteNonQuery();
+                mySqlCommand1.Parameters.AddWithValue("@goodsId", sGoodsId);
+                mySqlCommand1.Parameters.AddWithValue("@goodsName", sGoodsName);
+                mySqlCommand1.Parameters.AddWithValue("@specReal", sSpecReal);
+                mySqlCommand1.Parameters.AddWithValue("@fromDate", sFromDate);
+                mySqlCommand1.Parameters.AddWithValue("@toDate", sToDate);
+                mySqlCommand1.ExecuteNonQuery();
             }
             catch (Exception ex)
             {
@@ -634,17 +634,17 @@ namespace Mysql
             DateTime dCurDateTime = DateTime.Now;
             try
             {
-                MySqlCommand MySQLCon = new MySqlCommand("insert into member_score_log (type,card,title,content,amount,score_before,score_after,log_time) values("
+                MySqlCommand mySqlCommand = new MySqlCommand("insert into member_score_log (type,card,title,content,amount,score_before,score_after,log_time) values("
                                                 + "@type,@card,@title,@content,@amount,"
                                                 + "@scoreBefore,@scoreAfter,'" + dCurDateTime.ToString("yyyy-MM-dd HH:mm:ss")
                                                 + "');", sqlCon);//条件语句
-                MySQLCon.Parameters.AddWithValue("@type", lstData[0]);
-                MySQLCon.Parameters.AddWithValue("@card", lstData[1]);
-                MySQLCon.Parameters.AddWithValue("@title", lstData[2]);
-                MySQLCon.Parameters.AddWithValue("@content", lstData[3]);
-                MySQLCon.Parameters.AddWithValue("@amount", lstData[4]);
-                MySQLCon.Parameters.AddWithValue("@scoreBefore", lstData[5]);
-                MySQLCon.Parameters.AddWithValue("@scoreAfter", lstData[6]);
+                mySqlCommand.Parameters.AddWithValue("@type", lstData[0]);
+                mySqlCommand.Parameters.AddWithValue("@card", lstData[1]);
+                mySqlCommand.Parameters.AddWithValue("@title", lstData[2]);
+                mySqlCommand.Parameters.AddWithValue("@content", lstData[3]);
+                mySqlCommand.Parameters.AddWithValue("@amount", lstData[4]);
+                mySqlCommand.Parameters.AddWithValue("@scoreBefore", lstData[5]);
+                mySqlCommand.Parameters.AddWithValue("@scoreAfter", lstData[6]);
                 //判断是第一次操作还是手动执行多条操作
                 if (sqlCon.State == ConnectionState.Closed)
                 {//第一次操作
@@ -653,9 +653,9 @@ namespace Mysql
                 }
                 else
                 {
-                    MySQLCon.Transaction = mySqlTransaction;
+                    mySqlCommand.Transaction = mySqlTransaction;
                 }
-                MySQLCon.ExecuteNonQuery();
+                mySqlCommand.ExecuteNonQuery();
             }
             catch (Exception ex)
             {
@@ -703,21 +703,21 @@ namespace Mysql
             {
                 // The two shift ids are read from Main at call time and written as bare numbers.
                 // The row therefore belongs to whichever shift is current when the log is written.
-                MySqlCommand MySQLCon = new MySqlCommand(
+                MySqlCommand mySqlCommand = new MySqlCommand(
                         "insert into member_balance_log (type,card,title,content,amount,balance_before,balance_after,pay_method,log_time,cashier_id,shift_log_id,local_shift_log_id) values("
                         + "@type,@card,@title,@content,@amount,"
                         + "@balanceBefore,@balanceAfter,@payMethod,'" + dCurDateTime.ToString("yyyy-MM-dd HH:mm:ss") + "',"
                         + "@cashierId," + RalmeRa.Main.CASHIER_LOG_ID.ToString() + "," + RalmeRa.Main.LOCAL_CASHIER_LOG_ID.ToString()
                         + ");", sqlCon);//条件语句
-                MySQLCon.Parameters.AddWithValue("@type", lstData[0]);
-                MySQLCon.Parameters.AddWithValue("@card", lstData[1]);
-                MySQLCon.Parameters.AddWithValue("@title", lstData[2]);
-                MySQLCon.Parameters.AddWithValue("@content", lstData[3]);
-                MySQLCon.Parameters.AddWithValue("@amount", lstData[4]);
-                MySQLCon.Parameters.AddWithValue("@balanceBefore", lstData[5]);
-                MySQLCon.Parameters.AddWithValue("@balanceAfter", lstData[6]);
-                MySQLCon.Parameters.AddWithValue("@payMethod", lstData[7]);
-                MySQLCon.Parameters.AddWithValue("@cashierId", lstData[8]);
+                mySqlCommand.Parameters.AddWithValue("@type", lstData[0]);
+                mySqlCommand.Parameters.AddWithValue("@card", lstData[1]);
+                mySqlCommand.Parameters.AddWithValue("@title", lstData[2]);
+                mySqlCommand.Parameters.AddWithValue("@content", lstData[3]);
+                mySqlCommand.Parameters.AddWithValue("@amount", lstData[4]);
+                mySqlCommand.Parameters.AddWithValue("@balanceBefore", lstData[5]);
+                mySqlCommand.Parameters.AddWithValue("@balanceAfter", lstData[6]);
+                mySqlCommand.Parameters.AddWithValue("@payMethod", lstData[7]);
+                mySqlCommand.Parameters.AddWithValue("@cashierId", lstData[8]);
                 //判断是第一次操作还是手动执行多条操作
                 if (sqlCon.State == ConnectionState.Closed)
                 {//第一次操作
@@ -726,9 +726,9 @@ namespace Mysql
                 }
                 else
                 {
-                    MySQLCon.Transaction = mySqlTransaction;
+                    mySqlCommand.Transaction = mySqlTransaction;
                 }
-                MySQLCon.ExecuteNonQuery();
+                mySqlCommand.ExecuteNonQuery();
             }
             catch (Exception ex)
             {
@@ -774,17 +774,17 @@ namespace Mysql
             DateTime dCurDateTime = DateTime.Now;
             try
             {
-                MySqlCommand MySQLCon = new MySqlCommand(
+                MySqlCommand mySqlCommand = new MySqlCommand(
                         "insert into stock_log (log_from,log_type,product_id,spec_real,title,content,amount,log_time) values("
                         + "@logFrom,@logType,@productId,@specReal,@title,@content,@amount,'" + dCurDateTime.ToString("yyyy-MM-dd HH:mm:ss") + "'"
                         + ");", sqlCon);//条件语句
-                MySQLCon.Parameters.AddWithValue("@logFrom", lstData[0]);
-                MySQLCon.Parameters.AddWithValue("@logType", lstData[1]);
-                MySQLCon.Parameters.AddWithValue("@productId", lstData[2]);
-                MySQLCon.Parameters.AddWithValue("@specReal", lstData[3]);
-                MySQLCon.Parameters.AddWithValue("@title", lstData[4]);
-                MySQLCon.Parameters.AddWithValue("@content", lstData[5]);
-                MySQLCon.Parameters.AddWithValue("@amount", lstData[6]);
+                mySqlCommand.Parameters.AddWithValue("@logFrom", lstData[0]);
+                mySqlCommand.Parameters.AddWithValue("@logType", lstData[1]);
+                mySqlCommand.Parameters.AddWithValue("@productId", lstData[2]);
+                mySqlCommand.Parameters.AddWithValue("@specReal", lstData[3]);
+                mySqlCommand.Parameters.AddWithValue("@title", lstData[4]);
+                mySqlCommand.Parameters.AddWithValue("@content", lstData[5]);
+                mySqlCommand.Parameters.AddWithValue("@amount", lstData[6]);
                 //判断是第一次操作还是手动执行多条操作
                 if (sqlCon.State == ConnectionState.Closed)
                 {//第一次操作
@@ -793,9 +793,9 @@ namespace Mysql
                 }
                 else
                 {
-                    MySQLCon.Transaction = mySqlTransaction;
+                    mySqlCommand.Transaction = mySqlTransaction;
                 }
-                MySQLCon.ExecuteNonQuery();
+                mySqlCommand.ExecuteNonQuery();
             }
             catch (Exception ex)
             {
@@ -863,8 +863,8 @@ namespace Mysql
 
             try
             {
-                MySqlCommand MySQLCon = new MySqlCommand("select * from product_split where product_id=@productId;", sqlCon);//条件语句
-                MySQLCon.Parameters.AddWithValue("@productId", sProductId);
+                MySqlCommand mySqlCommand = new MySqlCommand("select * from product_split where product_id=@productId;", sqlCon);//条件语句
+                mySqlCommand.Parameters.AddWithValue("@productId", sProductId);
                 //判断是第一次操作还是手动执行多条操作
                 if (sqlCon.State == ConnectionState.Closed)
                 {//第一次操作
@@ -873,9 +873,9 @@ namespace Mysql
                 }
                 else
                 {
-                    MySQLCon.Transaction = mySqlTransaction;
+                    mySqlCommand.Transaction = mySqlTransaction;
                 }
-                MySqlDataReader msd = MySQLCon.ExecuteReader();//这个类SqlDataReader的一个实例
+                MySqlDataReader msd = mySqlCommand.ExecuteReader();//这个类SqlDataReader的一个实例
                 // Every column named here must exist in product_split. A missing one makes the
                 // reader throw, which discards the whole result.
                 while (msd.Read())
@@ -944,8 +944,8 @@ namespace Mysql
             try
             {
                 // The lookup is matched against OA_product_id, not against a local product id.
-                MySqlCommand MySQLCon = new MySqlCommand("select * from product_price where OA_product_id=@productId and is_del=0;", sqlCon);//条件语句
-                MySQLCon.Parameters.AddWithValue("@productId", sProductId);
+                MySqlCommand mySqlCommand = new MySqlCommand("select * from product_price where OA_product_id=@productId and is_del=0;", sqlCon);//条件语句
+                mySqlCommand.Parameters.AddWithValue("@productId", sProductId);
                 //判断是第一次操作还是手动执行多条操作
                 if (sqlCon.State == ConnectionState.Closed)
                 {//第一次操作
@@ -954,9 +954,9 @@ namespace Mysql
                 }
                 else
                 {
-                    MySQLCon.Transaction = mySqlTransaction;
+                    mySqlCommand.Transaction = mySqlTransaction;
                 }
-                MySqlDataReader msd = MySQLCon.ExecuteReader();//这个类SqlDataReader的一个实例
+                MySqlDataReader msd = mySqlCommand.ExecuteReader();//这个类SqlDataReader的一个实例
                 while (msd.Read())
                 {
                     lstId.Add(msd["id"].ToString());
