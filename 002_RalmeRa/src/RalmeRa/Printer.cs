@@ -89,8 +89,7 @@ namespace RalmeRa
 			    byte[] bData=Encoding.Default.GetBytes(sData+"\n");
 			    //通过写文件将数据传入接口
 			    //打印！！！
-			    bool success = WriteFile(iHandle,bData,bData.Length,ref iBytesWritten,ref over);
-			    return  success;
+			    return WriteFile(iHandle,bData,bData.Length,ref iBytesWritten,ref over);
 		    }
 		    else
 		    {
@@ -106,8 +105,7 @@ namespace RalmeRa
                 int iBytesWritten = 0;
                 //通过写文件将数据传入接口
                 //打印！！！
-                bool success = WriteFile(iHandle, bData, bData.Length, ref iBytesWritten, ref over);
-                return success;
+                return WriteFile(iHandle, bData, bData.Length, ref iBytesWritten, ref over);
             }
             else
             {
